@@ -1,0 +1,13 @@
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
+
+[System.Serializable]
+public class LinkFacebookResponseData
+{
+    [JsonProperty("linked_player")]    public PlayerContainer LinkedPlayer;
+    [JsonProperty("message")]   public string Message;
+    
+    public LinkFacebookResponseData()
+    {
+    }
+}
