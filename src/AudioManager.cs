@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Hospital;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using DG.Tweening;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Hospital;
 using UnityEngine;
 
 public class CityPatientGroup

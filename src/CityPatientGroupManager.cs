@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Hospital;
 using UnityEngine;
 
 public class CityPatientGroupManager

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using DoozyUI;
-using Persistence;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using TMPro;
-using Thinksquirrel.WhooshUI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Random_Extensions;
 
 /// <summary>
 /// Illness definition. Name and description are stored as localization keys and looked up on every

@@ -1,4 +1,3 @@
-using Facebook.MiniJSON;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections;
 using TMPro;
 using UnityEngine;
-using Utils.Logging;
 
 /// <summary>
 /// Startup screen controller: connects to the server, reacts to login results with dialogs and

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using DoozyUI;
-using EasyMobile;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

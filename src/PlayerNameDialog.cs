@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using DoozyUI;
-using Persistence;
 using System;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Hospital;
 using Newtonsoft.Json;
 
 public class PlayerStats

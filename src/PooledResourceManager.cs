@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Stores;
 
 /// <summary>
 /// Hands out pooled room, prop, person, patient-model and time-display objects. All pools except

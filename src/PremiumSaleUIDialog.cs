@@ -1,5 +1,4 @@
 using System;
-using BpUtil;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

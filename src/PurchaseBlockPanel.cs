@@ -4,8 +4,6 @@ using TMPro;
 using DoozyUI;
 using System;
 using System.Collections.Generic;
-using Warehouse;
-using PDFramework;
 
 /// <summary>
 /// Panel for buying a block region. Refresh must run before any purchase call, since every query

@@ -1,8 +1,6 @@
 using UnityEngine;
-using HedgehogTeam.EasyTouch;
 using DoozyUI;
 using System;
-using BpUtil;
 
 public class RateGameUIController 
 {

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
 using AlleTro.Analytics;
+using Analytics = UnityEngine.Analytics.Analytics;
 
 /// <summary>
 /// Shop card that buys a gift box with coins or diamonds, after the player confirms in a dialog.

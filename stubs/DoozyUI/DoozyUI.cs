@@ -1,0 +1,72 @@
+// Stand-in for DoozyUI (UIElement, UIManager): showing or hiding an element switches its GameObject active, records its visibility and raises its animation events at once.
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace DoozyUI
+{
+    public class UIElement : MonoBehaviour
+    {
+        public string elementName = "";
+        public string elementCategory = UIManager.DEFAULT_CATEGORY_NAME;
+        public bool disableWhenHidden = true;
+        public UnityEvent OnInAnimationsStart = new UnityEvent();
+        public UnityEvent OnInAnimationsFinish = new UnityEvent();
+        public UnityEvent OnOutAnimationsStart = new UnityEvent();
+        public UnityEvent OnOutAnimationsFinish = new UnityEvent();
+
+        bool? visible;
+
+        internal override void ResetForClone(GameObject go)
+        {
+            base.ResetForClone(go);
+            OnInAnimationsStart = new UnityEvent(); OnInAnimationsFinish = new UnityEvent();
+            OnOutAnimationsStart = new UnityEvent(); OnOutAnimationsFinish = new UnityEvent();
+        }
+        public bool isVisible { get { return visible ?? gameObject.activeSelf; } }
+
+        public void Show(bool instantAction)
+        {
+            visible = true;
+            gameObject.SetActive(true);
+            OnInAnimationsStart.Invoke();
+            OnInAnimationsFinish.Invoke();
+        }
+
+        public void Hide(bool instantAction) { Hide(instantAction, disableWhenHidden); }
+        public void Hide(bool instantAction, bool shouldDisable)
+        {
+            visible = false;
+            OnOutAnimationsStart.Invoke();
+            if (shouldDisable) gameObject.SetActive(false);
+            OnOutAnimationsFinish.Invoke();
+        }
+    }
+
+    public static class UIManager
+    {
+        public const string DEFAULT_CATEGORY_NAME = "Uncategorized";
+        const string SoundKey = "soundState";
+        const string MusicKey = "musicState";
+
+        public static bool isSoundOn { get; set; } = true;
+        public static bool isMusicOn { get; set; } = true;
+
+        public static UIElement[] GetUiElements(string elementName, string elementCategory = null)
+        {
+            return Array.FindAll(UnityEngine.Object.FindObjectsOfType<UIElement>(true),
+                e => e.elementName == elementName && (elementCategory == null || e.elementCategory == elementCategory));
+        }
+
+        public static void ShowUiElement(string elementName, bool instantAction = false) { foreach (var e in GetUiElements(elementName)) e.Show(instantAction); }
+        public static void ShowUiElement(string elementName, string elementCategory, bool instantAction = false) { foreach (var e in GetUiElements(elementName, elementCategory)) e.Show(instantAction); }
+        public static void HideUiElement(string elementName, bool instantAction = false) { foreach (var e in GetUiElements(elementName)) e.Hide(instantAction); }
+        public static void HideUiElement(string elementName, string elementCategory, bool instantAction = false) { foreach (var e in GetUiElements(elementName, elementCategory)) e.Hide(instantAction); }
+
+        // Sound and music states are kept in PlayerPrefs (1 = on, the default).
+        public static void SoundCheck() { isSoundOn = PlayerPrefs.GetInt(SoundKey, 1) == 1; }
+        public static void ToggleSound() { isSoundOn = !isSoundOn; PlayerPrefs.SetInt(SoundKey, isSoundOn ? 1 : 0); }
+        public static void MusicCheck() { isMusicOn = PlayerPrefs.GetInt(MusicKey, 1) == 1; }
+        public static void ToggleMusic() { isMusicOn = !isMusicOn; PlayerPrefs.SetInt(MusicKey, isMusicOn ? 1 : 0); }
+    }
+}

@@ -1,0 +1,58 @@
+// Stand-in for the remaining engine helpers the game touches: IMGUI style values, Social
+// (never signed in), the Android Java bridge (absent on this player), JsonUtility (over Newtonsoft.Json).
+using System;
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+    public class GUIStyleState { public Color textColor { get; set; } = Color.black; public Texture2D background { get; set; } }
+    public class GUIStyle
+    {
+        public GUIStyle() { }
+        public GUIStyle(GUIStyle other) { if (other != null) { fontSize = other.fontSize; alignment = other.alignment; normal = other.normal; } }
+        public int fontSize { get; set; }
+        public TextAnchor alignment { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public bool wordWrap { get; set; }
+        public GUIStyleState normal { get; set; } = new GUIStyleState();
+    }
+    public static class GUI
+    {
+        public static Color color { get; set; } = Color.white;
+        public static void Label(Rect position, string text) { }
+        public static void Label(Rect position, string text, GUIStyle style) { }
+        public static bool Button(Rect position, string text) { return false; }
+    }
+
+    public static class JsonUtility
+    {
+        public static string ToJson(object obj) { return Newtonsoft.Json.JsonConvert.SerializeObject(obj); }
+        public static string ToJson(object obj, bool prettyPrint) { return Newtonsoft.Json.JsonConvert.SerializeObject(obj, prettyPrint ? Newtonsoft.Json.Formatting.Indented : Newtonsoft.Json.Formatting.None); }
+        public static T FromJson<T>(string json) { return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json); }
+    }
+
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { throw new NotSupportedException("No Java VM on this player: " + className); }
+        protected AndroidJavaObject() { }
+        public void Call(string methodName, params object[] args) { throw new NotSupportedException("No Java VM on this player"); }
+        public T Call<T>(string methodName, params object[] args) { throw new NotSupportedException("No Java VM on this player"); }
+        public T Get<T>(string fieldName) { throw new NotSupportedException("No Java VM on this player"); }
+        public void Dispose() { }
+    }
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) { throw new NotSupportedException("No Java VM on this player: " + className); }
+        public T CallStatic<T>(string methodName, params object[] args) { throw new NotSupportedException("No Java VM on this player"); }
+        public void CallStatic(string methodName, params object[] args) { throw new NotSupportedException("No Java VM on this player"); }
+        public T GetStatic<T>(string fieldName) { throw new NotSupportedException("No Java VM on this player"); }
+        public void SetStatic<T>(string fieldName, T value) { throw new NotSupportedException("No Java VM on this player"); }
+    }
+    public static class AndroidJNI
+    {
+        public static int PushLocalFrame(int capacity) { return 0; }
+        public static IntPtr PopLocalFrame(IntPtr ptr) { return IntPtr.Zero; }
+    }
+}
