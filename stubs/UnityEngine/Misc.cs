@@ -56,3 +56,30 @@ namespace UnityEngine
         public static IntPtr PopLocalFrame(IntPtr ptr) { return IntPtr.Zero; }
     }
 }
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        bool authenticated { get; }
+        string id { get; }
+        string userName { get; }
+        void Authenticate(Action<bool> callback);
+    }
+}
+
+namespace UnityEngine
+{
+    // Stand-in for the platform's social sign-in: the local user is never authenticated.
+    public static class Social
+    {
+        sealed class LocalUser : SocialPlatforms.ILocalUser
+        {
+            public bool authenticated { get { return false; } }
+            public string id { get { return "0"; } }
+            public string userName { get { return ""; } }
+            public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
+        }
+        public static SocialPlatforms.ILocalUser localUser { get; } = new LocalUser();
+    }
+}
