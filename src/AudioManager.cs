@@ -278,6 +278,7 @@ public class AudioManager : MonoBehaviour
 		PatientGivenCure,
 		DialogCompleted,
 		Popup3,
+		CoinTotal,
 	}
 
 	public static Dictionary<SoundFXType, string> FxSoundTrackNames = new Dictionary<SoundFXType, string>

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The booster slot types are used by the booster slot classes, not by EquipmentSlot.
 /// </summary>
-public enum EquipmentSlotType { Room, Doctor, Nurse, Handyman,  BasicStaffPatient, PatientBooster, StaffBooster }
+public enum EquipmentSlotType { Room, Doctor, Nurse, Handyman,  BasicStaffPatient, PatientBooster, StaffBooster,
+    GlobalBooster, RoomEquipment = Room }
 
 /// <summary>
 /// Generic class to hold slots types

@@ -52,6 +52,22 @@ public class GenericAdvisorDialog : MonoBehaviour
     public const int PrNeutral     = 6;
     public const int PrHappy       = 7;
 
+    /// <summary>
+    /// Advisor types under the names some callers pass to ShowDialog. ShowDialog takes an int, so
+    /// these are int constants rather than enum values.
+    /// </summary>
+    public static class DialogType
+    {
+        public const int YellowYes = PrNeutral;
+    }
+
+    public static class SmileType
+    {
+        public const int Serious = PrNeutral;
+        public const int Shocked = PrNeutral;
+        public const int Smile   = PrHappy;
+    }
+
     private const string NoCoinsString = "NO_MONEY_INFO_TEXT";
     private const string NoDiamondsString = "NO_DIAMONDS_INFO_TEXT";
     private const string AmbulanceUnlockedString = "GENERIC_ALERT_AMBULANCEUNLOCK_TEXT";

@@ -164,6 +164,7 @@ public class UIUtil
         Clock = 11,
         Energy = 12,
         PlayVideo = 13,
+        BrokenHeart = 15,
         Trophy = 14
     }
 }

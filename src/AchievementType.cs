@@ -1,0 +1,9 @@
+public enum AchievementType
+{
+    CurePatients,
+    CureVipPatients,
+    CureSpecialRequestPatients,
+    EquipStaff,
+    EquipRooms,
+    OpenBox
+}

@@ -1,0 +1,8 @@
+public enum ClaimVFXType
+{
+    Coin,
+    Heart,
+    Diamond,
+    Star,
+    RoomStorage
+}

@@ -1,0 +1,11 @@
+public enum GameState
+{
+    Idle,
+    RoomPlacement,
+    PropPlacement,
+    PropDetails,
+    RoomDetails,
+    RoomMovement,
+    PropMovement,
+    PersonDetails
+}

@@ -1,0 +1,12 @@
+public enum HospitalAlertType
+{
+    AmbulanceAvailable,
+    StaffUnhappy,
+    WarehouseOverflow,
+    LowHospitalBeauty,
+    RenameHospital,
+    VisitPaintShop,
+    PatientDied,
+    ResearchUnlocked,
+    VIPUnlocked
+}

@@ -1,0 +1,5 @@
+public enum IllnessClass
+{
+    Regular,
+    Special
+}

@@ -1,0 +1,6 @@
+public enum ItemPlacementState
+{
+    Free,
+    ValidPlacement,
+    InvalidPlacement
+}

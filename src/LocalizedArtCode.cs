@@ -1,0 +1,7 @@
+public enum LocalizedArtCode
+{
+    None,
+    LevelUp,
+    GreatJob,
+    QuestComplete
+}

@@ -1,0 +1,6 @@
+public enum PathfinderStrategy
+{
+    Auto = 0,
+    AStar,
+    Instant
+}

@@ -1,0 +1,6 @@
+public enum PatientClass
+{
+    None,
+    Special,
+    Vip
+}

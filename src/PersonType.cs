@@ -1,0 +1,8 @@
+public enum PersonType
+{
+    None,
+    Doctor,
+    Nurse,
+    Handyman,
+    Patient
+}

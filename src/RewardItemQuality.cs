@@ -1,0 +1,5 @@
+public enum RewardItemQuality
+{
+    Regular,
+    Rare
+}

@@ -1,0 +1,48 @@
+/// <summary>
+/// Symptoms in SpecialSymptomManager's definition order. Saved as numbers and checked with
+/// IsSymptomValid on load; SpecialIllness sorts its symptoms by this value.
+/// </summary>
+public enum SpecialSymptomType
+{
+    None = 0,
+    Runny_Nose,
+    Vomiting,
+    Fatigue,
+    Headache,
+    Muscle_Pain,
+    Nausea,
+    Skin_Rash,
+    Fever,
+    Chills,
+    Sweating,
+    Virus,
+    Bacteria,
+    Iron_Deficiency,
+    Parasite,
+    Fungal_Infection,
+    High_Blood_Pressure,
+    Cough,
+    Swollen_Glands,
+    Sore_Throat,
+    Difficulty_Swallowing,
+    Hoarseness,
+    Rapid_Heartbeat,
+    Chest_Tightness,
+    Irregular_Heartbeat,
+    Shortness_of_Breath,
+    Difficulty_Breathing,
+    Wheezing,
+    Chest_Pain,
+    Throat_Cloud,
+    Chest_Cloud,
+    Abdomen_Cloud,
+    Abdominal_Pain,
+    Diarrhea,
+    Loss_of_Appetite,
+    Dizziness,
+    Panic,
+    Confusion,
+    Restlessnes,
+    Febrile_Seizure,
+    Hypothermia
+}

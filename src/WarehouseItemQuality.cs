@@ -1,0 +1,9 @@
+/// <summary>
+/// Gear rarity, lowest first.
+/// </summary>
+public enum WarehouseItemQuality
+{
+    RARE,
+    GOLD,
+    EPIC
+}

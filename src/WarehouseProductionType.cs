@@ -1,0 +1,6 @@
+public enum WarehouseProductionType
+{
+    Regular,
+    InstantBoosters,
+    TimedBoosters
+}
