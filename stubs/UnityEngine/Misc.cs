@@ -81,5 +81,6 @@ namespace UnityEngine
             public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
         }
         public static SocialPlatforms.ILocalUser localUser { get; } = new LocalUser();
+        public static void ShowAchievementsUI() { Debug.Log("Social: no achievements UI on this player"); }
     }
 }
