@@ -4,5 +4,8 @@
 public enum FloorPaintType
 {
     None = 0,
-    Basic
+    Basic,
+    Wood,
+    Marble,
+    Festive
 }

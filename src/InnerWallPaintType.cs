@@ -4,5 +4,8 @@
 public enum InnerWallPaintType
 {
     None = 0,
-    Basic
+    Basic,
+    Mint,
+    Wallpaper,
+    Festive
 }

@@ -4,5 +4,8 @@
 public enum OuterWallPaintType
 {
     None = 0,
-    Basic
+    Basic,
+    Brick,
+    Stone,
+    Festive
 }

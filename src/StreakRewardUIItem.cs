@@ -78,7 +78,7 @@ public class StreakRewardUIItem : MonoBehaviour
             rewardQuantity = DailyReward.ReputationReward;
             rewardSprite = ResourcesManager.Instance.HeartSprite;
         }
-        else if (DailyReward.ItemRewardType != NewspaperItemType.NONE)
+        else if (DailyReward.ItemRewardType != WarehouseItemType.NONE)
         {
             rewardQuantity = DailyReward.ItemCount;
             rewardSprite = WarehouseItemDefinition.GetItemSprite(DailyReward.ItemRewardType);

@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The Unity player's part: registers the scenes as code (Scenes.cs), loads the start scene, runs the
+/// player loop at a fixed step and reads commands from standard input (Commands.cs). Exits with 1 when
+/// game code threw (Unity logs such exceptions and goes on; here they fail the run).
+/// </summary>
+public static class Program
+{
+    public const float Step = 0.05f;
+
+    public static int Main(string[] args)
+    {
+        Scenes.Register();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+        Run(1f);
+        string line;
+        while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            if (line.Trim() == "quit") break;
+            try
+            {
+                Commands.Execute(line);
+                EngineLoop.Step(Step);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("> " + line + ": " + e.GetType().Name + ": " + e.Message);
+                return 2;
+            }
+        }
+        if (!EngineLoop.QuitRequested) Application.Quit();
+        Console.WriteLine("Quit after " + Time.time.ToString("0.0") + " s of game time; exceptions: " + EngineLoop.ExceptionCount);
+        return EngineLoop.ExceptionCount > 0 ? 1 : 0;
+    }
+
+    public static void Run(float seconds)
+    {
+        EngineLoop.Run(seconds, Step);
+    }
+}
