@@ -18,7 +18,7 @@ public class LocalLeaderboardPanel : MonoBehaviour
         // copy data from neighbour list
         List<PlayerContainer> playerList = new List<PlayerContainer>();
         playerList.AddRange(NeighbourRequestManager.Instance.CityNeighbours);
-        playerList.Add(PlayerContainer.PlayerToContainer());
+        playerList.Add(PlayerContainer.PlayerToContainer(false));
         
         // sort by reputation
         playerList.Sort(delegate (PlayerContainer l1, PlayerContainer l2) {

@@ -4,6 +4,7 @@ using TMPro;
 using DoozyUI;
 using System;
 using System.Collections.Generic;
+using static Warehouse;
 
 /// <summary>
 /// Panel for buying a block region. Refresh must run before any purchase call, since every query

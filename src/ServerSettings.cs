@@ -32,6 +32,8 @@ public class ServerSettings
     
     public static string GetWsUrl ()
     {
+        // HOSPITAL_SERVER_URL points the client at a server; without it, at the stand-in server on this machine.
+        return Environment.GetEnvironmentVariable("HOSPITAL_SERVER_URL") ?? "ws://127.0.0.1:8765/sockets";
         if (UsingProductionServer) {
             return "ws://" + ProductionServerIp + ":" + ProductionPort + "/sockets";
         } else {

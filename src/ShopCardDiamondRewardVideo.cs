@@ -101,7 +101,7 @@ public class ShopCardDiamondRewardVideo : ShopCard
             if ((bool)VFXManager.Instance)
             {
                 Vector3 screenCenter = CameraManager.Instance.GetScreenCenter();
-                VFXManager.Instance.CreateClaimParticles(screenCenter, ClaimVFXType.Diamond, diamondRewardAmount, addToRewardStack: false);
+                VFXManager.Instance.CreateClaimParticles(screenCenter, ClaimVFXType.Diamond, diamondRewardAmount, worldPos: false);
             }
             if ((bool)UIController.Instance && (bool)UIController.Instance.ShopUIController)
             {

@@ -78,7 +78,7 @@ namespace CanvasUI
                 //refresh the room stats ui to display new stats after equipping
                 this.RefreshRoomStats();
                 // increate the Achievement progress
-                AchievementsManager.Instance.AddProgress(AchievementType.EquipRooms, 0);
+                AchievementsManager.Instance.AddProgress(AchievementType.EquipRooms, 1);
             };
             // Runs once in Start; calling it again would add the same handlers a second time.
             for (int i = 0; i < this.EquipmentSlots.Length; i++)
