@@ -1,5 +1,5 @@
 // Stand-in for the remaining engine helpers the game touches: IMGUI style values, Social
-// (never signed in), the Android Java bridge (absent on this player), JsonUtility (over Newtonsoft.Json).
+// (never signed in), the Android Java bridge (no Java VM: calls do nothing), JsonUtility (over Newtonsoft.Json).
 using System;
 
 namespace UnityEngine
@@ -33,22 +33,30 @@ namespace UnityEngine
         public static T FromJson<T>(string json) { return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json); }
     }
 
+    // On this player there is no Java VM: the bridge answers every call with nothing, and says so once.
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { throw new NotSupportedException("No Java VM on this player: " + className); }
+        static bool told;
+        protected static void NoJavaVM(string what)
+        {
+            if (told) return;
+            told = true;
+            Debug.Log("No Java VM on this player: " + what + " and later Java calls do nothing");
+        }
+        public AndroidJavaObject(string className, params object[] args) { NoJavaVM(className); }
         protected AndroidJavaObject() { }
-        public void Call(string methodName, params object[] args) { throw new NotSupportedException("No Java VM on this player"); }
-        public T Call<T>(string methodName, params object[] args) { throw new NotSupportedException("No Java VM on this player"); }
-        public T Get<T>(string fieldName) { throw new NotSupportedException("No Java VM on this player"); }
+        public void Call(string methodName, params object[] args) { NoJavaVM(methodName); }
+        public T Call<T>(string methodName, params object[] args) { NoJavaVM(methodName); return default(T); }
+        public T Get<T>(string fieldName) { NoJavaVM(fieldName); return default(T); }
         public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) { throw new NotSupportedException("No Java VM on this player: " + className); }
-        public T CallStatic<T>(string methodName, params object[] args) { throw new NotSupportedException("No Java VM on this player"); }
-        public void CallStatic(string methodName, params object[] args) { throw new NotSupportedException("No Java VM on this player"); }
-        public T GetStatic<T>(string fieldName) { throw new NotSupportedException("No Java VM on this player"); }
-        public void SetStatic<T>(string fieldName, T value) { throw new NotSupportedException("No Java VM on this player"); }
+        public AndroidJavaClass(string className) { NoJavaVM(className); }
+        public T CallStatic<T>(string methodName, params object[] args) { NoJavaVM(methodName); return default(T); }
+        public void CallStatic(string methodName, params object[] args) { NoJavaVM(methodName); }
+        public T GetStatic<T>(string fieldName) { NoJavaVM(fieldName); return default(T); }
+        public void SetStatic<T>(string fieldName, T value) { NoJavaVM(fieldName); }
     }
     public static class AndroidJNI
     {
