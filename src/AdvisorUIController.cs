@@ -552,7 +552,7 @@ public class AdvisorUIController : MonoBehaviour
             Refresh();
         }
 
-        UIUtil.ShowHideUiElement(AdvisorListDrawer, flag, forceDisable: false);
+        UIUtil.ShowHideUiElement(AdvisorListDrawer, flag);
     }
 
     public void ShowGeneralAlerts()

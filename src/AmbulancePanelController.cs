@@ -235,20 +235,20 @@ public class AmbulancePanelController : MonoBehaviour
             return;
         }
 
-        UIUtil.ShowHideUiElement(BlackMask, flag, forceDisable: false);
+        UIUtil.ShowHideUiElement(BlackMask, flag);
 
         if(flag)
         {
             // Exactly one of the locked and contents panels is shown. This needs
             // HospitalLoadingFinished to have run, since it reads patientGenerator.
             bool isLocked = patientGenerator.IsGeneratorLocked();
-            UIUtil.ShowHideUiElement(LockedPanel, isLocked, forceDisable: false);
-            UIUtil.ShowHideUiElement(ContentsPanel, !isLocked, forceDisable: false);
+            UIUtil.ShowHideUiElement(LockedPanel, isLocked);
+            UIUtil.ShowHideUiElement(ContentsPanel, !isLocked);
         }
         else
         {
-            UIUtil.ShowHideUiElement(LockedPanel, false, forceDisable: false);
-            UIUtil.ShowHideUiElement(ContentsPanel, false, forceDisable: false);
+            UIUtil.ShowHideUiElement(LockedPanel, false);
+            UIUtil.ShowHideUiElement(ContentsPanel, false);
         }
 
         // The main side buttons are hidden while the panel is open and come back when it closes.

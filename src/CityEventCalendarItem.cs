@@ -165,10 +165,10 @@ public class CityEventCalendarItem : MonoBehaviour {
     void RefreshEventTimeLabels(DateTime start, DateTime end) {
         // The remaining-time string is built even before the start; it is only shown once start is
         // no longer in the future.
-        float timeLeftRemaining = TimeManager.GetSecondsUntil(end);
+        float timeLeftRemaining = (float)TimeManager.GetSecondsUntil(end);
         string timeLeftString = StringUtil.GetTimeString(timeLeftRemaining, true);
 
-        float timeUntilStart = TimeManager.GetSecondsUntil(start);
+        float timeUntilStart = (float)TimeManager.GetSecondsUntil(start);
         string startingString = StringUtil.GetTimeString(timeUntilStart, true);
 
         if(EventTimeLabel != null) {

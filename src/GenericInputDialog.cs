@@ -107,7 +107,7 @@ public class GenericInputDialog : MonoBehaviour
         string groanText = LocalizationManager.GetText("INFOMESSAGES_RESET_CONFIRM_TITLE");
         // Unity's Random.Range with ints excludes the upper bound, so the code is always six
         // digits from 100000 to 999998.
-        int randNum = Random.Range(100000, 999999);
+        int randNum = UnityEngine.Random.Range(100000, 999999);
         string infoText = string.Format(LocalizationManager.GetText("INFOMESSAGES_RESET_TYPECODE_TEXT"), randNum);
 
         Action<string> onConfirm = (string input) =>

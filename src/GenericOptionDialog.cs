@@ -29,7 +29,7 @@ public class GenericOptionDialog : UISingleton<GenericOptionDialog>
     /// <param name="hideOnAction">if set, hides dialog when an action is invoked</param>
     /// <param name="confirmBtnText">custom confirm button text</param>
     /// <param name="cancelBtnText">custom cancel button text</param>
-    public static void ShowDialog(string title, string info, Action onConfirm, Action onCancel, bool hideOnAction = true, string confirmBtnText = "", string cancelBtnText = "")
+    public static void ShowDialog(string title, string info, Action onConfirm, Action onCancel = null, bool hideOnAction = true, string confirmBtnText = "", string cancelBtnText = "")
     {
         // Without a scene instance the call is silently dropped, so neither callback will ever
         // run.

@@ -30,6 +30,6 @@ public class LanguageSelectButton : MonoBehaviour
 		LocalizationManager.CurrentLanguage = ButtonLanguage;
 		// The scene is reloaded so every text and localized sprite gets loaded again for the new
 		// language.
-		GameLoopController.Instance.CloseHospitalSceneAndReload(showLoadingScreen: true);
+		GameLoopController.Instance.CloseHospitalSceneAndReload();
 	}
 }

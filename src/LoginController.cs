@@ -91,7 +91,7 @@ public class LoginController
 
         if (showPopup)
         {
-            GenericAdvisorDialog.Instance.ShowDialog(LocalizationManager.GetText("INFOMESSAGES_INFO_LINKING_GOOGLE_TEXT"), LocalizationManager.GetText("CONFIRMATION_OK"), OnLinkGoogleAccountHandler);
+            GenericAdvisorDialog.Instance.ShowDialog(LocalizationManager.GetText("INFOMESSAGES_INFO_LINKING_GOOGLE_TEXT"), LocalizationManager.GetText("CONFIRMATION_OK"), OnLinkGoogleAccountHandler, GenericAdvisorDialog.PrNeutral);
         }
         else if (tryLogin)
         {

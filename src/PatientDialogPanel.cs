@@ -170,7 +170,7 @@ public class PatientDialogPanel : MonoBehaviour
 			return;
 		}
 
-		string dialogText = currentDialog.GetReason ();
+		string dialogText = currentDialog.GetReason (currentPatient);
 
 		if (DialogReasonText != null)
 		{

@@ -47,12 +47,12 @@ public class PlayerStatsManager
     public static void PatientCured(Patient patient, bool success)
     {
         // A null patient is ignored, and an unsuccessful cure adds to no counter.
-        if (patient) {
+        if (patient != null) {
             if (success) {
                 currentPlayerStats.PatientCured(patient);
             }
 
-            if (patient.Illness) {
+            if (patient.Illness != null) {
                 var stats = GetIllnessStats(patient.Illness.IllnessType);
                 if (stats != null) {
                     if (success) {
@@ -65,7 +65,7 @@ public class PlayerStatsManager
 
     public static void PatientDied(Patient patient)
     {
-        if (!patient || !patient.Illness) {
+        if (patient == null || patient.Illness == null) {
             return;
         }
 
@@ -78,7 +78,7 @@ public class PlayerStatsManager
 
     public static void PatientAdmitted(Patient patient)
     {
-        if (!patient || !patient.Illness) {
+        if (patient == null || patient.Illness == null) {
             return;
         }
 

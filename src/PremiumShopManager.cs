@@ -354,7 +354,7 @@ public class PremiumShopManager
 		{
 			// An immediate save right after crediting keeps the diamonds from being lost if the
 			// app closes before the next autosave.
-			GameLoopController.Instance.AutoSaveGame(saveInventory: true, immediateSave: true);
+			GameLoopController.Instance.AutoSaveGame();
 		}
 
 		RefreshShopUI();
@@ -370,7 +370,7 @@ public class PremiumShopManager
 		FabricAnswersManager.LogPurchaseEvent(priceValue, package.IapName, currencyCode, true);
 		FacebookManager.LogFBPurchaseEvent(package.Price, priceValue, package.IapName, currencyCode, true);
 		
-		AnalyticsManager.SendUnityAnalytics("IAPurchase");
+		AnalyticsManager.SendUnityAnalytics("IAPurchase", null);
 		
 		Dictionary<string, string> appsFlyerAttribute = new Dictionary<string, string>
 		{

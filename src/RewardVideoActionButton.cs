@@ -115,7 +115,7 @@ public abstract class RewardVideoActionButton : MonoBehaviour
             if (status) // update label if shown
             {
                 string label = LocalizationManager.GetText("RV_NEXT_RV_TIME_TEXT");
-                string time = StringUtil.GetTimeString(TimeManager.GetSecondsUntil(MobusiImplementation.Instance.NextRvTime));
+                string time = StringUtil.GetTimeString((float)TimeManager.GetSecondsUntil(MobusiImplementation.Instance.NextRvTime));
                 label = string.Format(label, time);
 
                 NextRvTimerLabel.text = label;

@@ -139,7 +139,7 @@ public class ShopCardDiamondRewardVideo : ShopCard
             if (flag)
             {
                 string text = LocalizationManager.GetText("RV_NEXT_RV_TIME_TEXT");
-                string timeLeftString = StringUtil.GetTimeString((float)TimeManager.GetSecondsUntil(MobusiImplementation.Instance.NextRvTime), showDays: false);
+                string timeLeftString = StringUtil.GetTimeString((float)TimeManager.GetSecondsUntil(MobusiImplementation.Instance.NextRvTime));
                 text = string.Format(text, timeLeftString);
                 NextRvTimerLabel.text = text;
             }

@@ -114,7 +114,7 @@ public class ShopCardGiftBox : ShopCard
 		string format = LocalizationManager.GetText("DIALOG_PURCHASE_X_FOR_Y_TEXT");
 		// Fills the purchase text as quantity 1, the box name, the price and the currency icon.
 		string message = string.Format(format, 1, GetName(), price, text2);
-		GenericOptionDialog.ShowDialog(LocalizationManager.GetText("DIALOG_CONFIRM_PURCHASE_TEXT"), message, confirmAction, null, confirmThemed: true, "", "");
+		GenericOptionDialog.ShowDialog(LocalizationManager.GetText("DIALOG_CONFIRM_PURCHASE_TEXT"), message, confirmAction, null, true, "", "");
 		return true;
 	}
 

@@ -79,7 +79,7 @@ public class ShopCardMoneyPackage : ShopCard
 		string format = LocalizationManager.GetText("DIALOG_PURCHASE_X_FOR_Y_TEXT");
 		// Format arguments: coin amount, coin icon, diamond price, diamond icon.
 		string message = string.Format(format, PremiumShopManager.GetMoneyValue(level, coinPackage.Price), UIUtil.GetInlineIcon(UIUtil.IconType.Coin), coinPackage.Price, UIUtil.GetInlineIcon(UIUtil.IconType.Diamond));
-		GenericOptionDialog.ShowDialog(LocalizationManager.GetText("DIALOG_CONFIRM_PURCHASE_TEXT"), message, confirmAction, null, confirmThemed: true, "", "");
+		GenericOptionDialog.ShowDialog(LocalizationManager.GetText("DIALOG_CONFIRM_PURCHASE_TEXT"), message, confirmAction, null, true, "", "");
 		return true;
 	}
 

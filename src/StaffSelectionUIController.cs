@@ -128,7 +128,7 @@ public class StaffSelectionUIController : MonoBehaviour
 	       initialized = true;
         }
 
-        public void Refresh(int index)
+        public void Refresh(int index = 0)
         {
 	        if (!initialized)
 	        {
