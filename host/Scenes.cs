@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -12,19 +13,71 @@ public static class Scenes
     public static void Register()
     {
         SceneManager.RegisterScene(StartScene, BuildStart);
-        SceneManager.RegisterScene("loginscene", BuildLogin);
-        SceneManager.RegisterScene("gridscene", BuildGrid);
+        SceneManager.RegisterScene(SceneController.LoginSceneName, BuildLogin);
+        SceneManager.RegisterScene(SceneController.GameSceneName, BuildGrid);
     }
 
+    /// <summary>
+    /// The start scene: the services that live through every scene, and the start-up script with the
+    /// analytics object it creates on a first launch.
+    /// </summary>
     static void BuildStart()
     {
+        var services = new GameObject("Services");
+        services.AddComponent<UnityMainThreadDispatcher>();
+        services.AddComponent<WebSocketCommunicator>();
+        Wiring.Create<AudioManager>("AudioManager");
+        Wiring.Create<MobusiImplementation>("MobusiImplementation");
+        var start = Wiring.Create<StartSceneManager>("StartSceneManager");
+        var analytics = EngineLoop.MakeAsset(new GameObject("AlleTroAnalytics"));
+        analytics.AddComponent<AlleTro.Analytics.Analytics>();
+        start.AlleTroAnalyticsPrefab = analytics;
     }
 
     static void BuildLogin()
     {
+        Wiring.Create<LoginUIController>("LoginUIController");
+        Wiring.Panel<GenericAdvisorDialog>("GenericAdvisorDialog");
     }
 
+    /// <summary>
+    /// The hospital scene: the simulation and its managers, the camera, and the UI with every panel
+    /// its controllers point to.
+    /// </summary>
     static void BuildGrid()
     {
+        new GameObject("Pooled objects");
+        var camera = new GameObject("Main Camera");
+        camera.AddComponent<Camera>();
+        Wiring.Create<CameraManager>("CameraManager");
+        Wiring.Create<Hospital>("Hospital");
+        Wiring.Create<GameController>("GameController");
+        Wiring.Create<InputManager>("InputManager");
+        Wiring.Create<HospitalEnvironmentManager>("HospitalEnvironmentManager");
+        Wiring.Create<VFXManager>("VFXManager");
+        Wiring.Panel<GenericAdvisorDialog>("GenericAdvisorDialog");
+        Wiring.Create<UISingletonManager>("UISingletonManager");
+        Wiring.Create<UIController>("UIController");
+        Wiring.Create<GameLoopController>("GameLoopController");
+        BuildTutorials();
+    }
+
+    /// <summary>
+    /// The guided tutorials as Tutorial Master holds them: one frame per text key, the frames' events
+    /// going to TutorialManager.
+    /// </summary>
+    static void BuildTutorials()
+    {
+        var tutorials = new GameObject("TutorialMaster").AddComponent<TutorialMasterScript>();
+        foreach (var tutorial in LocalizationKeys.TutorialKeys.OrderBy(t => t.Key))
+        {
+            var entry = new TutorialMasterScript.tutorialClass { name = "Tutorial " + tutorial.Key };
+            foreach (var key in tutorial.Value)
+                entry.myFrames.Add(new TutorialMasterScript.frameClass { name = key });
+            tutorials.myTutorials.Add(entry);
+        }
+        tutorials.OnTutorialStart.AddListener(() => TutorialManager.Instance.TutorialStarted());
+        tutorials.OnTutorialEnd.AddListener(() => TutorialManager.Instance.TutorialFinished());
+        tutorials.OnFrameStart.AddListener(() => TutorialManager.Instance.TutorialFrameStarted());
     }
 }

@@ -23,9 +23,25 @@ public static class Wiring
         return (T)Create(typeof(T), name, parent, 0, false);
     }
 
-    public static GameObject Root(string name)
+    /// <summary>An asset (a prefab): out of the scene, to be copied with Instantiate.</summary>
+    public static Component Prefab(Type type, string name)
     {
-        return new GameObject(name);
+        return Create(type, name, null, 0, true);
+    }
+
+    /// <summary>A Doozy panel: the component with a UIElement of that name on its object.</summary>
+    public static T Panel<T>(string elementName, Transform parent = null) where T : Component
+    {
+        var component = Create<T>(elementName, parent);
+        Element(component.gameObject, elementName);
+        return component;
+    }
+
+    public static DoozyUI.UIElement Element(GameObject go, string elementName)
+    {
+        var element = go.GetComponent<DoozyUI.UIElement>() ?? go.AddComponent<DoozyUI.UIElement>();
+        element.elementName = elementName;
+        return element;
     }
 
     static Component Create(Type type, string name, Transform parent, int depth, bool asset)
@@ -54,6 +70,7 @@ public static class Wiring
     public static void Fill(Component component, int depth = 0)
     {
         if (component.GetType().Assembly != game) return;
+        var parent = Panels.ContentParent(component, !EngineLoop.IsAsset(component.gameObject));
         for (var t = component.GetType(); t != null && t.Assembly == game; t = t.BaseType)
         {
             foreach (var f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
@@ -62,7 +79,7 @@ public static class Wiring
                 if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                 if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.GetCustomAttribute<HideInInspector>() != null) continue;
                 if (f.GetValue(component) != null) continue;
-                var value = Make(f.FieldType, f.Name, component.transform, depth + 1);
+                var value = Make(f.FieldType, f.Name, parent, depth + 1);
                 if (value != null) f.SetValue(component, value);
             }
         }

@@ -174,8 +174,43 @@ public class Hospital : MonoBehaviour
         ClearHospitalObjects();
         GridManager.Instance.DestroyGrid();
         PlayerStatsManager.Init();
+        InitManagers();
         GridManager.Instance.CreateGrid();
         ownHospitalShown = !GameStateManager.IsVisitingHospital;
+    }
+
+    /// <summary>
+    /// Every manager of a hospital's state starts empty before a hospital is loaded into it; the
+    /// loaded container then fills them.
+    /// </summary>
+    private static void InitManagers()
+    {
+        Warehouse.InitPlayerWarehouse();
+        WarehouseDailyStore.Instance.Clear();
+        DailyLoginManager.Instance.Clear();
+        AchievementsManager.Instance.Clear();
+        GiftManager.Instance.Init();
+        IllnessManager.Init();
+        SpecialSymptomManager.Init();
+        QuestManager.Init();
+        ResearchCraftManager.Instance.Init();
+        BlueprintStore.Instance.Init();
+        CityPatientGroupManager.Instance.Init();
+        CityEventManager.Init();
+        PatientCommentManager.Instance.Init();
+        PatientThoughtManager.Instance.Init();
+        PatientThoughtDisplayManager.Instance.Init();
+        TutorialManager.Instance.Init();
+        GeneralTipManager.Init();
+        AnalyticsManager.Init();
+        if (VFXManager.Instance != null)
+        {
+            VFXManager.Instance.Init();
+        }
+        if (AudioManager.Instance != null)
+        {
+            AudioManager.Instance.Init();
+        }
     }
 
     /// <summary>

@@ -1,12 +1,13 @@
 /// <summary>
 /// Saved as a number in PropContainer.Prp, in the order PropDefinition registers the props. Invalid
-/// must stay 0: PropContainer clears its prop_type field to Invalid so that DefaultValueHandling.Ignore
-/// leaves it out of the JSON.
+/// must be 0: PropContainer clears its prop_type field to Invalid so that DefaultValueHandling.Ignore
+/// leaves it out of the JSON. It names no prop of its own, since every value needs a definition
+/// (PooledResourceManager sizes a model pool for each).
 /// </summary>
 public enum PropType
 {
-    Invalid = 0,
-    VendingMachine,
+    VendingMachine = 0,
+    Invalid = VendingMachine,
     WaitingBench,
     Statue,
     LobbyDesk,

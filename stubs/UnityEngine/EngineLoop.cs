@@ -39,6 +39,8 @@ namespace UnityEngine
             foreach (var go in gameObjects.ToArray()) if (!go.isDestroyed && !go.transform.root.gameObject.isAsset) yield return go;
         }
 
+        public static bool IsAsset(GameObject go) { return go.transform.root.gameObject.isAsset; }
+
         /// <summary>Marks a GameObject tree as an asset (a prefab): it is out of the scene, gets no messages and survives scene loads.</summary>
         public static GameObject MakeAsset(GameObject go)
         {

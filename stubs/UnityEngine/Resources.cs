@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.Resources: text assets are read from the Resources/ folder beside the
 // program (any file extension); anything else is a blank placeholder of the asked type (a component
-// type comes on a new inactive GameObject), the same one for the same path.
+// type comes on a new inactive GameObject), the same one for the same path (LoadAll of a folder
+// gives one); or the asset
+// that the host's AssetProvider makes for that path.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +12,10 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<(string, Type), Object> placeholders = new Dictionary<(string, Type), Object>();
+        static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
+
+        /// <summary>Host hook: makes the asset (a prefab) for a path, or null where it has none; asked once a path.</summary>
+        public static Func<string, Object> AssetProvider;
 
         static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
@@ -29,6 +35,13 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
         {
+            if (!registered.TryGetValue(path, out var asset) && AssetProvider != null)
+                asset = registered[path] = AssetProvider(path);
+            if (asset != null)
+            {
+                if (type.IsInstanceOfType(asset)) return asset;
+                if (asset is GameObject prefab && typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
+            }
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
                 var text = LoadText(path);
@@ -66,6 +79,8 @@ namespace UnityEngine
             if ((type == typeof(TextAsset) || type == typeof(Object)) && Directory.Exists(dir))
                 foreach (var f in Directory.GetFiles(dir))
                     list.Add(new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileNameWithoutExtension(f) });
+            else if (type != typeof(TextAsset) && type != typeof(Object))
+                list.Add(Load(path, type));
             return list.ToArray();
         }
 

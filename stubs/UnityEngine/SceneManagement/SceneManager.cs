@@ -17,6 +17,7 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded { get { return name != null; } }
         public bool IsValid() { return name != null; }
         public string path { get { return name; } }
+        public override string ToString() { return name ?? "(no scene)"; }
     }
 
     public static class SceneManager

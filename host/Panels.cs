@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using DoozyUI;
+
+/// <summary>
+/// The Doozy panels of the game's screens, hidden when the scene starts as the editor set them up:
+/// a screen that shows itself through its own UIElement carries one; a screen that shows named
+/// elements gets those elements as children, its contents under the first of them.
+/// </summary>
+public static class Panels
+{
+    static readonly HashSet<string> selfShown = new HashSet<string>
+    {
+        "BeautyLevelDialog", "BeautyLevelsListPanel", "BlueprintStoreUIPanel", "CityEventCalendarPanel", "CityEventLeaderboardList",
+        "CityEventPanel", "CityEventRewardsOpeningPanel", "ConnectionLossDialog", "CraftingGuessUIController", "EquippableItemsListPanel",
+        "FacebookFriendList", "FeedbackDialog", "GenericAdvisorDialog", "GenericInputDialog", "GenericOptionDialog", "GlobalEffectsUIController",
+        "GlobalInstantBoostUIPanel", "GlobalLeaderboardList", "LeaderboardPanel", "LeagueUIManager", "ManualCureDecisionPanel",
+        "ManualCureDiagnosisResultsPanel", "ManualCureFinishPanel", "PatientInfoController", "PatientOverviewUIController", "PlayerLevelDialog",
+        "PremiumSalePaintPackPopup", "PremiumSalePurchaseDialog", "ReputationLevelDialog", "ResearchItemInfoPanel", "ResearchSuccessPanel",
+        "ResearchTreePanel", "ResearchUIController", "WarehouseUIController",
+    };
+
+    static readonly Dictionary<string, string[]> namedElements = new Dictionary<string, string[]>
+    {
+        { "DailyStreakRewardsUIPanel", new[] { "daily_streak", "daily_streak_mask" } },
+        { "LevelUpUIController", new[] { "levelup_unlocked_items", "levelup_black_mask", "levelup_confirm_button", "levelup_title_big", "levelup_top_text" } },
+        { "ManualCureUIController", new[] { "manual_cure_panel", "manual_cure_black_mask" } },
+        { "PaintShopUIPanel", new[] { "paint_shop_cards", "paint_shop_bg", "paint_shop_locked_panel", "paint_shop_title" } },
+        { "PatientDialogPanel", new[] { "patient_dialog_panel", "patient_dialog_mask", "patient_dialog_rewards" } },
+        { "PatientLibraryPanel", new[] { "patient_library", "patient_library_mask", "patient_library_selected_card" } },
+        { "PatientUnlockedPopupUI", new[] { "patient_popup_panel", "patient_popup_mask" } },
+        { "PurchaseBlockPanel", new[] { "block_cards", "block_black_mask" } },
+        { "QuestUIController", new[] { "quest_panel", "quest_black_bg" } },
+        { "ReputationLevelUpUIController", new[] { "repup_panel", "repup_mask" } },
+        { "RoomUpgradeUIController", new[] { "upgrade_simple", "upgrade_simple_mask" } },
+        { "SettingsUIController", new[] { "settings_screen", "settings_mask", "settings_ui" } },
+        { "ShopUIController", new[] { "shop_bg", "shop_mask", "shop_side_buttons", "shop_cards_premium", "shop_cards_prop", "shop_cards_prop_submenu", "shop_cards_room", "shop_tabs_prop", "shop_tabs_room" } },
+        { "StaffHiringUIController", new[] { "hiring_list_panel", "hiring_list_mask" } },
+        { "StaffInfoUIController", new[] { "staff_info_ui" } },
+        { "StaffPanelController", new[] { "staff_overview_list_dialog", "staff_list_mask" } },
+        { "StaffSelectionUIController", new[] { "staff_selection", "staff_selection_mask" } },
+        { "WarehouseShopUIController", new[] { "warehouse_store_main", "warehouse_store_mask", "warehouse_production_panel" } },
+    };
+
+    /// <summary>Where the serialized contents of a screen go: its own object, or its first named element.</summary>
+    public static Transform ContentParent(Component screen, bool hideAtStart)
+    {
+        string typeName = screen.GetType().Name;
+        if (selfShown.Contains(typeName))
+        {
+            var own = Wiring.Element(screen.gameObject, typeName);
+            if (hideAtStart) Startup.HideAtStart(own);
+            return screen.transform;
+        }
+        string[] names;
+        if (!namedElements.TryGetValue(typeName, out names))
+            return screen.transform;
+        Transform first = null;
+        foreach (var name in names)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(screen.transform, false);
+            var element = Wiring.Element(go, name);
+            if (hideAtStart) Startup.HideAtStart(element);
+            if (first == null) first = go.transform;
+        }
+        return first;
+    }
+}
+
+/// <summary>
+/// Runs once the scene has woken: hides the panels that start hidden, as Doozy does for elements
+/// set to start hidden.
+/// </summary>
+public class Startup : MonoBehaviour
+{
+    static readonly List<UIElement> toHide = new List<UIElement>();
+
+    public static void HideAtStart(UIElement element)
+    {
+        toHide.Add(element);
+        if (UnityEngine.Object.FindObjectOfType<Startup>() == null) new GameObject("Startup").AddComponent<Startup>();
+    }
+
+    void Start()
+    {
+        foreach (var element in toHide)
+            if (element != null) element.Hide(true);
+        toHide.Clear();
+        Destroy(gameObject);
+    }
+}
