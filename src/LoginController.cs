@@ -68,6 +68,7 @@ public class LoginController
 
         LocalizationManager.LoadSavedLanguage();
         AnalyticsManager.InitLoginState();
+        TimeManager.Init();
 
         AnalyticsManager.SendAppsFlyerAnalytics("af_open");
 
@@ -152,7 +153,7 @@ public class LoginController
             hospitalToLoad = GetLocalSavedHospital();
             playerToLoad = GetLocalSavedPlayer();
             lifetimeStats = GetLocalSavedLifetimeStats();
-            timeSpentAway = serverData != null ? GetLocalTimeSpentAway(serverData.CurrentUtc) : GetLocalTimeSpentAway(0);
+            timeSpentAway = serverData != null ? GetLocalTimeSpentAway(serverData.CurrentUtc) : GetLocalTimeSpentAway(TimeManager.DateTimeToUnixTimeStamp(DateTime.UtcNow));
             serverUtc = serverData?.CurrentUtc ?? 0;
         }
         else if (serverData != null)
