@@ -13,7 +13,7 @@ public static class Program
     public static int Main(string[] args)
     {
         Scenes.Register();
-        Resources.AssetProvider = Assets.Provide;
+        Resources.AssetProvider = Prefabs.Provide;
         UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         Run(1f);
         string line;

@@ -351,11 +351,13 @@ namespace UnityEngine
             QuitRequested = true;
         }
 
-        /// <summary>Destroys every object and resets time and state (for a new run in the same process).</summary>
+        /// <summary>Destroys every scene object and resets time and state, as a new run of the program
+        /// would; assets (prefabs) stay loaded.</summary>
         public static void Reset()
         {
-            foreach (var go in gameObjects.ToArray()) if (go.transform.parent == null) DestroyTree(go);
-            gameObjects.Clear(); behaviours.Clear(); destroyQueue.Clear(); delayedDestroys.Clear(); pendingRefresh.Clear();
+            foreach (var go in gameObjects.ToArray()) if (go.transform.parent == null && !go.isAsset) DestroyTree(go);
+            gameObjects.RemoveAll(go => go.isDestroyed || !go.transform.root.gameObject.isAsset);
+            behaviours.Clear(); destroyQueue.Clear(); delayedDestroys.Clear(); pendingRefresh.Clear();
             suspendDepth = 0; fixedAccumulator = 0f; ExceptionCount = 0; QuitRequested = false;
             Time.Reset();
             SceneManager.Reset();

@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 /// filled like a scene's, and a list item or card a button to tap. Models carry only their pool
 /// component, sounds and materials are blank; there is no art.
 /// </summary>
-public static class Assets
+public static class Prefabs
 {
     static readonly Dictionary<string, Type> prefabs = new Dictionary<string, Type>
     {

@@ -1,0 +1,45 @@
+using Xunit;
+
+public class HospitalTests : GameTest
+{
+    [Fact]
+    public void TheAutosavedHospitalComesBackAfterARestartWithTheTimeAway()
+    {
+        StartGame();
+        LocalLogin();
+        string name = PlayerProfile.CurrentPlayer.Name;
+        PlayerProfile.CurrentPlayer.Pay(1000, Currency.Regular);
+        long money = PlayerProfile.CurrentPlayer.Money;
+        Program.Run(30f);
+
+        Restart();
+        long anHourAgo = TimeManager.DateTimeToUnixTimeStamp(System.DateTime.UtcNow) - 3600;
+        PlayerPrefsManager.SetLocalLogoutTimestamp(anHourAgo.ToString());
+        LocalLogin();
+        Assert.Equal(name, PlayerProfile.CurrentPlayer.Name);
+        Assert.Equal(money, PlayerProfile.CurrentPlayer.Money);
+        Assert.Equal(2, RoomManager.PlacedRooms.Count);
+        Assert.InRange(HospitalTimeSimulator.GetSecondsToSimulate(), 3599f, 3700f);
+    }
+
+    [Fact]
+    public void BuyingABlockRegionTakesItsPriceAndOpensItsBlocks()
+    {
+        StartGame();
+        LocalLogin();
+        var blocks = BlockManager.Instance;
+        Assert.False(blocks.IsBlockRegionLevelUnlocked(1));
+        PurchaseBlockPanel.Instance.Refresh(1);
+        PurchaseBlockPanel.Instance.PurchaseButtonClicked();
+        Assert.All(blocks.GetBlocksInRegion(1), b => Assert.False(b.IsOpen));
+
+        PlayerProfile.CurrentPlayer.ReceiveExp(20000);
+        long money = PlayerProfile.CurrentPlayer.Money;
+        int price = blocks.GetBlockRegionPrice(1);
+        PurchaseBlockPanel.Instance.Refresh(1);
+        PurchaseBlockPanel.Instance.PurchaseButtonClicked();
+        Assert.Equal(money - price, PlayerProfile.CurrentPlayer.Money);
+        Assert.All(blocks.GetBlocksInRegion(1), b => Assert.True(b.IsOpen));
+        Assert.False(blocks.PurchaseBlockRegion(1));
+    }
+}

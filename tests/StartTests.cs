@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void TheStartSceneLeadsToLoginAndLocalPlayLoadsANewHospital()
+    {
+        StartGame();
+        Assert.Equal(SceneController.LoginSceneName, SceneManager.GetActiveScene().name);
+        LocalLogin();
+        Assert.True(GameStateManager.LocalPlay);
+        Assert.Equal(2, RoomManager.PlacedRooms.Count);
+        Program.Run(20f);
+        Assert.True(PersonManager.PatientCount > 0);
+    }
+
+    [Fact]
+    public void LocalResetClearsTheSaveOnlyOnTheSecondTap()
+    {
+        StartGame();
+        var login = Live<LoginUIController>();
+        login.LocalResetButtonClicked();
+        Assert.False(PlayerPrefsManager.LocalSaveExists());
+
+        LocalLogin();
+        Restart();
+        Assert.True(PlayerPrefsManager.LocalSaveExists());
+        login = Live<LoginUIController>();
+        login.LocalResetButtonClicked();
+        Assert.True(PlayerPrefsManager.LocalSaveExists());
+        login.LocalResetButtonClicked();
+        Assert.False(PlayerPrefsManager.LocalSaveExists());
+    }
+}
