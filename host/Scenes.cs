@@ -56,10 +56,28 @@ public static class Scenes
         Wiring.Create<HospitalEnvironmentManager>("HospitalEnvironmentManager");
         Wiring.Create<VFXManager>("VFXManager");
         Wiring.Panel<GenericAdvisorDialog>("GenericAdvisorDialog");
-        Wiring.Create<UISingletonManager>("UISingletonManager");
-        Wiring.Create<UIController>("UIController");
+        AddLanguageButtons(Wiring.Create<UISingletonManager>("UISingletonManager").SettingsUIPrefab);
+        var ui = Wiring.Create<UIController>("UIController");
+        // The info message shows its text in a child label.
+        new GameObject("info_text", typeof(TMPro.TextMeshProUGUI)).transform.SetParent(ui.GeneralInfoMessage.transform, false);
         Wiring.Create<GameLoopController>("GameLoopController");
         BuildTutorials();
+    }
+
+    /// <summary>
+    /// The settings screen's languages tab: a button per language, with its label as a child.
+    /// </summary>
+    static void AddLanguageButtons(SettingsUIController settings)
+    {
+        var tab = new GameObject("settings_languages_tab").transform;
+        tab.SetParent(settings.transform.Find("settings_screen") ?? settings.transform, false);
+        foreach (LanguageType language in System.Enum.GetValues(typeof(LanguageType)))
+        {
+            var button = new GameObject("language_" + language, typeof(UnityEngine.UI.Button));
+            button.transform.SetParent(tab, false);
+            button.AddComponent<LanguageSelectButton>().ButtonLanguage = language;
+            new GameObject("Label", typeof(TMPro.TextMeshProUGUI)).transform.SetParent(button.transform, false);
+        }
     }
 
     /// <summary>

@@ -50,6 +50,8 @@ public static class Wiring
         if (asset) EngineLoop.MakeAsset(go);
         if (parent != null) go.transform.SetParent(parent, false);
         var component = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.AddComponent(type);
+        // Doozy shows and hides by name: each element gets its own, as the editor named them.
+        if (component is DoozyUI.UIElement element && element.elementName == "") element.elementName = name;
         Fill(component, depth);
         return component;
     }

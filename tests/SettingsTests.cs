@@ -1,0 +1,159 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class SettingsTests : GameTest
+{
+    static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+    }
+
+    static SettingsUIController OpenSettings()
+    {
+        SettingsUIController.Instance.SettingsButtonClicked();
+        return SettingsUIController.Instance;
+    }
+
+    [Fact]
+    public void TheSettingsTogglesShowTheirStateAndPersistAcrossARestart()
+    {
+        StartGame();
+        LocalLogin();
+        var settings = OpenSettings();
+        Assert.Equal("Settings", settings.TitleLabel.text);
+        Assert.Equal("Music: On", settings.MusicInfoLabel.text);
+
+        settings.ToggleMusicButtonClicked();
+        settings.ToggleSoundButtonClicked();
+        settings.ToggleTipsButtonClicked();
+        Assert.Equal("Music: Off", settings.MusicInfoLabel.text);
+        Assert.Equal("Sound effects: Off", settings.SoundFxInfoLabel.text);
+        Assert.Equal("Tips: Off", settings.TipsEnabledLabel.text);
+
+        Restart();
+        LocalLogin();
+        Assert.True(AudioManager.MusicMuted);
+        Assert.True(AudioManager.SoundFxMuted);
+        Assert.False(GeneralTipManager.TipsEnabled);
+        Assert.Equal("Tips: Off", OpenSettings().TipsEnabledLabel.text);
+    }
+
+    [Fact]
+    public void ALanguageButtonReloadsTheGameInThatLanguage()
+    {
+        StartGame();
+        LocalLogin();
+        OpenSettings();
+        Frames(1);
+        var german = Object.FindObjectsOfType<LanguageSelectButton>(true).Single(b => b.ButtonLanguage == LanguageType.German);
+        Assert.Equal("German", german.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+
+        german.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Program.Run(2f);
+        Assert.Equal(SceneController.LoginSceneName, SceneManager.GetActiveScene().name);
+        LocalLogin();
+        Assert.Equal(LanguageType.German, LocalizationManager.CurrentLanguage);
+        Assert.Equal("de", PlayerPrefsManager.GetLanguage());
+        var settings = OpenSettings();
+        Assert.Equal("Einstellungen", settings.TitleLabel.text);
+        Assert.Equal("Musik: An", settings.MusicInfoLabel.text);
+    }
+
+    [Fact]
+    public void TheLogoutButtonGoesBackToTheLoginScreen()
+    {
+        StartGame();
+        LocalLogin();
+        OpenSettings().LogoutButtonClicked();
+        Program.Run(2f);
+        Assert.Equal(SceneController.LoginSceneName, SceneManager.GetActiveScene().name);
+        LocalLogin();
+    }
+
+    [Fact]
+    public void LosingFocusSchedulesRemindersAndRegainingItCancelsThem()
+    {
+        StartGame();
+        LocalLogin();
+        var log = new List<string>();
+        Application.LogCallback record = (text, stack, type) => log.Add(text);
+        Application.logMessageReceived += record;
+        try
+        {
+            EngineLoop.SendToAll("OnApplicationFocus", false);
+            Assert.Contains("Notification 1 in 86400s: Your hospital - Your patients need you! Come back to your hospital.", log);
+            Assert.Contains("Notification 4 in 14400s: Your hospital - Your hospital has earned coins. Come and collect them!", log);
+            Assert.DoesNotContain(log, l => l.Contains("@"));
+
+            log.Clear();
+            EngineLoop.SendToAll("OnApplicationFocus", true);
+            Assert.Contains("Notifications cancelled", log);
+        }
+        finally
+        {
+            Application.logMessageReceived -= record;
+        }
+    }
+
+    [Fact]
+    public void RatingFromTheSettingsGivesDiamondsWhenThePlayerComesBack()
+    {
+        StartGame();
+        LocalLogin();
+        long diamonds = PlayerProfile.CurrentPlayer.PremiumMoney;
+        OpenSettings().RateUsButtonClicked();
+        Assert.True(PlayerPrefsManager.GetHasPlayerRatedGame());
+
+        EngineLoop.SendToAll("OnApplicationFocus", false);
+        EngineLoop.SendToAll("OnApplicationFocus", true);
+        Assert.Equal(diamonds + 2, PlayerProfile.CurrentPlayer.PremiumMoney);
+        Assert.False(RateGameUIController.PlayerSentToRate);
+        Assert.Equal("Thank you for rating us! Here are some diamonds.", GenericAdvisorDialog.Instance.InfoText.text);
+    }
+
+    [Fact]
+    public void DecliningTheRatingAsksForFeedbackAndThanksForIt()
+    {
+        StartGame();
+        LocalLogin();
+        TutorialManager.Instance.SkipAllTutorials();
+        Assert.False(RateGameUIController.Instance.TryShowDialog());
+        PlayerProfile.CurrentPlayer.ReceiveExp(20000);
+        Assert.True(RateGameUIController.Instance.TryShowDialog());
+        Assert.Equal("Enjoying the game?", GenericOptionDialog.Instance.TitleText.text);
+
+        GenericOptionDialog.Instance.OnCancelClick();
+        var feedback = UIController.Instance.FeedbackDialog;
+        Assert.True(feedback.IsVisible());
+        Frames(1);
+        Assert.Equal("Tell us what we could do better.", Field<TMPro.TextMeshProUGUI>(feedback, "FeebackInfoText").text);
+
+        Field<TMPro.TMP_InputField>(feedback, "FeedbackInputField").text = "More rooms please";
+        feedback.OnConfirmButtonClick();
+        Assert.Equal("Thank you for your feedback!", UIController.Instance.GeneralInfoMessage.GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text);
+        Assert.False(feedback.IsVisible());
+        Assert.False(RateGameUIController.Instance.TryShowDialog());
+    }
+
+    [Fact]
+    public void DictionariesAnswerKeysMarkMissingOnesAndSwitchWithTheLanguage()
+    {
+        Assert.True(LocalizationManager.LoadLanguage(LanguageType.English));
+        Assert.Equal("Music", LocalizationManager.GetText("SETTINGS_UI_MUSIC_TEXT"));
+        Assert.Equal("Your hospital", LocalizationManager.GetText("NOTIFICATIONS_DREAMHOSPITAL_HEADLINE"));
+        Assert.Equal("@NO_SUCH_KEY@", LocalizationManager.GetText("NO_SUCH_KEY"));
+        Assert.Equal("Skyscraper is built and ready.", string.Format(LocalizationManager.GetText("NOTIFICATIONS_BUILDINGFINISHED_TEXT"), "Skyscraper"));
+
+        Assert.True(LocalizationManager.LoadLanguage(LanguageType.French));
+        Assert.Equal("Musique", LocalizationManager.GetText("SETTINGS_UI_MUSIC_TEXT"));
+        Assert.Equal("@NOTIFICATIONS_DREAMHOSPITAL_HEADLINE@", LocalizationManager.GetText("NOTIFICATIONS_DREAMHOSPITAL_HEADLINE"));
+        Assert.Equal("fr", LocalizationManager.GetCurrentLanguageCode());
+
+        LocalizationManager.LoadSavedLanguage();
+        Assert.Equal("Musique", LocalizationManager.GetText("SETTINGS_UI_MUSIC_TEXT"));
+        Assert.True(LocalizationManager.LoadLanguage(LanguageType.English));
+    }
+}
