@@ -40,14 +40,26 @@ public static class Commands
             var methods = current.GetMethods(Members).Where(m => m.Name == path[i]).ToArray();
             if (methods.Length > 0)
             {
-                var method = methods.FirstOrDefault(m => m.GetParameters().Length == (last ? args.Length : 0))
-                             ?? methods.FirstOrDefault(m => last && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
+                var method = methods.FirstOrDefault(m => m.GetParameters().Length == (last ? args.Length : 0) && !IsParams(m.GetParameters().LastOrDefault()))
+                             ?? methods.FirstOrDefault(m => last && m.GetParameters().Count(p => !p.IsOptional && !IsParams(p)) <= args.Length
+                                                             && (m.GetParameters().Length >= args.Length || IsParams(m.GetParameters().LastOrDefault())));
                 if (method == null) throw new ArgumentException("No " + path[i] + " taking " + args.Length + " arguments");
                 if (!method.IsStatic && value == null) throw new InvalidOperationException("No live " + current.Name);
                 var ps = method.GetParameters();
                 var converted = new object[ps.Length];
                 for (int p = 0; p < ps.Length; p++)
-                    converted[p] = p < args.Length && last ? Convert(args[p], ps[p].ParameterType) : ps[p].DefaultValue;
+                {
+                    if (IsParams(ps[p]))
+                    {
+                        // A params array takes the remaining arguments.
+                        var rest = last ? args.Skip(p).ToArray() : new string[0];
+                        var array = Array.CreateInstance(ps[p].ParameterType.GetElementType(), rest.Length);
+                        for (int r = 0; r < rest.Length; r++) array.SetValue(Convert(rest[r], ps[p].ParameterType.GetElementType()), r);
+                        converted[p] = array;
+                    }
+                    else
+                        converted[p] = p < args.Length && last ? Convert(args[p], ps[p].ParameterType) : ps[p].DefaultValue;
+                }
                 try { value = method.Invoke(method.IsStatic ? null : value, converted); }
                 catch (TargetInvocationException e) { throw e.InnerException; }
                 if (method.ReturnType == typeof(void)) { Console.WriteLine("> " + line + ": done"); return; }
@@ -65,6 +77,11 @@ public static class Commands
             current = value.GetType();
         }
         Console.WriteLine("> " + words[0] + " = " + Describe(value));
+    }
+
+    static bool IsParams(ParameterInfo p)
+    {
+        return p != null && p.IsDefined(typeof(ParamArrayAttribute), false);
     }
 
     static Object FindInactive(Type type)

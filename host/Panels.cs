@@ -43,6 +43,33 @@ public static class Panels
         { "WarehouseShopUIController", new[] { "warehouse_store_main", "warehouse_store_mask", "warehouse_production_panel" } },
     };
 
+    /// <summary>
+    /// Screens whose OnShow/OnHide the editor hooked to a Doozy element's show and hide: their own
+    /// element (null) or the element in the named field.
+    /// </summary>
+    static readonly Dictionary<string, string> shownBy = new Dictionary<string, string>
+    {
+        { "BeautyLevelDialog", null },
+        { "BeautyLevelsListPanel", null },
+        { "AdvisorUIController", "AdvisorListDrawer" },
+    };
+
+    /// <summary>Hooks the screen's OnShow/OnHide once its fields are filled.</summary>
+    public static void HookShowEvents(Component screen)
+    {
+        if (shownBy.ContainsKey(screen.GetType().Name) && screen.GetComponent<ScreenEvents>() == null)
+            screen.gameObject.AddComponent<ScreenEvents>();
+    }
+
+    public static UIElement ShowingElement(Component screen)
+    {
+        string field;
+        if (!shownBy.TryGetValue(screen.GetType().Name, out field)) return null;
+        if (field == null) return screen.GetComponent<UIElement>();
+        var f = screen.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        return f == null ? null : f.GetValue(screen) as UIElement;
+    }
+
     /// <summary>Where the serialized contents of a screen go: its own object, or its first named element.</summary>
     public static Transform ContentParent(Component screen, bool hideAtStart)
     {
@@ -89,5 +116,26 @@ public class Startup : MonoBehaviour
             if (element != null) element.Hide(true);
         toHide.Clear();
         Destroy(gameObject);
+    }
+}
+
+/// <summary>
+/// The editor's event hooks of a screen: its Doozy element's show calls the screen's OnShow and its
+/// hide calls OnHide (on the scene's object and on each copy made from a prefab).
+/// </summary>
+public class ScreenEvents : MonoBehaviour
+{
+    void Awake()
+    {
+        foreach (var screen in GetComponents<MonoBehaviour>())
+        {
+            var element = Panels.ShowingElement(screen);
+            if (element == null) continue;
+            var type = screen.GetType();
+            var onShow = type.GetMethod("OnShow", Type.EmptyTypes);
+            var onHide = type.GetMethod("OnHide", Type.EmptyTypes);
+            if (onShow != null) element.OnInAnimationsStart.AddListener(() => onShow.Invoke(screen, null));
+            if (onHide != null) element.OnOutAnimationsFinish.AddListener(() => onHide.Invoke(screen, null));
+        }
     }
 }

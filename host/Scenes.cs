@@ -53,6 +53,7 @@ public static class Scenes
         Wiring.Create<Hospital>("Hospital");
         Wiring.Create<GameController>("GameController");
         Wiring.Create<InputManager>("InputManager");
+        Wiring.Create<KeyInputManager>("KeyInputManager");
         Wiring.Create<HospitalEnvironmentManager>("HospitalEnvironmentManager");
         Wiring.Create<VFXManager>("VFXManager");
         Wiring.Panel<GenericAdvisorDialog>("GenericAdvisorDialog");
@@ -97,5 +98,14 @@ public static class Scenes
         tutorials.OnTutorialStart.AddListener(() => TutorialManager.Instance.TutorialStarted());
         tutorials.OnTutorialEnd.AddListener(() => TutorialManager.Instance.TutorialFinished());
         tutorials.OnFrameStart.AddListener(() => TutorialManager.Instance.TutorialFrameStarted());
+        tutorials.OnFrameStart.AddListener(UpdatePointer);
+        tutorials.OnTutorialEnd.AddListener(UpdatePointer);
+    }
+
+    /// <summary>The tutorial overlay's arrow and text follow each frame and hide when it ends.</summary>
+    static void UpdatePointer()
+    {
+        if (UIController.Instance != null && UIController.Instance.TutorialUIController != null)
+            UIController.Instance.TutorialUIController.UpdateTutorialPointerArrow();
     }
 }

@@ -18,6 +18,20 @@ public static class Wiring
     static readonly Assembly game = typeof(GalvoviaSettings).Assembly;
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
+    /// <summary>The cell prefab the editor gave a list controller: a cell of the kind the list fills.</summary>
+    static readonly Dictionary<Type, Type> cellPrefabs = new Dictionary<Type, Type>
+    {
+        { typeof(IllnessStatsListController), typeof(IllnessStatsListItem) },
+        { typeof(BeautyLevelsListController), typeof(BeautyLevelListItem) },
+    };
+
+    /// <summary>Arrays the editor filled with a fixed number of items (by field name); others stay empty.</summary>
+    static readonly Dictionary<string, int> arrayLengths = new Dictionary<string, int>
+    {
+        { "EquipmentSlots", Room.PermanentEquipmentSlots },
+        { "QuestProgressBars", 3 },
+    };
+
     public static T Create<T>(string name, Transform parent = null) where T : Component
     {
         return (T)Create(typeof(T), name, parent, 0, false);
@@ -81,10 +95,16 @@ public static class Wiring
                 if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                 if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.GetCustomAttribute<HideInInspector>() != null) continue;
                 if (f.GetValue(component) != null) continue;
-                var value = Make(f.FieldType, f.Name, parent, depth + 1);
+                Type cellType;
+                var fieldType = f.Name == "CellPrefab" && cellPrefabs.TryGetValue(component.GetType(), out cellType) ? cellType : f.FieldType;
+                var value = Make(fieldType, f.Name, parent, depth + 1);
+                // A Doozy element the editor named: shown and hidden by that name alone.
+                var element = value as DoozyUI.UIElement;
+                if (element != null && element.elementName == "") element.elementName = t.Name + "." + f.Name;
                 if (value != null) f.SetValue(component, value);
             }
         }
+        Panels.HookShowEvents(component);
     }
 
     static object Make(Type type, string name, Transform parent, int depth)
@@ -116,7 +136,13 @@ public static class Wiring
             return asset;
         }
         if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
-            return Array.CreateInstance(type.GetElementType(), 0);
+        {
+            int length;
+            if (!arrayLengths.TryGetValue(name, out length) || depth > MaxDepth) length = 0;
+            var array = Array.CreateInstance(type.GetElementType(), length);
+            for (int i = 0; i < length; i++) array.SetValue(Make(type.GetElementType(), name + " " + i, parent, depth), i);
+            return array;
+        }
         if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(type.GetGenericArguments()[0]))
             return Activator.CreateInstance(type);
         return null;

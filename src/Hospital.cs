@@ -239,6 +239,13 @@ public class Hospital : MonoBehaviour
         {
             StaffHiringManager.InitRefreshTimer();
         }
+
+        // A new hospital (the starting layout holds no quests) begins the tutorial quest chain.
+        if (!GameStateManager.IsVisitingHospital && (container == null || container.PlayerQuests == null))
+        {
+            QuestManager.Clear();
+            QuestManager.InitStartingQuest();
+        }
     }
 
     private static HospitalContainer GetContainerToLoad()

@@ -77,7 +77,7 @@ public class InputManager : MonoBehaviour
         }
         else if (cell.IsRoomOwned)
         {
-            target = RoomManager.GetRoomById(cell.OwningRoomId, false);
+            target = RoomManager.GetRoomById(cell.OwningRoomId, true);
         }
 
         if (target != null && TutorialActionManager.CanSelectItem(target))

@@ -14,7 +14,7 @@ public class StaffSelectionListItem : StaffInfoItem
     {
 	    base.Init();
 
-	    Button button = GetComponentInChildren<Button>();
+	    Button button = GetComponentInChildren<Button>(true);
 	    if (button != null)
 	    {
 			button.onClick.AddListener(OnClick);

@@ -36,7 +36,7 @@ public class TutorialMasterScript : MonoBehaviour
 
     protected virtual void Awake()
     {
-        if (HardCodeLab.TutorialMaster.tutorial.tmObject == null) HardCodeLab.TutorialMaster.tutorial.tmObject = this;
+        HardCodeLab.TutorialMaster.tutorial.Attach(this);
     }
 }
 
@@ -55,6 +55,16 @@ namespace HardCodeLab.TutorialMaster
 
         public static int id { get; private set; }
         public static bool isPlaying { get; private set; }
+
+        // A scene's script takes over from the one of an unloaded scene: what that one played is gone with it.
+        internal static void Attach(TutorialMasterScript tm)
+        {
+            if (ReferenceEquals(script, tm)) return;
+            script = tm;
+            isPlaying = false;
+            id = 0;
+            frame.SetFrame(-1);
+        }
         public static TutorialMasterScript.tutorialClass current { get { return isPlaying ? tmObject.myTutorials[id] : null; } }
 
         public static void Start(int tutorialId) { Start(tutorialId, false); }

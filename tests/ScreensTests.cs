@@ -1,0 +1,257 @@
+using System.Linq;
+using SIProcessor;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The remaining screens: advisor alerts, tips, the guided tutorials, the patient library and
+/// illness stats, beauty levels, the debug keys and the settings' cheat buttons.
+/// </summary>
+public class ScreensTests : GameTest
+{
+    static TutorialManager Tutorial { get { return TutorialManager.Instance; } }
+
+    static void StartSkippingTutorials()
+    {
+        StartGame();
+        LocalLogin();
+        Tutorial.SkipAllTutorials();
+    }
+
+    static void Tap(int times)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            TutorialActionManager.FrameTargetTapped();
+            Frames(1);
+        }
+    }
+
+    [Fact]
+    public void TheFirstTutorialStartsForANewPlayerAndAdvancesAsThePlayerDoesWhatItAsks()
+    {
+        StartGame();
+        LocalLogin();
+        Assert.True(Tutorial.IsGuidedTutorialActive);
+        Assert.Equal(TutorialManager.FirstTutorial, Tutorial.CurrentTutorialIndex);
+        var overlay = UIController.Instance.TutorialUIController;
+        Assert.True(overlay.PointerArrow.activeSelf);
+        Assert.Equal(Tutorial.GetCurrentTutorialText(), overlay.TutorialText.text);
+
+        Tap(7);
+        Assert.Equal(7, Tutorial.CurrentTutorialFrame);
+        Room pharmacy = RoomManager.GetPlacedRoomsOfType(RoomType.Pharmacy)[0];
+        Live<InputManager>().TapCell(pharmacy.CenterCell.GridX, pharmacy.CenterCell.GridY);
+        Assert.Equal(8, Tutorial.CurrentTutorialFrame);
+        Assert.Same(pharmacy, GameController.Instance.CurrentRoom);
+
+        // The staff button, the hiring list, hiring a nurse, picking her and assigning her.
+        Live<StaffSelectionUIController>().ToggleVisibility(true);
+        Frames(1);
+        Tap(1);
+        Live<StaffSelectionUIController>().GoToHiringListButtonClicked();
+        UIController.Instance.StaffHiringUIController.ToggleVisibility(true);
+        Frames(1);
+        Tap(1);
+        Object.FindObjectOfType<StaffHiringListItem>().GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+        Frames(1);
+        Tap(1);
+        // What the nurse's row in the staff selection reports when tapped (its Button gets no listener: Init runs while the row is inactive).
+        Live<StaffSelectionUIController>().StaffSelectionButtonClicked(StaffManager.Instance.GetInactiveStaffMembersOfType(PersonType.Nurse)[0]);
+        Frames(1);
+        Tap(1);
+        Live<StaffSelectionUIController>().AssignStaffButtonClicked();
+        Frames(1);
+        Tap(1);
+        Assert.Equal(13, Tutorial.CurrentTutorialFrame);
+        Assert.NotNull(pharmacy.GetStaffSlotAt(0).Staff);
+        Assert.True(QuestManager.CurrentQuest.CanComplete());
+
+        // The quest panel: claim the hire-nurse quest, close it, and the next lesson begins.
+        Tap(1);
+        Live<QuestUIController>().ToggleVisibility(true);
+        Frames(1);
+        Tap(1);
+        Live<QuestUIController>().CompleteQuestButtonClicked();
+        Frames(1);
+        Tap(1);
+        Live<QuestUIController>().ToggleVisibility(false);
+        Frames(1);
+        Tap(1);
+        Frames(2);
+        Assert.Equal(TutorialManager.TrackPatientTutorial, Tutorial.CurrentTutorialIndex);
+        Assert.True(Tutorial.IsGuidedTutorialActive);
+        Assert.Equal(1, QuestManager.CurrentTutorialQuestIndex);
+    }
+
+    [Fact]
+    public void TheAlertsDrawerListsHospitalAlertsAndTheirRowsActAndDismiss()
+    {
+        StartSkippingTutorials();
+        Program.Run(61f);
+        Assert.NotNull(HospitalAlertManager.Instance.GetAlertOfType(HospitalAlertType.LowHospitalBeauty));
+
+        var advisor = UIController.Instance.AdvisorUIController;
+        advisor.ShowGeneralAlerts();
+        Assert.True(advisor.AdvisorListDrawer.isVisible);
+        Assert.True(GenericAdvisorDialog.Instance.IsVisible(), "the alerts info dialog shows on the first opening");
+        var row = advisor.AlertListItems.First(i => i.gameObject.activeSelf);
+        Assert.Equal(LocalizationManager.GetText("HOSPITAL_ALERTS_LOWBEAUTY_NAME"), row.AlertName.text);
+
+        row.RemoveClicked();
+        Assert.Null(HospitalAlertManager.Instance.GetAlertOfType(HospitalAlertType.LowHospitalBeauty));
+        advisor.ToggleVisibility(false);
+        Assert.False(advisor.AdvisorListDrawer.isVisible);
+    }
+
+    [Fact]
+    public void APlacementTipShowsForANewRoomUntilSettingsTurnTipsOff()
+    {
+        StartSkippingTutorials();
+        var tips = UIController.Instance.TipManager;
+        Assert.True(GameController.Instance.BuyNewRoom(RoomType.GP));
+        UIController.Instance.UpdateUIState();
+        Assert.True(tips.TipBaloon.isVisible);
+        Assert.EndsWith(LocalizationManager.GetText("PLACEMENT_TIPS_GP"), tips.PlacementTipText.text);
+        GameController.Instance.RevertToIdle();
+        UIController.Instance.UpdateUIState();
+        Assert.False(tips.TipBaloon.isVisible);
+
+        UIController.Instance.SettingsButtonClicked();
+        SettingsUIController.Instance.ToggleTipsButtonClicked();
+        Assert.False(GeneralTipManager.TipsEnabled);
+        GameController.Instance.BuyNewRoom(RoomType.GP);
+        UIController.Instance.UpdateUIState();
+        Assert.False(tips.TipBaloon.isVisible);
+    }
+
+    [Fact]
+    public void ThePatientLibraryShowsTheIllnessCardsAndTheStatsOfDiscoveredIllnesses()
+    {
+        StartSkippingTutorials();
+        IllnessManager.DiscoverIllness(IllnessType.Flu);
+        UIController.Instance.LibraryButtonClicked();
+        Frames(2);
+        var library = PatientLibraryPanel.Instance;
+        Assert.Equal(IllnessManager.GetIllnessByType(IllnessType.CommonCold).Name, library.SelectedCardName.text);
+
+        var card = Object.FindObjectsOfType<PatientLibraryCardItem>().First(c => c.IllnessType == IllnessType.Flu);
+        card.OnClick();
+        Assert.Equal(IllnessManager.GetIllnessByType(card.IllnessType).Name, library.SelectedCardName.text);
+
+        var rows = Object.FindObjectsOfType<IllnessStatsListItem>();
+        int discovered = System.Enum.GetValues(typeof(IllnessType)).Cast<IllnessType>().Distinct()
+            .Count(t => t != IllnessType.None && IllnessManager.IsIllnessDiscovered(t));
+        Assert.Equal(discovered, rows.Length);
+        library.ToggleVisibility(false);
+    }
+
+    [Fact]
+    public void TheBeautyDialogShowsTheHospitalsBeautyAndOpensTheBeautyLesson()
+    {
+        StartSkippingTutorials();
+        BeautyLevelDialog.Instance.ToggleVisibility(true);
+        Assert.Equal(TutorialManager.BeautyTutorial, Tutorial.CurrentTutorialIndex);
+        Assert.True(Tutorial.IsGuidedTutorialActive);
+        Assert.Equal(AestheticsNeedManager.Instance.HospitalBeautyValue.ToString(), BeautyLevelDialog.Instance.CurrentBeautyText.text);
+
+        BeautyLevelsListPanel.Instance.ToggleVisibility(true);
+        Frames(2);
+        Assert.Equal(AestheticsDefinition.BeautyQualityLevels.Count, Object.FindObjectsOfType<BeautyLevelListItem>()
+            .Count(i => i.transform.parent != BeautyLevelDialog.Instance.transform));
+
+        Tutorial.StopTutorial();
+        BeautyLevelDialog.Instance.ToggleVisibility(false);
+        BeautyLevelDialog.Instance.ToggleVisibility(true);
+        Assert.False(Tutorial.IsGuidedTutorialActive);
+    }
+
+    [Fact]
+    public void EscapeAsksToLeaveOnlyOutsideTheGuidedTutorialAndDebugKeysNeedTheEditor()
+    {
+        StartGame();
+        LocalLogin();
+        Input.SimulateKeyPress(KeyCode.Escape);
+        Frames(1);
+        Assert.NotEqual(LocalizationManager.GetText("SYSTEM_LEAVEHOSPITAL_NAME"), GenericOptionDialog.Instance.TitleText.text);
+
+        Tutorial.SkipAllTutorials();
+        Input.SimulateKeyPress(KeyCode.Escape);
+        Frames(1);
+        Assert.Equal(LocalizationManager.GetText("SYSTEM_LEAVEHOSPITAL_NAME"), GenericOptionDialog.Instance.TitleText.text);
+        GenericOptionDialog.Instance.OnCancelClick();
+
+        // Right Shift + 1 adds money in the editor only; this player is not the editor.
+        long money = PlayerProfile.CurrentPlayer.Money;
+        Input.SimulateKeyPress(KeyCode.Alpha1, KeyCode.RightShift);
+        Frames(1);
+        Assert.False(GalvoviaSettings.IsDebug);
+        Assert.Equal(money, PlayerProfile.CurrentPlayer.Money);
+    }
+
+    [Fact]
+    public void SettingsSimulateTimeMovesTheClockAndLogoutLeavesTheHospital()
+    {
+        StartSkippingTutorials();
+        UIController.Instance.SettingsButtonClicked();
+        var before = TimeManager.ServerUTC;
+        SettingsUIController.Instance.SimulateTimeButtonClicked(3600);
+        Assert.InRange((TimeManager.ServerUTC - before).TotalSeconds, 3590, 3610);
+
+        SettingsUIController.Instance.LogoutButtonClicked();
+        Program.Run(5f);
+        Assert.NotEqual(SceneController.GameSceneName, SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void SkippingUpToATutorialCompletesTheOnesBeforeItWithoutStartingFollowUps()
+    {
+        StartGame();
+        LocalLogin();
+        Tutorial.SkipTutorialUpTo(3);
+        Assert.False(Tutorial.IsGuidedTutorialActive);
+        Assert.Equal(3, Tutorial.CurrentTutorialIndex);
+        Assert.False(GalvoviaSettings.EditorSkipEnabled);
+        Assert.True(TutorialActionManager.IsCellFilthEnabled());
+        Assert.False(UIController.Instance.TutorialUIController.PointerArrow.activeSelf);
+
+        Tutorial.SkipTutorialUpTo(1);
+        Assert.Equal(1, Tutorial.CurrentTutorialIndex);
+        Assert.False(TutorialActionManager.ArePatientsEnabled());
+    }
+
+    [Fact]
+    public void BeautyLevelsFollowTheRatioOfTheHospitalsBeautyToTheExpectedBeauty()
+    {
+        StartSkippingTutorials();
+        var beauty = AestheticsNeedManager.Instance;
+        int expected = beauty.GetExpectedBaselineBeautyValue();
+        beauty.UpdateHospitalBeauty(expected - beauty.HospitalBeautyValue);
+        Assert.Equal(AestheticsDefinition.BaselineBeautyRatio.LevelIndex, beauty.GetCurrentBeautyQualityLevelIndex());
+        Assert.Equal(0, beauty.GetCurrentHospitalAestheticsQuality());
+
+        beauty.UpdateHospitalBeauty(2 * expected);
+        Assert.True(beauty.IsMaxBeautyQuality());
+        beauty.UpdateHospitalBeauty(-3 * expected);
+        Assert.True(beauty.GetCurrentHospitalAestheticsQuality() < 0);
+    }
+
+    [Fact]
+    public void ScanningRoomsRevealsAnIllnessSymptomsAndNarrowsTheDiagnosis()
+    {
+        var illnesses = new MC_IllnessEncyclopedia();
+        var rooms = new MC_RoomClassDefinition();
+        var patient = new MC_IllnessDiscoveryData(illnesses.GetIllness(MC_IllnessCore.Pneumonia));
+
+        rooms.RoomScanner(MC_RoomCore.GP, ref patient);
+        rooms.RoomScanner(MC_RoomCore.Pulmo, ref patient);
+        patient.GetPossibleIllnesses(illnesses);
+        patient.GetPossibleRooms(rooms);
+
+        Assert.NotEmpty(patient.discoveredSymptomsList);
+        Assert.All(patient.discoveredSymptomsList, s => Assert.Contains(s, patient.illnessToDiscover.symptomsList));
+        Assert.Contains(patient.illnessToDiscover, patient.candidateIllness.Keys);
+        Assert.Equal(patient.candidateIllness.Values.Max(), patient.candidateIllness[patient.illnessToDiscover]);
+    }
+}
