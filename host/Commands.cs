@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// Standard input as the screen: `Type.Method args` calls what a button would call on the live
 /// component of that type (or a static), `Type.Member.Path` prints a value, `run SECONDS` advances
-/// game time, `quit` quits.
+/// game time, `quit` quits. The argument `null` passes no object (a button that hands on null).
 /// </summary>
 public static class Commands
 {
@@ -100,6 +100,7 @@ public static class Commands
 
     static object Convert(string text, Type type)
     {
+        if (text == "null" && !type.IsValueType) return null;
         if (type == typeof(string)) return text;
         if (type.IsEnum) return Enum.Parse(type, text, true);
         if (type == typeof(bool)) return bool.Parse(text);

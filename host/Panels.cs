@@ -70,6 +70,17 @@ public static class Panels
         return f == null ? null : f.GetValue(screen) as UIElement;
     }
 
+    /// <summary>
+    /// The element's show event calls the screen's OnShow, as the editor set it up for a screen
+    /// that shows itself.
+    /// </summary>
+    static void WireShow(UIElement element, Component screen)
+    {
+        var show = screen.GetType().GetMethod("OnShow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+        if (show != null)
+            element.OnInAnimationsStart.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), screen, show));
+    }
+
     /// <summary>Where the serialized contents of a screen go: its own object, or its first named element.</summary>
     public static Transform ContentParent(Component screen, bool hideAtStart)
     {
@@ -77,6 +88,7 @@ public static class Panels
         if (selfShown.Contains(typeName))
         {
             var own = Wiring.Element(screen.gameObject, typeName);
+            WireShow(own, screen);
             if (hideAtStart) Startup.HideAtStart(own);
             return screen.transform;
         }
@@ -108,6 +120,19 @@ public class Startup : MonoBehaviour
     {
         toHide.Add(element);
         if (UnityEngine.Object.FindObjectOfType<Startup>() == null) new GameObject("Startup").AddComponent<Startup>();
+    }
+
+    /// <summary>
+    /// Called when a scene's objects are all made: the hiding then comes after their Start in the
+    /// first frame (a dialog that keeps its instance in Start is found later while hidden), and
+    /// before any Update.
+    /// </summary>
+    public static void AfterSceneObjects()
+    {
+        var existing = UnityEngine.Object.FindObjectOfType<Startup>();
+        if (existing == null) return;
+        UnityEngine.Object.DestroyImmediate(existing.gameObject);
+        new GameObject("Startup").AddComponent<Startup>();
     }
 
     void Start()

@@ -23,7 +23,7 @@ public static class Program
             try
             {
                 Commands.Execute(line);
-                EngineLoop.Step(Step);
+                Frame();
             }
             catch (Exception e)
             {
@@ -38,6 +38,19 @@ public static class Program
 
     public static void Run(float seconds)
     {
-        EngineLoop.Run(seconds, Step);
+        for (float t = 0f; t < seconds - 1e-4f && !EngineLoop.QuitRequested; t += Step) Frame();
     }
+
+    /// <summary>
+    /// One frame, then the wait for the server's answers to what the frame sent: game time runs
+    /// faster than real time here, so the network gets the time of a fast connection, one frame.
+    /// </summary>
+    public static void Frame()
+    {
+        EngineLoop.Step(Step);
+        if (WebSocketCommunicator.Instance != null)
+            WebSocketCommunicator.Instance.WaitForServer(ServerWaitMs);
+    }
+
+    const int ServerWaitMs = 5000;
 }

@@ -36,6 +36,7 @@ public static class Scenes
 
     static void BuildLogin()
     {
+        new GameObject("Main Camera").AddComponent<Camera>();
         Wiring.Create<LoginUIController>("LoginUIController");
         Wiring.Panel<GenericAdvisorDialog>("GenericAdvisorDialog");
     }
@@ -57,12 +58,15 @@ public static class Scenes
         Wiring.Create<HospitalEnvironmentManager>("HospitalEnvironmentManager");
         Wiring.Create<VFXManager>("VFXManager");
         Wiring.Panel<GenericAdvisorDialog>("GenericAdvisorDialog");
+        Wiring.Panel<GenericInputDialog>("GenericInputDialog");
         AddLanguageButtons(Wiring.Create<UISingletonManager>("UISingletonManager").SettingsUIPrefab);
         var ui = Wiring.Create<UIController>("UIController");
         // The info message shows its text in a child label.
         new GameObject("info_text", typeof(TMPro.TextMeshProUGUI)).transform.SetParent(ui.GeneralInfoMessage.transform, false);
         Wiring.Create<GameLoopController>("GameLoopController");
+        Wiring.Create<UnityShopHandler>("UnityShopHandler");
         BuildTutorials();
+        Startup.AfterSceneObjects();
     }
 
     /// <summary>

@@ -18,11 +18,22 @@ public static class Wiring
     static readonly Assembly game = typeof(GalvoviaSettings).Assembly;
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-    /// <summary>The cell prefab the editor gave a list controller: a cell of the kind the list fills.</summary>
-    static readonly Dictionary<Type, Type> cellPrefabs = new Dictionary<Type, Type>
+    /// <summary>
+    /// The cell prefabs of the scrolled lists, which the code reads as the list's own item type:
+    /// the field's declared type is only the scroller's base cell.
+    /// </summary>
+    static readonly Dictionary<string, Type> cellPrefabs = new Dictionary<string, Type>
     {
-        { typeof(IllnessStatsListController), typeof(IllnessStatsListItem) },
-        { typeof(BeautyLevelsListController), typeof(BeautyLevelListItem) },
+        { "GlobalLeaderboardList.CellPrefab", typeof(PlayerLeaderboardListItem) },
+        { "CityEventLeaderboardList.CellPrefab", typeof(PlayerLeaderboardListItem) },
+        { "CityEventRewardsListController.CellPrefab", typeof(CityEventRankingRewardListItem) },
+        { "LeagueGroupListController.CellPrefab", typeof(LeaguePlayerListItem) },
+        { "LeagueGroupListController.PromotionCellPrefab", typeof(RelegationPromotionListItem) },
+        { "LeagueGroupListController.RelegationCellPrefab", typeof(RelegationPromotionListItem) },
+        { "AllLeaguesListController.CellPrefab", typeof(LeagueListItem) },
+        { "FacebookFriendList.CellPrefab", typeof(FacebookUserItem) },
+        { "IllnessStatsListController.CellPrefab", typeof(IllnessStatsListItem) },
+        { "BeautyLevelsListController.CellPrefab", typeof(BeautyLevelListItem) },
     };
 
     /// <summary>Arrays the editor filled with a fixed number of items (by field name); others stay empty.</summary>
@@ -95,12 +106,9 @@ public static class Wiring
                 if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                 if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.GetCustomAttribute<HideInInspector>() != null) continue;
                 if (f.GetValue(component) != null) continue;
-                Type cellType;
-                var fieldType = f.Name == "CellPrefab" && cellPrefabs.TryGetValue(component.GetType(), out cellType) ? cellType : f.FieldType;
-                var value = Make(fieldType, f.Name, parent, depth + 1);
-                // A Doozy element the editor named: shown and hidden by that name alone.
-                var element = value as DoozyUI.UIElement;
-                if (element != null && element.elementName == "") element.elementName = t.Name + "." + f.Name;
+                Type cell;
+                var type = cellPrefabs.TryGetValue(component.GetType().Name + "." + f.Name, out cell) ? cell : f.FieldType;
+                var value = Make(type, f.Name, parent, depth + 1);
                 if (value != null) f.SetValue(component, value);
             }
         }

@@ -39,6 +39,10 @@ public class WebSocketCommunicator : MonoBehaviour
     /// Requests made while the socket was down, sent once it opens (or failed if it can't).
     /// </summary>
     private readonly List<KeyValuePair<WebsocketMessageType, string>> pending = new List<KeyValuePair<WebsocketMessageType, string>>();
+    /// <summary>
+    /// Requests sent on the current socket and not answered yet.
+    /// </summary>
+    private int awaitingResponses;
 
     public bool IsSocketDead
     {
@@ -49,6 +53,30 @@ public class WebSocketCommunicator : MonoBehaviour
                 return socket == null || socket.State != WebSocketState.Open;
             }
         }
+    }
+
+    /// <summary>
+    /// Blocks until every request made so far has its answer queued for the main thread (or has
+    /// failed) and no connection is being opened, or until the timeout. The game never calls it; a
+    /// player that runs the game loop faster than real time (the headless host) waits here between
+    /// frames, so the server answers within a frame as a fast network would.
+    /// </summary>
+    public bool WaitForServer(int timeoutMs)
+    {
+        DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+        lock (sync)
+        {
+            while (connecting || pending.Count > 0 || awaitingResponses > 0)
+            {
+                int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
+                if (left <= 0)
+                {
+                    return false;
+                }
+                Monitor.Wait(sync, left);
+            }
+        }
+        return true;
     }
 
     private void Awake()
@@ -143,6 +171,7 @@ public class WebSocketCommunicator : MonoBehaviour
             if (opened)
             {
                 socket = ws;
+                awaitingResponses = 0;
                 receiveTask = Task.Run(() => ReceiveLoop(ws));
                 if (sessionRequest != null)
                 {
@@ -158,6 +187,7 @@ public class WebSocketCommunicator : MonoBehaviour
                 failed = new List<KeyValuePair<WebsocketMessageType, string>>(pending);
             }
             pending.Clear();
+            Monitor.PulseAll(sync);
         }
 
         if (opened)
@@ -198,9 +228,11 @@ public class WebSocketCommunicator : MonoBehaviour
         {
             connectionId++;
             pending.Clear();
+            awaitingResponses = 0;
             notifyLoginOnOpen = false;
             ws = socket;
             socket = null;
+            Monitor.PulseAll(sync);
             if (ws == null)
             {
                 return;
@@ -249,6 +281,14 @@ public class WebSocketCommunicator : MonoBehaviour
                     string text = Encoding.UTF8.GetString(message.GetBuffer(), 0, (int)message.Length);
                     message.SetLength(0);
                     ResponseReceived(text);
+                    lock (sync)
+                    {
+                        if (socket == ws && awaitingResponses > 0)
+                        {
+                            awaitingResponses--;
+                            Monitor.PulseAll(sync);
+                        }
+                    }
                 }
             }
         }
@@ -264,6 +304,9 @@ public class WebSocketCommunicator : MonoBehaviour
             if (dropped)
             {
                 socket = null;
+                // What was sent on it will not be answered.
+                awaitingResponses = 0;
+                Monitor.PulseAll(sync);
             }
         }
         ws.Dispose();
@@ -362,6 +405,7 @@ public class WebSocketCommunicator : MonoBehaviour
     private void QueueSend(ClientWebSocket ws, string json)
     {
         byte[] bytes = Encoding.UTF8.GetBytes(json);
+        awaitingResponses++;
         sendChain = sendChain.ContinueWith(t => SendAsync(ws, bytes)).Unwrap();
     }
 

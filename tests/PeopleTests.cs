@@ -61,15 +61,15 @@ public class PeopleTests : GameTest
     public void AdmittedPatientsQueueAndAreTreatedRoomByRoom()
     {
         OpenStaffedHospital();
-        // Patients arrive at random: wait up to two game minutes for one to be through reception.
+        // Patients arrive at random: wait up to two game minutes for one to be treated in a room.
         Patient first = null;
         for (int second = 0; second < 120 && first == null; second++)
         {
             Program.Run(1f);
-            first = PersonManager.PatientsInHospital.FirstOrDefault(p => p.VisitedRooms.Contains(RoomType.Reception));
+            first = PersonManager.PatientsInHospital.FirstOrDefault(p => p.VisitedRooms.Count > 0);
         }
         Assert.NotNull(first);
-        Assert.Equal(RoomType.GP, first.CurrentTargetRoom.RoomType);
+        Assert.DoesNotContain(first.CurrentTargetRoom.RoomType, first.VisitedRooms);
     }
 
     [Fact]

@@ -407,11 +407,16 @@ namespace GameServer
                 {
                     JObject league = LeagueDefinition(player.LeagueId);
                     JObject group = Leaderboard(state.Players.Values.Where(p => p.LeagueId == player.LeagueId), player, Reputation);
+                    // A group smaller than the league's numbers promotes at most all of its players
+                    // and relegates at most the rest.
+                    int size = ((JArray)group["leaderboard"]).Count;
+                    int promoted = Math.Min((int)league["promoted_players"], size);
+                    int relegated = Math.Min((int)league["relegated_players"], size - promoted);
                     return new JObject
                     {
                         ["group_players"] = group["leaderboard"],
-                        ["promoted_players"] = league["promoted_players"],
-                        ["relegated_players"] = league["relegated_players"]
+                        ["promoted_players"] = promoted,
+                        ["relegated_players"] = relegated
                     };
                 }
                 case MessageType.EventCalendar:
@@ -567,7 +572,8 @@ namespace GameServer
                 {
                     ["reputation"] = score(player),
                     ["rank"] = i,
-                    ["name"] = player.Player != null ? player.Player["player_name"] : null,
+                    // A player who has not saved yet has no name; the game reads a name on every entry.
+                    ["name"] = (player.Player != null ? (string)player.Player["player_name"] : null) ?? string.Empty,
                     ["player_id"] = player.Id,
                     ["facebook_id"] = player.FacebookId,
                     ["level"] = player.Player != null ? player.Player["level"] : null,
