@@ -8,8 +8,9 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// Standard input as the screen: `Type.Method args` calls what a button would call on the live
-/// component of that type (or a static), `Type.Member.Path` prints a value, `run SECONDS` advances
-/// game time, `quit` quits. The argument `null` passes no object (a button that hands on null).
+/// component of that type (or a static), `Type.Member.Path` prints a value (a number in the path picks
+/// a list's item, another word a dictionary's entry by key), `run SECONDS` advances game time, `quit` quits.
+/// The argument `null` passes no object (a button that hands on null).
 /// </summary>
 public static class Commands
 {
@@ -37,6 +38,20 @@ public static class Commands
         for (int i = 1; i < path.Length; i++)
         {
             bool last = i == path.Length - 1;
+            if (value is System.Collections.IList items && int.TryParse(path[i], out int index))
+            {
+                value = items[index];
+                if (value == null) break;
+                current = value.GetType();
+                continue;
+            }
+            if (value is System.Collections.IDictionary map && current.IsGenericType)
+            {
+                value = map[Convert(path[i], current.GetGenericArguments()[0])];
+                if (value == null) break;
+                current = value.GetType();
+                continue;
+            }
             var methods = current.GetMethods(Members).Where(m => m.Name == path[i]).ToArray();
             if (methods.Length > 0)
             {

@@ -110,7 +110,8 @@ public static class Panels
 
 /// <summary>
 /// Runs once the scene has woken: hides the panels that start hidden, as Doozy does for elements
-/// set to start hidden.
+/// set to start hidden. It is the scene's last object, so the panels and their contents have had
+/// their Start by then, as every object of the editor's scene is active when it loads.
 /// </summary>
 public class Startup : MonoBehaviour
 {
@@ -119,20 +120,12 @@ public class Startup : MonoBehaviour
     public static void HideAtStart(UIElement element)
     {
         toHide.Add(element);
-        if (UnityEngine.Object.FindObjectOfType<Startup>() == null) new GameObject("Startup").AddComponent<Startup>();
     }
 
-    /// <summary>
-    /// Called when a scene's objects are all made: the hiding then comes after their Start in the
-    /// first frame (a dialog that keeps its instance in Start is found later while hidden), and
-    /// before any Update.
-    /// </summary>
-    public static void AfterSceneObjects()
+    /// <summary>Ends a scene's building: the panels to hide are hidden once it has started.</summary>
+    public static void AtSceneEnd()
     {
-        var existing = UnityEngine.Object.FindObjectOfType<Startup>();
-        if (existing == null) return;
-        UnityEngine.Object.DestroyImmediate(existing.gameObject);
-        new GameObject("Startup").AddComponent<Startup>();
+        if (toHide.Count > 0) new GameObject("Startup").AddComponent<Startup>();
     }
 
     void Start()

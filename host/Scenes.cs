@@ -12,9 +12,9 @@ public static class Scenes
 
     public static void Register()
     {
-        SceneManager.RegisterScene(StartScene, BuildStart);
-        SceneManager.RegisterScene(SceneController.LoginSceneName, BuildLogin);
-        SceneManager.RegisterScene(SceneController.GameSceneName, BuildGrid);
+        SceneManager.RegisterScene(StartScene, () => { BuildStart(); Startup.AtSceneEnd(); });
+        SceneManager.RegisterScene(SceneController.LoginSceneName, () => { BuildLogin(); Startup.AtSceneEnd(); });
+        SceneManager.RegisterScene(SceneController.GameSceneName, () => { BuildGrid(); Startup.AtSceneEnd(); });
     }
 
     /// <summary>
@@ -66,7 +66,6 @@ public static class Scenes
         Wiring.Create<GameLoopController>("GameLoopController");
         Wiring.Create<UnityShopHandler>("UnityShopHandler");
         BuildTutorials();
-        Startup.AfterSceneObjects();
     }
 
     /// <summary>

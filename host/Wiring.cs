@@ -107,12 +107,19 @@ public static class Wiring
                 if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.GetCustomAttribute<HideInInspector>() != null) continue;
                 if (f.GetValue(component) != null) continue;
                 Type cell;
-                var type = cellPrefabs.TryGetValue(component.GetType().Name + "." + f.Name, out cell) ? cell : f.FieldType;
+                var type = cellPrefabs.TryGetValue(component.GetType().Name + "." + f.Name, out cell) ? cell : Placed.CellType(component.GetType(), f);
                 var value = Make(type, f.Name, parent, depth + 1);
                 if (value != null) f.SetValue(component, value);
             }
         }
         Panels.HookShowEvents(component);
+        Placed.Add(component, depth);
+    }
+
+    /// <summary>A child object carrying the type, its references filled like the scene's.</summary>
+    public static Component Child(Type type, string name, Transform parent, int depth)
+    {
+        return Create(type, name, parent, depth + 1, false);
     }
 
     static object Make(Type type, string name, Transform parent, int depth)

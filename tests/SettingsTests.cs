@@ -134,6 +134,7 @@ public class SettingsTests : GameTest
         Field<TMPro.TMP_InputField>(feedback, "FeedbackInputField").text = "More rooms please";
         feedback.OnConfirmButtonClick();
         Assert.Equal("Thank you for your feedback!", UIController.Instance.GeneralInfoMessage.GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text);
+        Frames(1);
         Assert.False(feedback.IsVisible());
         Assert.False(RateGameUIController.Instance.TryShowDialog());
     }

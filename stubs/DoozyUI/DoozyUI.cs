@@ -1,4 +1,5 @@
-// Stand-in for DoozyUI (UIElement, UIManager): showing or hiding an element switches its GameObject active, records its visibility and raises its animation events at once.
+// Stand-in for DoozyUI (UIElement, UIManager): showing or hiding an element switches its GameObject active (an animated hide
+// after a frame of out animation), records its visibility at once and raises its animation events.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -22,12 +23,16 @@ namespace DoozyUI
             base.ResetForClone(go);
             OnInAnimationsStart = new UnityEvent(); OnInAnimationsFinish = new UnityEvent();
             OnOutAnimationsStart = new UnityEvent(); OnOutAnimationsFinish = new UnityEvent();
+            hiding = null;
         }
         public bool isVisible { get { return visible ?? gameObject.activeSelf; } }
 
         public void Show(bool instantAction)
         {
+            // Showing a shown element plays nothing again.
+            if (visible == true && hiding == null && gameObject.activeSelf) return;
             visible = true;
+            if (hiding != null) { StopCoroutine(hiding); hiding = null; }
             gameObject.SetActive(true);
             OnInAnimationsStart.Invoke();
             OnInAnimationsFinish.Invoke();
@@ -36,9 +41,23 @@ namespace DoozyUI
         public void Hide(bool instantAction) { Hide(instantAction, disableWhenHidden); }
         public void Hide(bool instantAction, bool shouldDisable)
         {
+            // Hiding a hidden (or hiding) element plays nothing again.
+            if (visible == false && (hiding != null || !gameObject.activeSelf)) return;
             visible = false;
             OnOutAnimationsStart.Invoke();
+            if (hiding != null) { StopCoroutine(hiding); hiding = null; }
+            // An animated hide plays its out animation for a frame before the object is switched off.
+            if (!instantAction && shouldDisable && gameObject.activeInHierarchy) { hiding = StartCoroutine(FinishHide()); return; }
             if (shouldDisable) gameObject.SetActive(false);
+            OnOutAnimationsFinish.Invoke();
+        }
+
+        Coroutine hiding;
+        System.Collections.IEnumerator FinishHide()
+        {
+            yield return null;
+            hiding = null;
+            gameObject.SetActive(false);
             OnOutAnimationsFinish.Invoke();
         }
     }

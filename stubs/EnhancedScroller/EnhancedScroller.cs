@@ -209,7 +209,9 @@ namespace EnhancedUI.EnhancedScroller
                 c.transform.SetParent(container, false);
                 return c;
             }
-            var view = Instantiate(cellPrefab, container, false);
+            // Made at the root, awake, then moved under the container, which may still be hidden.
+            var view = Instantiate(cellPrefab);
+            view.transform.SetParent(container, false);
             view.transform.localPosition = Vector3.zero;
             view.transform.localScale = Vector3.one;
             view.sourcePrefab = cellPrefab;

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The list items that the editor placed under a screen once and for all (the code only finds them
+/// with GetComponentsInChildren or reads them from a list field): that many children of the item's
+/// type, filled like the scene's.
+/// </summary>
+public static class Placed
+{
+    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    /// <summary>Screen type → (field holding the parent object or the list, item type, count).</summary>
+    static readonly Dictionary<Type, (string field, Type item, int count)[]> items = new Dictionary<Type, (string, Type, int)[]>
+    {
+        { typeof(DailyStoreUIPanel), new[] { ("ItemCards", typeof(DailyStoreItemCard), GalvoviaSettings.DailyStoreItems) } },
+        { typeof(StaffListItem), new[] { ("EquipmentSlots", typeof(EquipmentSlotUIItem), GalvoviaSettings.StaffEquipmentSlots) } },
+        { typeof(StaffInfoUIController), new[] { ("EquipmentSlotUIItems", typeof(EquipmentSlotUIItem), GalvoviaSettings.StaffEquipmentSlots) } },
+        { typeof(CanvasUI.RoomUIController), new[] { ("EquipmentSlots", typeof(EquipmentSlotUIItem), Room.PermanentEquipmentSlots) } },
+        { typeof(GlobalTimedBoostUIPanel), new[] { ("boosterSlotList", typeof(GlobalTimedBoosterSlotUIItem), GlobalBoosterSlotComponent.MaxBoosterSlots) } },
+        { typeof(GiftBoxUIController), new[] { ("RewardItems", typeof(GiftRewardDisplayItem), GalvoviaSettings.SuperPackageSize) } },
+        { typeof(QuestUIController), new[] { ("QuestProgressBars", typeof(LoaderBarWithIcon), 3) } },
+        { typeof(CraftingGuessUIController), new[] { ("guessBoxesParent", typeof(ResearchSlotListItem), 4), ("previousGuessListParent", typeof(CraftingGuessListItem), 5) } },
+    };
+
+    /// <summary>
+    /// List controller → the cell prefab each of its prefab fields holds: a view of the subclass
+    /// that the controller fills, where the field names only the base cell view.
+    /// </summary>
+    static readonly Dictionary<(Type, string), Type> cells = new Dictionary<(Type, string), Type>
+    {
+        { (typeof(EquipmentListController), "CellPrefab"), typeof(EquipmentUIItem) },
+        { (typeof(RoomListController), "CellPrefab"), typeof(ShopCardRoom) },
+        { (typeof(PatientListController), "CellPrefab"), typeof(PatientDetailedListItem) },
+        { (typeof(PropListController), "CellPrefab"), typeof(ShopCardProp) },
+        { (typeof(PremiumShopListController), "CoinPackageListPrefab"), typeof(ShopCardMoneyPackage) },
+        { (typeof(PremiumShopListController), "DiamondPackageListPrefab"), typeof(ShopCardDiamondPackage) },
+        { (typeof(PremiumShopListController), "GiftBoxListPrefab"), typeof(ShopCardGiftBox) },
+        { (typeof(PremiumShopListController), "DiamondRVListPrefab"), typeof(ShopCardDiamondRewardVideo) },
+    };
+
+    /// <summary>The type to make for a serialized field of the component.</summary>
+    public static Type CellType(Type component, FieldInfo field)
+    {
+        for (var t = component; t != null; t = t.BaseType)
+            if (cells.TryGetValue((t, field.Name), out var cell)) return cell;
+        return field.FieldType;
+    }
+
+    public static void Add(Component screen, int depth)
+    {
+        (string field, Type item, int count)[] lists;
+        if (!items.TryGetValue(screen.GetType(), out lists)) return;
+        foreach (var (name, type, count) in lists)
+        {
+            var field = screen.GetType().GetField(name, Fields);
+            var value = field.GetValue(screen);
+            if (value == null) continue;
+            var list = value as System.Collections.IList;
+            var parent = value is GameObject go ? go.transform : screen.transform;
+            if ((list != null && list.Count > 0) || (list == null && parent.GetComponentsInChildren(type, true).Length > 0)) continue;
+            var children = Array.CreateInstance(type, count);
+            for (int i = 0; i < count; i++)
+            {
+                var child = Wiring.Child(type, type.Name + " " + i, parent, depth);
+                if (type == typeof(GiftRewardDisplayItem))
+                {
+                    // The card's reveal: it scales up into place.
+                    var reveal = child.gameObject.AddComponent<DG.Tweening.DOTweenAnimation>();
+                    reveal.animationType = DG.Tweening.Core.DOTweenAnimationType.Scale;
+                    reveal.endValueV3 = Vector3.one;
+                    reveal.autoPlay = false;
+                }
+                children.SetValue(child, i);
+                if (list != null && !list.IsFixedSize) list.Add(child);
+            }
+            if (field.FieldType.IsArray) field.SetValue(screen, children);
+        }
+    }
+}
