@@ -27,11 +27,19 @@ public static class Commands
             return;
         }
         var path = words[0].Split('.');
+        // `Type[n]` picks the n-th live object of the type (a card or list item among several).
+        int pick = -1;
+        int bracket = path[0].IndexOf('[');
+        if (bracket > 0)
+        {
+            pick = int.Parse(path[0].Substring(bracket + 1).TrimEnd(']'), CultureInfo.InvariantCulture);
+            path[0] = path[0].Substring(0, bracket);
+        }
         var type = FindType(path[0]);
         if (type == null) throw new ArgumentException("No type " + path[0]);
         object target = null;
         if (typeof(Object).IsAssignableFrom(type))
-            target = Object.FindObjectOfType(type) ?? FindInactive(type);
+            target = pick >= 0 ? Object.FindObjectsOfType(type).ElementAtOrDefault(pick) : Object.FindObjectOfType(type) ?? FindInactive(type);
         var args = words.Skip(1).ToArray();
         object value = target;
         Type current = type;

@@ -34,6 +34,7 @@ public static class Wiring
         { "FacebookFriendList.CellPrefab", typeof(FacebookUserItem) },
         { "IllnessStatsListController.CellPrefab", typeof(IllnessStatsListItem) },
         { "BeautyLevelsListController.CellPrefab", typeof(BeautyLevelListItem) },
+        { "PaintShopListController.CellPrefab", typeof(PaintShopCard) },
     };
 
     /// <summary>Arrays the editor filled with a fixed number of items (by field name); others stay empty.</summary>

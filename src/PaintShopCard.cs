@@ -229,7 +229,7 @@ public class PaintShopCard : EnhancedScrollerCellView {
         
         // Money and blueprints are both checked before anything is spent. Only the money is
         // deducted here.
-        if (PlayerProfile.CurrentPlayer.CanPay(cost, currency) && GetBlueprintsPrice() <= Warehouse.PlayerWarehouse.GetItemStocks(WarehouseItemType.Misc_Blueprint)) {
+        if (GetBlueprintsPrice() <= Warehouse.PlayerWarehouse.GetItemStocks(WarehouseItemType.Misc_Blueprint) && PlayerProfile.CurrentPlayer.Pay(cost, currency)) {
             UIController.Instance.PlayerReceivedMoney(-cost, currency);
 
             Purchase();
