@@ -96,8 +96,8 @@ public class ScreensTests : GameTest
         advisor.ShowGeneralAlerts();
         Assert.True(advisor.AdvisorListDrawer.isVisible);
         Assert.True(GenericAdvisorDialog.Instance.IsVisible(), "the alerts info dialog shows on the first opening");
-        var row = advisor.AlertListItems.First(i => i.gameObject.activeSelf);
-        Assert.Equal(LocalizationManager.GetText("HOSPITAL_ALERTS_LOWBEAUTY_NAME"), row.AlertName.text);
+        // Other alerts (research unlocked, by the player's level) may be listed before it.
+        var row = advisor.AlertListItems.First(i => i.gameObject.activeSelf && i.AlertName.text == LocalizationManager.GetText("HOSPITAL_ALERTS_LOWBEAUTY_NAME"));
 
         row.RemoveClicked();
         Assert.Null(HospitalAlertManager.Instance.GetAlertOfType(HospitalAlertType.LowHospitalBeauty));
