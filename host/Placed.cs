@@ -39,6 +39,17 @@ public static class Placed
         { (typeof(PremiumShopListController), "DiamondPackageListPrefab"), typeof(ShopCardDiamondPackage) },
         { (typeof(PremiumShopListController), "GiftBoxListPrefab"), typeof(ShopCardGiftBox) },
         { (typeof(PremiumShopListController), "DiamondRVListPrefab"), typeof(ShopCardDiamondRewardVideo) },
+        { (typeof(GlobalLeaderboardList), "CellPrefab"), typeof(PlayerLeaderboardListItem) },
+        { (typeof(CityEventLeaderboardList), "CellPrefab"), typeof(PlayerLeaderboardListItem) },
+        { (typeof(CityEventRewardsListController), "CellPrefab"), typeof(CityEventRankingRewardListItem) },
+        { (typeof(LeagueGroupListController), "CellPrefab"), typeof(LeaguePlayerListItem) },
+        { (typeof(LeagueGroupListController), "PromotionCellPrefab"), typeof(RelegationPromotionListItem) },
+        { (typeof(LeagueGroupListController), "RelegationCellPrefab"), typeof(RelegationPromotionListItem) },
+        { (typeof(AllLeaguesListController), "CellPrefab"), typeof(LeagueListItem) },
+        { (typeof(FacebookFriendList), "CellPrefab"), typeof(FacebookUserItem) },
+        { (typeof(IllnessStatsListController), "CellPrefab"), typeof(IllnessStatsListItem) },
+        { (typeof(BeautyLevelsListController), "CellPrefab"), typeof(BeautyLevelListItem) },
+        { (typeof(PaintShopListController), "CellPrefab"), typeof(PaintShopCard) },
     };
 
     /// <summary>The type to make for a serialized field of the component.</summary>

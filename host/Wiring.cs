@@ -18,32 +18,6 @@ public static class Wiring
     static readonly Assembly game = typeof(GalvoviaSettings).Assembly;
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-    /// <summary>
-    /// The cell prefabs of the scrolled lists, which the code reads as the list's own item type:
-    /// the field's declared type is only the scroller's base cell.
-    /// </summary>
-    static readonly Dictionary<string, Type> cellPrefabs = new Dictionary<string, Type>
-    {
-        { "GlobalLeaderboardList.CellPrefab", typeof(PlayerLeaderboardListItem) },
-        { "CityEventLeaderboardList.CellPrefab", typeof(PlayerLeaderboardListItem) },
-        { "CityEventRewardsListController.CellPrefab", typeof(CityEventRankingRewardListItem) },
-        { "LeagueGroupListController.CellPrefab", typeof(LeaguePlayerListItem) },
-        { "LeagueGroupListController.PromotionCellPrefab", typeof(RelegationPromotionListItem) },
-        { "LeagueGroupListController.RelegationCellPrefab", typeof(RelegationPromotionListItem) },
-        { "AllLeaguesListController.CellPrefab", typeof(LeagueListItem) },
-        { "FacebookFriendList.CellPrefab", typeof(FacebookUserItem) },
-        { "IllnessStatsListController.CellPrefab", typeof(IllnessStatsListItem) },
-        { "BeautyLevelsListController.CellPrefab", typeof(BeautyLevelListItem) },
-        { "PaintShopListController.CellPrefab", typeof(PaintShopCard) },
-    };
-
-    /// <summary>Arrays the editor filled with a fixed number of items (by field name); others stay empty.</summary>
-    static readonly Dictionary<string, int> arrayLengths = new Dictionary<string, int>
-    {
-        { "EquipmentSlots", Room.PermanentEquipmentSlots },
-        { "QuestProgressBars", 3 },
-    };
-
     public static T Create<T>(string name, Transform parent = null) where T : Component
     {
         return (T)Create(typeof(T), name, parent, 0, false);
@@ -107,9 +81,7 @@ public static class Wiring
                 if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                 if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.GetCustomAttribute<HideInInspector>() != null) continue;
                 if (f.GetValue(component) != null) continue;
-                Type cell;
-                var type = cellPrefabs.TryGetValue(component.GetType().Name + "." + f.Name, out cell) ? cell : Placed.CellType(component.GetType(), f);
-                var value = Make(type, f.Name, parent, depth + 1);
+                var value = Make(Placed.CellType(component.GetType(), f), f.Name, parent, depth + 1);
                 if (value != null) f.SetValue(component, value);
             }
         }
@@ -153,11 +125,7 @@ public static class Wiring
         }
         if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
         {
-            int length;
-            if (!arrayLengths.TryGetValue(name, out length) || depth > MaxDepth) length = 0;
-            var array = Array.CreateInstance(type.GetElementType(), length);
-            for (int i = 0; i < length; i++) array.SetValue(Make(type.GetElementType(), name + " " + i, parent, depth), i);
-            return array;
+            return Array.CreateInstance(type.GetElementType(), 0);
         }
         if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(type.GetGenericArguments()[0]))
             return Activator.CreateInstance(type);

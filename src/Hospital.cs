@@ -142,6 +142,7 @@ public class Hospital : MonoBehaviour
         ClearList(PersonManager.PatientsInHospital);
         ClearList(PersonManager.VipPatientsInHospital);
         ClearList(PersonManager.SpecialPatientsInHospital);
+        PatientBlockerManager.Instance.ClearBlockers();
         PersonType[] staffTypes = { PersonType.Doctor, PersonType.Nurse, PersonType.Handyman };
         for (int i = 0; i < staffTypes.Length; i++)
         {
@@ -196,6 +197,7 @@ public class Hospital : MonoBehaviour
         ResearchCraftManager.Instance.Init();
         BlueprintStore.Instance.Init();
         CityPatientGroupManager.Instance.Init();
+        SpecialPatientGenerator.Clear();
         CityEventManager.Init();
         PatientCommentManager.Instance.Init();
         PatientThoughtManager.Instance.Init();

@@ -32,6 +32,14 @@ public class SpecialPatientGenerator
         return generator;
     }
 
+    /// <summary>
+    /// A hospital is loaded into empty generators: its save adds back its vehicles and patients.
+    /// </summary>
+    public static void Clear()
+    {
+        generators.Clear();
+    }
+
     #region Unlocking
 
     private int UnlockLevel

@@ -58,6 +58,21 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
+    public void AdmittedPatientsQueueAndAreTreatedRoomByRoom()
+    {
+        OpenStaffedHospital();
+        // Patients arrive at random: wait up to two game minutes for one to be treated in a room.
+        Patient first = null;
+        for (int second = 0; second < 120 && first == null; second++)
+        {
+            Program.Run(1f);
+            first = PersonManager.PatientsInHospital.FirstOrDefault(p => p.VisitedRooms.Count > 0);
+        }
+        Assert.NotNull(first);
+        Assert.DoesNotContain(first.CurrentTargetRoom.RoomType, first.VisitedRooms);
+    }
+
+    [Fact]
     public void AssignedDoctorWorksRestsAndIsFired()
     {
         OpenStaffedHospital();
