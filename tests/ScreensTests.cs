@@ -182,12 +182,25 @@ public class ScreensTests : GameTest
         Assert.Equal(LocalizationManager.GetText("SYSTEM_LEAVEHOSPITAL_NAME"), GenericOptionDialog.Instance.TitleText.text);
         GenericOptionDialog.Instance.OnCancelClick();
 
-        // Right Shift + 1 adds money in the editor only; this player is not the editor.
-        long money = PlayerProfile.CurrentPlayer.Money;
-        Input.SimulateKeyPress(KeyCode.Alpha1, KeyCode.RightShift);
+        // Right Shift + 2 gives diamonds in the editor only (UNITY_EDITOR=1 plays its part), once
+        // the new player has answered the name dialog.
+        UIController.Instance.PlayerNameDialog.NameInputField.text = "Saint Bob";
+        UIController.Instance.PlayerNameDialog.OnConfirmButtonClick();
+        long diamonds = PlayerProfile.CurrentPlayer.PremiumMoney;
+        Input.SimulateKeyPress(KeyCode.Alpha2, KeyCode.RightShift);
         Frames(1);
-        Assert.False(GalvoviaSettings.IsDebug);
-        Assert.Equal(money, PlayerProfile.CurrentPlayer.Money);
+        Assert.Equal(diamonds, PlayerProfile.CurrentPlayer.PremiumMoney);
+        System.Environment.SetEnvironmentVariable("UNITY_EDITOR", "1");
+        try
+        {
+            Input.SimulateKeyPress(KeyCode.Alpha2, KeyCode.RightShift);
+            Frames(1);
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("UNITY_EDITOR", null);
+        }
+        Assert.Equal(diamonds + 500, PlayerProfile.CurrentPlayer.PremiumMoney);
     }
 
     [Fact]

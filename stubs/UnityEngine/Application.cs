@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Application, SystemInfo and Screen: a headless Linux player.
 // persistentDataPath is UNITY_PERSISTENT_DATA_PATH when set, else PersistentData/ beside the program.
+// UNITY_EDITOR=1 plays the editor's part (isEditor: the game's debug mode, keys and cheats).
 using System;
 using System.IO;
 
@@ -7,7 +8,7 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public static bool isEditor { get { return false; } }
+        public static bool isEditor { get { return Environment.GetEnvironmentVariable("UNITY_EDITOR") == "1"; } }
         public static bool isPlaying { get { return true; } }
         public static bool isMobilePlatform { get { return false; } }
         public static bool isFocused { get; internal set; } = true;
