@@ -63,7 +63,9 @@ public static class Commands
             var methods = current.GetMethods(Members).Where(m => m.Name == path[i]).ToArray();
             if (methods.Length > 0)
             {
-                var method = methods.FirstOrDefault(m => m.GetParameters().Length == (last ? args.Length : 0) && !IsParams(m.GetParameters().LastOrDefault()))
+                // Of the overloads taking that many arguments, one that the words convert to.
+                var method = methods.Where(m => m.GetParameters().Length == (last ? args.Length : 0) && !IsParams(m.GetParameters().LastOrDefault()))
+                                    .OrderBy(m => Fits(m.GetParameters(), args) ? 0 : 1).FirstOrDefault()
                              ?? methods.FirstOrDefault(m => last && m.GetParameters().Count(p => !p.IsOptional && !IsParams(p)) <= args.Length
                                                              && (m.GetParameters().Length >= args.Length || IsParams(m.GetParameters().LastOrDefault())));
                 if (method == null) throw new ArgumentException("No " + path[i] + " taking " + args.Length + " arguments");
@@ -100,6 +102,12 @@ public static class Commands
             current = value.GetType();
         }
         Console.WriteLine("> " + words[0] + " = " + Describe(value));
+    }
+
+    static bool Fits(ParameterInfo[] ps, string[] args)
+    {
+        try { for (int p = 0; p < ps.Length && p < args.Length; p++) Convert(args[p], ps[p].ParameterType); return true; }
+        catch (Exception) { return false; }
     }
 
     static bool IsParams(ParameterInfo p)

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The game's three scenes as code: the objects and references that the start-up and the jobs reach,
+/// The game's three scenes (and the diagnosis prototype's) as code: the objects and references that the start-up and the jobs reach,
 /// with the game's own MonoBehaviours, and no art.
 /// </summary>
 public static class Scenes
@@ -15,6 +15,24 @@ public static class Scenes
         SceneManager.RegisterScene(StartScene, () => { BuildStart(); Startup.AtSceneEnd(); });
         SceneManager.RegisterScene(SceneController.LoginSceneName, () => { BuildLogin(); Startup.AtSceneEnd(); });
         SceneManager.RegisterScene(SceneController.GameSceneName, () => { BuildGrid(); Startup.AtSceneEnd(); });
+        SceneManager.RegisterScene(TestLabScene, BuildTestLab);
+    }
+
+    /// <summary>The symptom-diagnosis prototype's scene (SIProcessor); no game scene loads it.</summary>
+    public const string TestLabScene = "testlab";
+
+    /// <summary>
+    /// MC_IllnessProcessor with its texts and five labelled buttons: two diagnoses, three rooms.
+    /// </summary>
+    static void BuildTestLab()
+    {
+        var lab = Wiring.Create<MC_IllnessProcessor>("MC_IllnessProcessor");
+        lab.buttonList = new UnityEngine.UI.Button[5];
+        for (int i = 0; i < lab.buttonList.Length; i++)
+        {
+            lab.buttonList[i] = Wiring.Create<UnityEngine.UI.Button>("Button " + i, lab.transform);
+            Wiring.Create<UnityEngine.UI.Text>("Text", lab.buttonList[i].transform);
+        }
     }
 
     /// <summary>

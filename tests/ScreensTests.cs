@@ -250,21 +250,26 @@ public class ScreensTests : GameTest
         Assert.True(beauty.GetCurrentHospitalAestheticsQuality() < 0);
     }
 
+    /// <summary>
+    /// The diagnosis prototype's scene: the GP's scan shows symptoms of the hidden illness, a room
+    /// button scans again, and a diagnosis button says whether it was the illness.
+    /// </summary>
     [Fact]
-    public void ScanningRoomsRevealsAnIllnessSymptomsAndNarrowsTheDiagnosis()
+    public void TheDiagnosisLabShowsSymptomsAndJudgesADiagnosis()
     {
-        var illnesses = new MC_IllnessEncyclopedia();
-        var rooms = new MC_RoomClassDefinition();
-        var patient = new MC_IllnessDiscoveryData(illnesses.GetIllness(MC_IllnessCore.Pneumonia));
+        Scenes.Register();
+        SceneManager.LoadScene(Scenes.TestLabScene);
+        Frames(1);
+        var lab = Live<MC_IllnessProcessor>();
+        var patient = (MC_IllnessDiscoveryData)typeof(MC_IllnessProcessor).GetField("testIllness", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lab);
+        Assert.Equal(MC_RoomCore.GP, patient.visitedRooms.Single());
+        Assert.Equal(string.Concat(patient.discoveredSymptomsList.Select(symptom => symptom + "\n")), lab.displayT.text);
+        Assert.All(patient.discoveredSymptomsList, symptom => Assert.Contains(symptom, patient.illnessToDiscover.symptomsList));
 
-        rooms.RoomScanner(MC_RoomCore.GP, ref patient);
-        rooms.RoomScanner(MC_RoomCore.Pulmo, ref patient);
-        patient.GetPossibleIllnesses(illnesses);
-        patient.GetPossibleRooms(rooms);
-
-        Assert.NotEmpty(patient.discoveredSymptomsList);
-        Assert.All(patient.discoveredSymptomsList, s => Assert.Contains(s, patient.illnessToDiscover.symptomsList));
-        Assert.Contains(patient.illnessToDiscover, patient.candidateIllness.Keys);
-        Assert.Equal(patient.candidateIllness.Values.Max(), patient.candidateIllness[patient.illnessToDiscover]);
+        lab.Button3Press();
+        Assert.Equal(2, patient.visitedRooms.Count);
+        lab.Button1Press();
+        bool right = patient.candidateIllness.Keys.First() == patient.illnessToDiscover;
+        Assert.Equal(right ? "SUCCESS! CONGRATULATIONS!" : "OH NO PATIENT DIED!", lab.diagText.text);
     }
 }
