@@ -23,6 +23,8 @@ public static class Placed
         { typeof(GiftBoxUIController), new[] { ("RewardItems", typeof(GiftRewardDisplayItem), GalvoviaSettings.SuperPackageSize) } },
         { typeof(QuestUIController), new[] { ("QuestProgressBars", typeof(LoaderBarWithIcon), 3) } },
         { typeof(CraftingGuessUIController), new[] { ("guessBoxesParent", typeof(ResearchSlotListItem), 4), ("previousGuessListParent", typeof(CraftingGuessListItem), 5) } },
+        { typeof(PatientDialogPanel), new[] { ("optionButtons", typeof(PatientDialogOptionItem), 2) } },
+        { typeof(VipPatientDialogPanel), new[] { ("optionButtons", typeof(PatientDialogOptionItem), 2) } },
     };
 
     /// <summary>

@@ -81,9 +81,36 @@ public static class Scenes
         var ui = Wiring.Create<UIController>("UIController");
         // The info message shows its text in a child label.
         new GameObject("info_text", typeof(TMPro.TextMeshProUGUI)).transform.SetParent(ui.GeneralInfoMessage.transform, false);
+        BuildVehicles(ui);
         Wiring.Create<GameLoopController>("GameLoopController");
         Wiring.Create<UnityShopHandler>("UnityShopHandler");
         BuildTutorials();
+    }
+
+    /// <summary>
+    /// The ambulance and helicopter panels as the inspector set them (their generator, the
+    /// ambulance's slot rows), and the city map's pins: the special patients waiting for an
+    /// ambulance and the event's patient groups, each pin's place among its siblings being its index.
+    /// </summary>
+    static void BuildVehicles(UIController ui)
+    {
+        ui.AmbulanceUIController.GeneratorType = PatientClass.Special;
+        ui.HelicopterUIController.GeneratorType = PatientClass.Vip;
+        for (int i = 0; i < GalvoviaSettings.MaxAmbulanceSlots; i++)
+            Wiring.Child(typeof(AmbulanceSlotUIItem), "ambulance_slot " + i, ui.AmbulanceUIController.AmbulanceSlotsParent.transform, 0);
+        var city = ui.CityUIController;
+        var pins = new GameObject("special_patient_pins").transform;
+        pins.SetParent(city.CityUIPanel.transform, false);
+        for (int i = 0; i < GalvoviaSettings.MaxSpecialPatientsOffered; i++)
+        {
+            var pin = (MapSpecialPatientItem)Wiring.Child(typeof(MapSpecialPatientItem), "special_patient_pin " + i, pins, 0);
+            pin.GeneratorType = PatientClass.Special;
+            city.SpecialPatientItems.Add(pin);
+        }
+        var groups = new GameObject("patient_group_pins").transform;
+        groups.SetParent(city.CityUIPanel.transform, false);
+        for (int i = 0; i < CityPatientGroupManager.CityGroupsCount; i++)
+            Wiring.Child(typeof(MapPatientGroupItem), "patient_group_pin " + i, groups, 0);
     }
 
     /// <summary>

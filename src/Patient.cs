@@ -358,7 +358,8 @@ public class Patient : Person
             // A loaded patient who had finished the rooms.
             cureDecided = true;
             dialogChecked = true;
-            if (!IsIllnessSpecial && !IsCuredSuccessfully)
+            // A dialog patient's answer settles the visit.
+            if (!IsIllnessSpecial && !IsCuredSuccessfully && !(CurrentBlocker is PatientDialogBlocker))
             {
                 IsCuredSuccessfully = RollCure();
             }
@@ -970,9 +971,9 @@ public class Patient : Person
     }
 
     /// <summary>
-    /// Every needed room is done: the result of the visit is settled (special patients by their
-    /// diagnosis, others by a cure roll on their health), a dialog may hold the patient, then the
-    /// patient rests a moment and leaves.
+    /// Every needed room is done: a dialog may hold the patient, whose answer then settles the
+    /// visit; otherwise the result is settled (special patients by their diagnosis, others by a
+    /// cure roll on their health), then the patient rests a moment and leaves.
     /// </summary>
     public void AllRoomsVisited()
     {
@@ -980,14 +981,8 @@ public class Patient : Person
         {
             return;
         }
-        if (!cureDecided)
-        {
-            cureDecided = true;
-            if (!IsIllnessSpecial)
-            {
-                IsCuredSuccessfully = RollCure();
-            }
-        }
+        bool rollCure = !cureDecided && !IsIllnessSpecial;
+        cureDecided = true;
         if (!dialogChecked)
         {
             dialogChecked = true;
@@ -997,6 +992,10 @@ public class Patient : Person
                 WaitInsideHospital();
                 return;
             }
+        }
+        if (rollCure)
+        {
+            IsCuredSuccessfully = RollCure();
         }
         CurrentTargetRoom = null;
         CurrentPatientState = PatientState.CuredIdle1;

@@ -125,7 +125,11 @@ public class PatientBlockerManager
 		
 		patient.CurrentBlocker = blocker;
 		patient.CurrentPatientState = Patient.PatientState.Blocked;
-		BlockedPatients.Add(patient);
+		// A patient held for a room and then by a dialog (the tutorial's) is listed once.
+		if (!BlockedPatients.Contains(patient))
+		{
+			BlockedPatients.Add(patient);
+		}
 	}
 	
 	public void BlockPatientSpecificRoom(Patient patient, RoomType roomType)
