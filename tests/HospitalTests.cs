@@ -9,8 +9,10 @@ public class HospitalTests : GameTest
         LocalLogin();
         string name = PlayerProfile.CurrentPlayer.Name;
         PlayerProfile.CurrentPlayer.Pay(1000, Currency.Regular);
-        long money = PlayerProfile.CurrentPlayer.Money;
         Program.Run(30f);
+        // Spent just before quitting: leaving the app saves it too.
+        PlayerProfile.CurrentPlayer.Pay(1000, Currency.Regular);
+        long money = PlayerProfile.CurrentPlayer.Money;
 
         Restart();
         long anHourAgo = TimeManager.DateTimeToUnixTimeStamp(System.DateTime.UtcNow) - 3600;

@@ -343,9 +343,15 @@ namespace UnityEngine
             for (float t = 0f; t < seconds - 1e-4f && !QuitRequested; t += step) Step(step);
         }
 
-        /// <summary>What the player does on quit: OnApplicationQuit to every live MonoBehaviour, then PlayerPrefs are saved.</summary>
+        /// <summary>
+        /// What the (mobile) player does on quit: the app goes to the background (OnApplicationPause,
+        /// OnApplicationFocus), then OnApplicationQuit to every live MonoBehaviour; PlayerPrefs are saved.
+        /// </summary>
         public static void Quit()
         {
+            Application.isFocused = false;
+            SendToAll("OnApplicationPause", true);
+            SendToAll("OnApplicationFocus", false);
             SendToAll("OnApplicationQuit", null);
             PlayerPrefs.Save();
             QuitRequested = true;
@@ -358,7 +364,7 @@ namespace UnityEngine
             foreach (var go in gameObjects.ToArray()) if (go.transform.parent == null && !go.isAsset) DestroyTree(go);
             gameObjects.RemoveAll(go => go.isDestroyed || !go.transform.root.gameObject.isAsset);
             behaviours.Clear(); destroyQueue.Clear(); delayedDestroys.Clear(); pendingRefresh.Clear();
-            suspendDepth = 0; fixedAccumulator = 0f; ExceptionCount = 0; QuitRequested = false;
+            suspendDepth = 0; fixedAccumulator = 0f; ExceptionCount = 0; QuitRequested = false; Application.isFocused = true;
             Time.Reset();
             SceneManager.Reset();
             PlayerPrefs.Reload();
