@@ -45,13 +45,14 @@ public static class Panels
 
     /// <summary>
     /// Screens whose OnShow/OnHide the editor hooked to a Doozy element's show and hide: their own
-    /// element (null) or the element in the named field.
+    /// element (null), the element in the named field or the named element among their children.
     /// </summary>
     static readonly Dictionary<string, string> shownBy = new Dictionary<string, string>
     {
         { "BeautyLevelDialog", null },
         { "BeautyLevelsListPanel", null },
         { "AdvisorUIController", "AdvisorListDrawer" },
+        { "ManualCureUIController", "manual_cure_panel" },
     };
 
     /// <summary>Hooks the screen's OnShow/OnHide once its fields are filled.</summary>
@@ -67,7 +68,12 @@ public static class Panels
         if (!shownBy.TryGetValue(screen.GetType().Name, out field)) return null;
         if (field == null) return screen.GetComponent<UIElement>();
         var f = screen.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-        return f == null ? null : f.GetValue(screen) as UIElement;
+        if (f == null)
+        {
+            var child = screen.transform.Find(field);
+            return child == null ? null : child.GetComponent<UIElement>();
+        }
+        return f.GetValue(screen) as UIElement;
     }
 
     /// <summary>
@@ -152,7 +158,9 @@ public class ScreenEvents : MonoBehaviour
             var type = screen.GetType();
             var onShow = type.GetMethod("OnShow", Type.EmptyTypes);
             var onHide = type.GetMethod("OnHide", Type.EmptyTypes);
-            if (onShow != null) element.OnInAnimationsStart.AddListener(() => onShow.Invoke(screen, null));
+            // The cure screen's OnShow was hooked to the end of its show, after its panels were set.
+            var shown = screen is ManualCureUIController ? element.OnInAnimationsFinish : element.OnInAnimationsStart;
+            if (onShow != null) shown.AddListener(() => onShow.Invoke(screen, null));
             if (onHide != null) element.OnOutAnimationsFinish.AddListener(() => onHide.Invoke(screen, null));
         }
     }

@@ -22,9 +22,11 @@ public static class Placed
         { typeof(GlobalTimedBoostUIPanel), new[] { ("boosterSlotList", typeof(GlobalTimedBoosterSlotUIItem), GlobalBoosterSlotComponent.MaxBoosterSlots) } },
         { typeof(GiftBoxUIController), new[] { ("RewardItems", typeof(GiftRewardDisplayItem), GalvoviaSettings.SuperPackageSize) } },
         { typeof(QuestUIController), new[] { ("QuestProgressBars", typeof(LoaderBarWithIcon), 3) } },
-        { typeof(CraftingGuessUIController), new[] { ("guessBoxesParent", typeof(ResearchSlotListItem), 4), ("previousGuessListParent", typeof(CraftingGuessListItem), 5) } },
+        { typeof(ManualCureBodyPanel), new[] { ("BodyNodesParent", typeof(ManualCureBodyNode), 4) } },
+        { typeof(ManualCureDiagnosisPanel), new[] { ("TreatmentCards", typeof(ManualCureTreatmentButton), 3) } },
         { typeof(PatientDialogPanel), new[] { ("optionButtons", typeof(PatientDialogOptionItem), 2) } },
         { typeof(VipPatientDialogPanel), new[] { ("optionButtons", typeof(PatientDialogOptionItem), 2) } },
+        { typeof(CraftingGuessUIController), new[] { ("guessBoxesParent", typeof(ResearchSlotListItem), 4), ("previousGuessListParent", typeof(CraftingGuessListItem), 5) } },
     };
 
     /// <summary>
@@ -85,6 +87,19 @@ public static class Placed
                     reveal.animationType = DG.Tweening.Core.DOTweenAnimationType.Scale;
                     reveal.endValueV3 = Vector3.one;
                     reveal.autoPlay = false;
+                }
+                if (child is ManualCureBodyNode node)
+                {
+                    // The node's body-area icons, one per symptom group, which it finds by name.
+                    foreach (var icon in new[] { "head", "vial", "chest", "general", "abdomen", "thermometer", "throat" })
+                        new GameObject(icon, typeof(UnityEngine.UI.Image)).transform.SetParent(node.GroupImagesParent.transform, false);
+                }
+                if (child is ManualCureTreatmentButton card && card.RoomLevelText != null)
+                {
+                    // The room level sits on a badge that shows and hides with it.
+                    var badge = new GameObject("level_badge").transform;
+                    badge.SetParent(card.transform, false);
+                    card.RoomLevelText.transform.SetParent(badge, false);
                 }
                 children.SetValue(child, i);
                 if (list != null && !list.IsFixedSize) list.Add(child);

@@ -79,34 +79,50 @@ public static class Scenes
         Wiring.Panel<GenericInputDialog>("GenericInputDialog");
         AddLanguageButtons(Wiring.Create<UISingletonManager>("UISingletonManager").SettingsUIPrefab);
         var ui = Wiring.Create<UIController>("UIController");
+        AddSpecialPatientPins(ui.CityUIController);
+        AddPatientGroupPins(ui.CityUIController);
+        AddVehicleSlots(ui.AmbulanceUIController, PatientClass.Special, typeof(AmbulanceSlotUIItem), GalvoviaSettings.MaxAmbulanceSlots);
+        AddVehicleSlots(ui.HelicopterUIController, PatientClass.Vip, typeof(HelicopterSlotUIItem), 1);
         // The info message shows its text in a child label.
         new GameObject("info_text", typeof(TMPro.TextMeshProUGUI)).transform.SetParent(ui.GeneralInfoMessage.transform, false);
-        BuildVehicles(ui);
         Wiring.Create<GameLoopController>("GameLoopController");
         Wiring.Create<UnityShopHandler>("UnityShopHandler");
         BuildTutorials();
     }
 
     /// <summary>
-    /// The ambulance and helicopter panels as the inspector set them (their generator, the
-    /// ambulance's slot rows), and the city map's pins: the special patients waiting for an
-    /// ambulance and the event's patient groups, each pin's place among its siblings being its index.
+    /// The city map's patient pins: one per patient the ambulances (Special) and the helicopter (Vip)
+    /// offer, each group under its own parent, as a pin's sibling index is its offer's index.
     /// </summary>
-    static void BuildVehicles(UIController ui)
+    static void AddSpecialPatientPins(CityUIController city)
     {
-        ui.AmbulanceUIController.GeneratorType = PatientClass.Special;
-        ui.HelicopterUIController.GeneratorType = PatientClass.Vip;
-        for (int i = 0; i < GalvoviaSettings.MaxAmbulanceSlots; i++)
-            Wiring.Child(typeof(AmbulanceSlotUIItem), "ambulance_slot " + i, ui.AmbulanceUIController.AmbulanceSlotsParent.transform, 0);
-        var city = ui.CityUIController;
-        var pins = new GameObject("special_patient_pins").transform;
-        pins.SetParent(city.CityUIPanel.transform, false);
-        for (int i = 0; i < GalvoviaSettings.MaxSpecialPatientsOffered; i++)
+        foreach (var (type, count) in new[] { (PatientClass.Special, GalvoviaSettings.MaxSpecialPatientsOffered), (PatientClass.Vip, 1) })
         {
-            var pin = (MapSpecialPatientItem)Wiring.Child(typeof(MapSpecialPatientItem), "special_patient_pin " + i, pins, 0);
-            pin.GeneratorType = PatientClass.Special;
-            city.SpecialPatientItems.Add(pin);
+            var pins = new GameObject(type + "_patient_pins").transform;
+            pins.SetParent(city.CityUIPanel.transform, false);
+            for (int i = 0; i < count; i++)
+            {
+                var pin = (MapSpecialPatientItem)Wiring.Child(typeof(MapSpecialPatientItem), "pin " + i, pins, 0);
+                pin.GeneratorType = type;
+                city.SpecialPatientItems.Add(pin);
+            }
         }
+    }
+
+    /// <summary>
+    /// The ambulance and helicopter garages: the panel's vehicle class and a slot row per vehicle
+    /// the generator can own, in slot order.
+    /// </summary>
+    static void AddVehicleSlots(AmbulancePanelController panel, PatientClass type, System.Type slotType, int count)
+    {
+        panel.GeneratorType = type;
+        for (int i = 0; i < count; i++)
+            Wiring.Child(slotType, "slot " + i, panel.AmbulanceSlotsParent.transform, 0);
+    }
+
+    /// <summary>The city event's patient-group pins on the map, in group order.</summary>
+    static void AddPatientGroupPins(CityUIController city)
+    {
         var groups = new GameObject("patient_group_pins").transform;
         groups.SetParent(city.CityUIPanel.transform, false);
         for (int i = 0; i < CityPatientGroupManager.CityGroupsCount; i++)

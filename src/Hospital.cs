@@ -198,6 +198,7 @@ public class Hospital : MonoBehaviour
         BlueprintStore.Instance.Init();
         CityPatientGroupManager.Instance.Init();
         SpecialPatientGenerator.Clear();
+        StaffHiringManager.Clear();
         CityEventManager.Init();
         PatientCommentManager.Instance.Init();
         PatientThoughtManager.Instance.Init();

@@ -96,7 +96,7 @@ public static class HospitalTimeSimulator
     private static void SimulateStep(float deltaTime)
     {
         Hospital.StepHospital(deltaTime);
-        PatientGenerator.Instance.UpdateStep();
+        PatientGenerator.Instance.UpdateStep(deltaTime);
         SpecialPatientGenerator.GetGenerator(PatientClass.Special).UpdateStep();
         SpecialPatientGenerator.GetGenerator(PatientClass.Vip).UpdateStep();
         CityPatientGroupManager.Instance.UpdateStep();

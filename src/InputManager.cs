@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Turns taps on the grid into selections: a room or prop opens its details, a closed block offers
-/// its purchase, any other cell becomes the selected cell. While an item is placed or moved, a tap
-/// moves it. Lives in the grid scene.
+/// Turns taps on the grid into selections: a room or prop opens its details (or, holding stored
+/// money, pays it to the player), a closed block offers its purchase, any other cell becomes the
+/// selected cell. While an item is placed or moved, a tap moves it. Lives in the grid scene.
 /// </summary>
 public class InputManager : MonoBehaviour
 {
@@ -80,7 +80,14 @@ public class InputManager : MonoBehaviour
             target = RoomManager.GetRoomById(cell.OwningRoomId, true);
         }
 
-        if (target != null && TutorialActionManager.CanSelectItem(target))
+        GridItem tappedItem = target != null ? target.GetGridItem() : null;
+        if (tappedItem != null && tappedItem.CanCollectMoney())
+        {
+            // The coin marker over a room or vending machine with stored money takes the tap.
+            tappedItem.CollectMoney();
+            SelectedCell = null;
+        }
+        else if (target != null && TutorialActionManager.CanSelectItem(target))
         {
             GameController.Instance.DetailsTapped(target);
             SelectedCell = null;

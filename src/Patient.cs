@@ -216,12 +216,19 @@ public class Patient : Person
         }
     }
 
+    /// <summary>
+    /// The need is dealt with for this visit; met, it cheers the patient up.
+    /// </summary>
     public void SateNeed(PatientNeedType needType, bool success)
     {
         PatientNeed need;
         if (NeedController.PatientNeeds.TryGetValue(needType, out need))
         {
             need.SateNeed(success);
+            if (success)
+            {
+                Happiness += GalvoviaSettings.MetNeedHappinessBonus;
+            }
         }
     }
 
@@ -792,8 +799,8 @@ public class Patient : Person
     }
 
     /// <summary>
-    /// The prop has served the patient: a vending machine meets the drinks need. The patient goes
-    /// back to waiting.
+    /// The prop has served the patient: a vending machine cheers the patient by its happiness on use
+    /// and meets the drinks need. The patient goes back to waiting.
     /// </summary>
     public override void FinishPropInteraction()
     {
@@ -807,6 +814,7 @@ public class Patient : Person
         {
             int expected = PlayerReputationManager.GetPlayerReputationLevel(PlayerProfile.CurrentPlayer.Reputation).GetExpectedNeedQuality(PatientNeedType.Drinks);
             bool success = prop.ModelVariation + 1 >= expected;
+            Happiness += PropDefinition.GetPropHappinessOnUseValue(prop.PropType, prop.ModelVariation);
             SateNeed(PatientNeedType.Drinks, success);
             AddPatientThought(success ? ThoughtType.Drink : ThoughtType.NoDrink, prop);
         }

@@ -68,11 +68,19 @@ public class PatientGenerator
 
     public void UpdateStep()
     {
+        UpdateStep(Time.deltaTime);
+    }
+
+    /// <summary>
+    /// Advances the timers by the step (the time simulation passes its own step, which is not the
+    /// frame's); while time is simulated, patients come faster.
+    /// </summary>
+    public void UpdateStep(float deltaTime)
+    {
         if (GameStateManager.IsVisitingHospital || PlayerProfile.CurrentPlayer == null || Hospital.Instance == null || Hospital.Instance.HospitalEntrance == null)
         {
             return;
         }
-        float deltaTime = Time.deltaTime;
         if (GameStateManager.IsSimulatingTime)
         {
             deltaTime *= GalvoviaSettings.TimeSimulationGenerationSpeedMod;

@@ -17,6 +17,17 @@ public static class StaffHiringManager
     /// </summary>
     private static bool listsLoaded;
 
+    /// <summary>
+    /// A hospital is loaded with no candidates: its save puts its lists back, or new ones are drawn.
+    /// </summary>
+    public static void Clear()
+    {
+        DoctorSelection.Clear();
+        NurseSelection.Clear();
+        HandymanSelection.Clear();
+        RefreshTimer = null;
+    }
+
     public static void UpdateStep(float deltaTime)
     {
         listsLoaded = false;

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -30,6 +31,54 @@ public abstract class GameTest : EngineTest
         Program.Run(seconds);
         Assert.Equal(SceneController.GameSceneName, SceneManager.GetActiveScene().name);
         Assert.True(GameStateManager.HospitalLoadedSuccessfully);
+    }
+
+    protected const int GpX = 14, GpY = 30, PharmacyX = 16, PharmacyY = 22, ReceptionX = 10, ReceptionY = 25;
+
+    /// <summary>
+    /// A new local player past the tutorials and a few levels up, with a GP room built (moved to a
+    /// free spot and finished with diamonds) and each of the three rooms staffed from the hiring
+    /// list.
+    /// </summary>
+    protected static void OpenStaffedHospital(long exp = 2000)
+    {
+        StartGame();
+        LocalLogin();
+        TutorialManager.Instance.SkipAllTutorials();
+        PlayerProfile.CurrentPlayer.ReceiveExp(exp);
+        Assert.True(GameController.Instance.BuyNewRoom(RoomType.GP));
+        GameController.Instance.MoveCurrentItemToCell(GpX, GpY);
+        Assert.True(GameController.Instance.ConfirmItemPlacement());
+        InputManager.Instance.TapCell(GpX, GpY);
+        UIController.Instance.RoomUIController.InstantButtonClicked();
+        Assert.True(RoomManager.GetPlacedRoomsOfType(RoomType.GP).Count == 1);
+        HireAndAssign(GpX, GpY);
+        HireAndAssign(PharmacyX, PharmacyY);
+        HireAndAssign(ReceptionX, ReceptionY);
+    }
+
+    protected static void Click(Component item)
+    {
+        item.GetComponentInChildren<Button>().onClick.Invoke();
+    }
+
+    /// <summary>Taps the room, opens its staff slot's hiring list, hires the first candidate and assigns them.</summary>
+    protected static Staff HireAndAssign(int x, int y)
+    {
+        InputManager.Instance.TapCell(x, y);
+        Room room = GameController.Instance.CurrentRoom;
+        var selection = UIController.Instance.RoomStaffUIController;
+        selection.Refresh(0);
+        selection.GoToHiringListButtonClicked();
+        UIController.Instance.StaffHiringUIController.ToggleVisibility(true);
+        Frames(1);
+        Click(Live<StaffHiringListItem>());
+        Frames(1);
+        Click(Live<StaffSelectionListItem>());
+        selection.AssignStaffButtonClicked();
+        GameController.Instance.RevertToIdle();
+        Assert.True(room.IsRoomActive);
+        return room.GetStaffAt(0);
     }
 
     /// <summary>Quits as the player does and starts the program again over the same saved data.</summary>

@@ -9,53 +9,7 @@ using Xunit;
 /// </summary>
 public class PeopleTests : GameTest
 {
-    const int GpX = 14, GpY = 30, PharmacyX = 16, PharmacyY = 22, ReceptionX = 10, ReceptionY = 25;
-
-    /// <summary>
-    /// A new local player past the tutorials and a few levels up, with a GP room built (moved to a
-    /// free spot and finished with diamonds) and each of the three rooms staffed from the hiring
-    /// list.
-    /// </summary>
-    static void OpenStaffedHospital()
-    {
-        StartGame();
-        LocalLogin();
-        TutorialManager.Instance.SkipAllTutorials();
-        PlayerProfile.CurrentPlayer.ReceiveExp(2000);
-        Assert.True(GameController.Instance.BuyNewRoom(RoomType.GP));
-        GameController.Instance.MoveCurrentItemToCell(GpX, GpY);
-        Assert.True(GameController.Instance.ConfirmItemPlacement());
-        InputManager.Instance.TapCell(GpX, GpY);
-        UIController.Instance.RoomUIController.InstantButtonClicked();
-        Assert.True(RoomManager.GetPlacedRoomsOfType(RoomType.GP).Count == 1);
-        HireAndAssign(GpX, GpY);
-        HireAndAssign(PharmacyX, PharmacyY);
-        HireAndAssign(ReceptionX, ReceptionY);
-    }
-
-    static void Click(Component item)
-    {
-        item.GetComponentInChildren<Button>().onClick.Invoke();
-    }
-
-    /// <summary>Taps the room, opens its staff slot's hiring list, hires the first candidate and assigns them.</summary>
-    static Staff HireAndAssign(int x, int y)
-    {
-        InputManager.Instance.TapCell(x, y);
-        Room room = GameController.Instance.CurrentRoom;
-        var selection = UIController.Instance.RoomStaffUIController;
-        selection.Refresh(0);
-        selection.GoToHiringListButtonClicked();
-        UIController.Instance.StaffHiringUIController.ToggleVisibility(true);
-        Frames(1);
-        Click(Live<StaffHiringListItem>());
-        Frames(1);
-        Click(Live<StaffSelectionListItem>());
-        selection.AssignStaffButtonClicked();
-        GameController.Instance.RevertToIdle();
-        Assert.True(room.IsRoomActive);
-        return room.GetStaffAt(0);
-    }
+    static PlayerProfile Player => PlayerProfile.CurrentPlayer;
 
     [Fact]
     public void AdmittedPatientsQueueAndAreTreatedRoomByRoom()
@@ -95,5 +49,163 @@ public class PeopleTests : GameTest
         Frames(1);
         Assert.DoesNotContain(doctor, StaffManager.Instance.GetStaffMembersOfType(PersonType.Doctor));
         Assert.Null(gp.GetStaffAt(0));
+    }
+
+    static Room Placed(RoomType type)
+    {
+        return RoomManager.GetPlacedRoomsOfType(type)[0];
+    }
+
+    /// <summary>A new patient with the illness walks in at the entrance, as the generator admits one.</summary>
+    static Patient Admit(IllnessType illness)
+    {
+        Patient patient = PatientGenerator.Instance.AdmitPatientIntoHospital(PatientGenerator.CreatePatientContainer(illness));
+        Assert.NotNull(patient);
+        return patient;
+    }
+
+    /// <summary>Runs the game a second at a time until the condition holds, at most the given seconds.</summary>
+    static void RunUntil(System.Func<bool> condition, float maxSeconds)
+    {
+        for (float t = 0f; t < maxSeconds && !condition(); t += 1f)
+        {
+            Program.Run(1f);
+        }
+        Assert.True(condition(), "not reached within " + maxSeconds + " s of game time");
+    }
+
+    static bool HasLeft(Patient patient)
+    {
+        return !PersonManager.PatientsInHospital.Contains(patient);
+    }
+
+    [Fact]
+    public void PatientIsTreatedRoomByRoomPaysTheRoomsAndBringsReputation()
+    {
+        OpenStaffedHospital(0);
+        Room gp = Placed(RoomType.GP);
+        Room pharmacy = Placed(RoomType.Pharmacy);
+        Assert.Equal(new[] { RoomType.GP, RoomType.Pharmacy }, IllnessManager.GetIllnessByType(IllnessType.InfluenzaB).RoomsToVisit);
+        int gpMoney = gp.StoredMoney, pharmacyMoney = pharmacy.StoredMoney;
+
+        // The room queue's instant button treats the patient at each room in turn.
+        Patient patient = Admit(IllnessType.InfluenzaB);
+        foreach (RoomType room in new[] { RoomType.Reception, RoomType.GP, RoomType.Pharmacy })
+        {
+            Assert.Equal(room, patient.CurrentTargetRoom.RoomType);
+            Assert.True(PatientUIHelpers.InstantTreatPerson(patient));
+            Assert.Contains(room, patient.VisitedRooms);
+        }
+        Assert.True(patient.IsCured());
+        Assert.True(patient.IsCuredSuccessfully);
+        Assert.Equal(gpMoney + gp.GetTotalIncomePerTreatment(), gp.StoredMoney);
+        Assert.Equal(pharmacyMoney + pharmacy.GetTotalIncomePerTreatment(), pharmacy.StoredMoney);
+
+        // The patient rests a moment and walks out; a cured patient leaving content (a new player's
+        // patients come in at 90, the doctors' charisma rolls move that) adds reputation.
+        int reputationGain = 0;
+        for (int frame = 0; frame < 600 && !HasLeft(patient); frame++)
+        {
+            int reputation = Player.Reputation;
+            Program.Frame();
+            reputationGain = Player.Reputation - reputation;
+        }
+        Assert.True(HasLeft(patient));
+        bool happy = patient.Happiness >= GalvoviaSettings.HappyPatientThreshold;
+        Assert.Equal(happy ? GalvoviaSettings.HappyCuredPatientRepReward : 0, reputationGain);
+
+        // Each room keeps its takings until the player taps it.
+        long money = Player.Money;
+        int stored = gp.StoredMoney + pharmacy.StoredMoney;
+        InputManager.Instance.TapCell(GpX, GpY);
+        InputManager.Instance.TapCell(PharmacyX, PharmacyY);
+        Assert.Equal(money + stored, Player.Money);
+        Assert.Equal(0, gp.StoredMoney);
+        Assert.Equal(0, pharmacy.StoredMoney);
+        Assert.Null(GameController.Instance.CurrentRoom);
+
+        // With nothing stored, a tap opens the room's details.
+        InputManager.Instance.TapCell(GpX, GpY);
+        Assert.Same(gp, GameController.Instance.CurrentRoom);
+    }
+
+    [Fact]
+    public void UnhappyPatientLeavesAngryUncuredAndBringsNoReputation()
+    {
+        StartGame();
+        LocalLogin();
+        TutorialManager.Instance.SkipAllTutorials();
+        int reputation = Player.Reputation;
+        // No one works at the reception yet: the patient waits for it.
+        Patient patient = Admit(IllnessType.InfluenzaB);
+        Assert.Equal(Patient.PatientState.Blocked, patient.CurrentPatientState);
+        // A thought as bad as it gets empties the patient's happiness.
+        patient.AddPatientThought(ThoughtType.WrongSpecialIllness);
+
+        RunUntil(() => patient.IsAngrilyLeaving, 70f);
+        Assert.Equal(Patient.PatientState.Leaving, patient.CurrentPatientState);
+        Assert.DoesNotContain(patient, PatientBlockerManager.Instance.BlockedPatients);
+        RunUntil(() => HasLeft(patient), 60f);
+        Assert.False(patient.IsCuredSuccessfully);
+        Assert.Equal(reputation, Player.Reputation);
+    }
+
+    [Fact]
+    public void ThirstyQueuedPatientIsServedByTheNearbyVendingMachine()
+    {
+        // Vending machines unlock at a higher level.
+        OpenStaffedHospital(200000);
+        Room reception = Placed(RoomType.Reception);
+        Assert.True(GameController.Instance.BuyNewProp(PropType.VendingMachine, PropDefinition.VendingMachineDrinks));
+        Prop machine = GameController.Instance.CurrentProp;
+        GameController.Instance.MoveCurrentItemToCell(6, 28);
+        Assert.True(GameController.Instance.ConfirmItemPlacement());
+
+        // Three patients come in: one is at the reception, the last waits near it, in reach of the machine.
+        Patient first = Admit(IllnessType.InfluenzaB);
+        Admit(IllnessType.InfluenzaB);
+        Patient last = Admit(IllnessType.InfluenzaB);
+        RunUntil(() => first.CurrentPatientState == Patient.PatientState.RoomInteracting && last.CurrentPatientState == Patient.PatientState.Queued
+            && last.CurrentPersonState == Person.PersonState.Idle && last.CurrentCell.GridDistance(machine.CurrentInteractionCell) <= GalvoviaSettings.MaxNeedPropSeekDistance, 30f);
+        Assert.Same(reception, last.CurrentTargetRoom);
+        Assert.Null(last.CurrentRoomSlot);
+
+        // The patient's thirst runs out while waiting: the patient leaves the place in the queue to drink.
+        last.UpdateNeed(PatientNeedType.Drinks, 0f);
+        Frames(1);
+        Assert.Same(machine, last.CurrentTargetProp);
+        Assert.Contains(ThoughtType.GoingToDrinks, last.PatientThoughts);
+
+        // Served, the patient is cheered by the drink and by the need met; the machine keeps the price.
+        float happinessGain = 0f;
+        for (int frame = 0; frame < 600 && !last.IsNeedSated(PatientNeedType.Drinks); frame++)
+        {
+            float happiness = last.Happiness;
+            Program.Frame();
+            happinessGain = last.Happiness - happiness;
+        }
+        Assert.True(last.IsNeedSatedSuccessfully(PatientNeedType.Drinks));
+        Assert.Contains(ThoughtType.Drink, last.PatientThoughts);
+        Assert.Equal(PropDefinition.GetPropUseCost(PropType.VendingMachine, PropDefinition.VendingMachineDrinks), machine.StoredMoney);
+        float cheer = PropDefinition.GetPropHappinessOnUseValue(PropType.VendingMachine, PropDefinition.VendingMachineDrinks) + GalvoviaSettings.MetNeedHappinessBonus;
+        // A happiness loss tick may fall in the same frame.
+        Assert.InRange(happinessGain, cheer - GalvoviaSettings.HappinessLossAmount, cheer);
+        Assert.Null(last.CurrentTargetProp);
+        Assert.Contains(last, reception.PersonQueue);
+    }
+
+    [Fact]
+    public void TimeAwayBringsPatientsAtTheSimulatedPace()
+    {
+        StartGame();
+        LocalLogin();
+        TutorialManager.Instance.SkipAllTutorials();
+        Player.ReceiveExp(2000);
+
+        // Two minutes away, sped up while simulated, are worth several new patients (one each
+        // TimePerNewPatientInBuffer / PatientGenerationSpeed seconds of the sped-up time).
+        HospitalTimeSimulator.SetSecondsToSimulate(120f);
+        HospitalTimeSimulator.SimulateHospital();
+        Assert.True(HospitalTimeSimulator.PatientsAdmitted >= 5, HospitalTimeSimulator.PatientsAdmitted + " admitted");
     }
 }

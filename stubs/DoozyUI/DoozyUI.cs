@@ -1,5 +1,5 @@
 // Stand-in for DoozyUI (UIElement, UIManager): showing or hiding an element switches its GameObject active (an animated hide
-// after a frame of out animation), records its visibility at once and raises its animation events.
+// after a frame of out animation, an animated show finishes after a frame of in animation), records its visibility at once and raises its animation events.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -35,7 +35,15 @@ namespace DoozyUI
             if (hiding != null) { StopCoroutine(hiding); hiding = null; }
             gameObject.SetActive(true);
             OnInAnimationsStart.Invoke();
+            // An animated show plays its in animation for a frame before it finishes.
+            if (!instantAction && gameObject.activeInHierarchy) { StartCoroutine(FinishShow()); return; }
             OnInAnimationsFinish.Invoke();
+        }
+
+        System.Collections.IEnumerator FinishShow()
+        {
+            yield return null;
+            if (visible == true) OnInAnimationsFinish.Invoke();
         }
 
         public void Hide(bool instantAction) { Hide(instantAction, disableWhenHidden); }
