@@ -211,24 +211,28 @@ public class GameController : MonoBehaviour
             return false;
         }
 
-        if (CurrentRoom != null)
+        // The placement ends before the item lands, so that what its landing sets off (the handyman
+        // tutorial selects the new closet) stands; a failed landing takes the placement back up.
+        Room room = CurrentRoom;
+        Prop prop = CurrentProp;
+        GameState placementState = GameStateManager.Instance.CurrentGameState;
+        ClearSelection();
+        if (room != null)
         {
-            Hospital.PlaceRoom(CurrentRoom);
-            if (!CurrentRoom.IsRegistered)
-            {
-                return false;
-            }
+            Hospital.PlaceRoom(room);
         }
         else
         {
-            Hospital.PlaceProp(CurrentProp);
-            if (!CurrentProp.IsRegistered)
-            {
-                return false;
-            }
+            Hospital.PlaceProp(prop);
+        }
+        if (room != null ? !room.IsRegistered : !prop.IsRegistered)
+        {
+            CurrentRoom = room;
+            CurrentProp = prop;
+            GameStateManager.Instance.CurrentGameState = placementState;
+            return false;
         }
 
-        ClearSelection();
         if (UIController.Instance != null)
         {
             UIController.Instance.UpdateUIState();

@@ -112,7 +112,9 @@ public static class LocalizationKeys
             "TUTORIAL_FIRST_FRAME_16_TEXT",
         });
 
-        // 12 frames: 0-3 at reception, 4-7 at the GP room, 8-11 at the pharmacy.
+        // 13 frames: 0-3 at reception, 4-7 at the GP room, 8-11 at the pharmacy; the treatment
+        // ending on frame 11 leads to frame 12, which waits for the patient to leave cured
+        // (TutorialActionManager.PatientCured ends it and starts the reward-claim tutorial).
         keys.Add(TutorialManager.TrackPatientTutorial, new List<string>()
         {
             "TUTORIAL_TRACKPATIENT_FRAME_0_TEXT",
@@ -127,6 +129,7 @@ public static class LocalizationKeys
             "TUTORIAL_TRACKPATIENT_FRAME_9_TEXT",
             "TUTORIAL_TRACKPATIENT_FRAME_10_TEXT",
             "TUTORIAL_TRACKPATIENT_FRAME_11_TEXT",
+            "TUTORIAL_TRACKPATIENT_FRAME_12_TEXT",
         });
 
         // 5 frames: frame 3 opens the quest panel, frame 4 the quest complete popup.

@@ -342,6 +342,11 @@ public class Patient : Person
 
     public override void UpdateStep(float deltaTime)
     {
+        // The guided tutorial holds the patients still on the frame that introduces them.
+        if (!TutorialActionManager.CanPatientsMove())
+        {
+            return;
+        }
         base.UpdateStep(deltaTime);
         if (CurrentPatientState == PatientState.Leaving || CurrentPatientState == PatientState.AwaitingAdmission)
         {

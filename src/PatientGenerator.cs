@@ -98,7 +98,7 @@ public class PatientGenerator
         }
 
         admissionTimer += deltaTime;
-        if (admissionTimer >= GalvoviaSettings.HospitalAdmissionSpeed && admissionBuffer.Count > 0 && CanAdmitPatient())
+        if (admissionTimer >= GalvoviaSettings.HospitalAdmissionSpeed && admissionBuffer.Count > 0 && CanAdmitPatient() && TutorialActionManager.ArePatientsEnabled())
         {
             admissionTimer = 0f;
             PatientContainer container = admissionBuffer[0];

@@ -620,6 +620,11 @@ public class Room : GridItem
             return false;
         }
         int cost = ConstructionTimer != null ? RoomManager.GetRoomInstantConstructionCost((int)ConstructionTimer.TimeRemaining) : 0;
+        // The handyman tutorial has the player finish the closet for free.
+        if (TutorialActionManager.ShouldInstantConstructionBeFree())
+        {
+            cost = 0;
+        }
         if (!PlayerProfile.CurrentPlayer.Pay(cost, Currency.Premium))
         {
             return false;

@@ -129,7 +129,8 @@ public class RoomTreatmentSlot
 
     internal void UpdateStep()
     {
-        if (IsActive && SlotTimer != null && SlotTimer.HasFinished)
+        // The guided tutorial holds the timers while it waits for a tap (it resets them then).
+        if (IsActive && SlotTimer != null && SlotTimer.HasFinished && TutorialActionManager.AreRoomTimersEnabled())
         {
             FinishTreatment();
         }

@@ -137,6 +137,7 @@ public class WarehouseProductionComponent
         }
 
         slot.StartProduction(itemType);
+        TutorialActionManager.WarehouseItemProductionBegun(itemType);
         return true;
     }
 

@@ -82,8 +82,10 @@ public class WarehouseProductionSlot
             return false;
         }
 
-        Warehouse.PlayerWarehouse.AddItem(ItemType, 1);
+        WarehouseItemType claimed = ItemType;
+        Warehouse.PlayerWarehouse.AddItem(claimed, 1);
         Clear();
+        TutorialActionManager.WarehouseItemClaimed(claimed);
 
         if (dismissProductionPanelAfterCompletion && !GalvoviaSettings.IsTesting && UIController.Instance != null)
         {
@@ -103,7 +105,8 @@ public class WarehouseProductionSlot
 
     public int GetInstantPrice()
     {
-        if (IsAvailable)
+        // The cures tutorial has the player finish its herbal teas for free.
+        if (IsAvailable || TutorialActionManager.ShouldInstantCuresBeFree())
         {
             return 0;
         }

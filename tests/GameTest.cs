@@ -36,9 +36,8 @@ public abstract class GameTest : EngineTest
     protected const int GpX = 14, GpY = 30, PharmacyX = 16, PharmacyY = 22, ReceptionX = 10, ReceptionY = 25;
 
     /// <summary>
-    /// A new local player past the tutorials and a few levels up, with a GP room built (moved to a
-    /// free spot and finished with diamonds) and each of the three rooms staffed from the hiring
-    /// list.
+    /// A new local player past the tutorials and a few levels up, the starting hospital's pharmacy
+    /// staffed from the hiring list (its reception nurse and GP doctor come with it).
     /// </summary>
     protected static void OpenStaffedHospital(long exp = 2000)
     {
@@ -46,15 +45,7 @@ public abstract class GameTest : EngineTest
         LocalLogin();
         TutorialManager.Instance.SkipAllTutorials();
         PlayerProfile.CurrentPlayer.ReceiveExp(exp);
-        Assert.True(GameController.Instance.BuyNewRoom(RoomType.GP));
-        GameController.Instance.MoveCurrentItemToCell(GpX, GpY);
-        Assert.True(GameController.Instance.ConfirmItemPlacement());
-        InputManager.Instance.TapCell(GpX, GpY);
-        UIController.Instance.RoomUIController.InstantButtonClicked();
-        Assert.True(RoomManager.GetPlacedRoomsOfType(RoomType.GP).Count == 1);
-        HireAndAssign(GpX, GpY);
         HireAndAssign(PharmacyX, PharmacyY);
-        HireAndAssign(ReceptionX, ReceptionY);
     }
 
     protected static void Click(Component item)

@@ -20,7 +20,7 @@ public class HospitalTests : GameTest
         LocalLogin();
         Assert.Equal(name, PlayerProfile.CurrentPlayer.Name);
         Assert.Equal(money, PlayerProfile.CurrentPlayer.Money);
-        Assert.Equal(2, RoomManager.PlacedRooms.Count);
+        Assert.Equal(3, RoomManager.PlacedRooms.Count);
         Assert.InRange(HospitalTimeSimulator.GetSecondsToSimulate(), 3599f, 3700f);
     }
 

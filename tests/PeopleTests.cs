@@ -136,15 +136,12 @@ public class PeopleTests : GameTest
         LocalLogin();
         TutorialManager.Instance.SkipAllTutorials();
         int reputation = Player.Reputation;
-        // No one works at the reception yet: the patient waits for it.
         Patient patient = Admit(IllnessType.InfluenzaB);
-        Assert.Equal(Patient.PatientState.Blocked, patient.CurrentPatientState);
         // A thought as bad as it gets empties the patient's happiness.
         patient.AddPatientThought(ThoughtType.WrongSpecialIllness);
 
         RunUntil(() => patient.IsAngrilyLeaving, 70f);
         Assert.Equal(Patient.PatientState.Leaving, patient.CurrentPatientState);
-        Assert.DoesNotContain(patient, PatientBlockerManager.Instance.BlockedPatients);
         RunUntil(() => HasLeft(patient), 60f);
         Assert.False(patient.IsCuredSuccessfully);
         Assert.Equal(reputation, Player.Reputation);

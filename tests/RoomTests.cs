@@ -181,7 +181,7 @@ public class RoomTests : GameTest
         StartPlaying();
         long money = Player.Money;
         Prop bench = PlaceNewProp(PropType.WaitingBench, 7, 30);
-        Prop bin = PlaceNewProp(PropType.Bin, 12, 30);
+        Prop bin = PlaceNewProp(PropType.Bin, 12, 34);
         Prop machine = PlaceNewProp(PropType.VendingMachine, 20, 30);
         long paid = PropDefinition.GetPropPrice(PropType.WaitingBench, 0) + PropDefinition.GetPropPrice(PropType.Bin, 0) + PropDefinition.GetPropPrice(PropType.VendingMachine, 0);
         Assert.Equal(money - paid, Player.Money);
@@ -358,8 +358,8 @@ public class RoomTests : GameTest
     public void FilthNearABinGoesIntoItUntilItIsFullAndAHalfFullBinIsWorthEmptying()
     {
         StartPlaying();
-        Prop bin = PlaceNewProp(PropType.Bin, 12, 30);
-        GridCell near = Cell(13, 30);
+        Prop bin = PlaceNewProp(PropType.Bin, 12, 34);
+        GridCell near = Cell(13, 34);
         near.Filth = GalvoviaSettings.MediumCellFilth;
         Assert.Equal(GalvoviaSettings.MinCellFilth, near.Filth);
         Assert.Equal(GalvoviaSettings.MediumCellFilth, bin.StoredFilth);

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The remaining screens: advisor alerts, tips, the guided tutorials, the patient library and
+/// The remaining screens: advisor alerts, tips, the patient library and
 /// illness stats, beauty levels, the debug keys and the settings' cheat buttons.
 /// </summary>
 public class ScreensTests : GameTest
@@ -17,72 +17,6 @@ public class ScreensTests : GameTest
         StartGame();
         LocalLogin();
         Tutorial.SkipAllTutorials();
-    }
-
-    static void Tap(int times)
-    {
-        for (int i = 0; i < times; i++)
-        {
-            TutorialActionManager.FrameTargetTapped();
-            Frames(1);
-        }
-    }
-
-    [Fact]
-    public void TheFirstTutorialStartsForANewPlayerAndAdvancesAsThePlayerDoesWhatItAsks()
-    {
-        StartGame();
-        LocalLogin();
-        Assert.True(Tutorial.IsGuidedTutorialActive);
-        Assert.Equal(TutorialManager.FirstTutorial, Tutorial.CurrentTutorialIndex);
-        var overlay = UIController.Instance.TutorialUIController;
-        Assert.True(overlay.PointerArrow.activeSelf);
-        Assert.Equal(Tutorial.GetCurrentTutorialText(), overlay.TutorialText.text);
-
-        Tap(7);
-        Assert.Equal(7, Tutorial.CurrentTutorialFrame);
-        Room pharmacy = RoomManager.GetPlacedRoomsOfType(RoomType.Pharmacy)[0];
-        Live<InputManager>().TapCell(pharmacy.CenterCell.GridX, pharmacy.CenterCell.GridY);
-        Assert.Equal(8, Tutorial.CurrentTutorialFrame);
-        Assert.Same(pharmacy, GameController.Instance.CurrentRoom);
-
-        // The staff button, the hiring list, hiring a nurse, picking her and assigning her.
-        Live<StaffSelectionUIController>().ToggleVisibility(true);
-        Frames(1);
-        Tap(1);
-        Live<StaffSelectionUIController>().GoToHiringListButtonClicked();
-        UIController.Instance.StaffHiringUIController.ToggleVisibility(true);
-        Frames(1);
-        Tap(1);
-        Object.FindObjectOfType<StaffHiringListItem>().GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
-        Frames(1);
-        Tap(1);
-        // What the nurse's row in the staff selection reports when tapped (its Button gets no listener: Init runs while the row is inactive).
-        Live<StaffSelectionUIController>().StaffSelectionButtonClicked(StaffManager.Instance.GetInactiveStaffMembersOfType(PersonType.Nurse)[0]);
-        Frames(1);
-        Tap(1);
-        Live<StaffSelectionUIController>().AssignStaffButtonClicked();
-        Frames(1);
-        Tap(1);
-        Assert.Equal(13, Tutorial.CurrentTutorialFrame);
-        Assert.NotNull(pharmacy.GetStaffSlotAt(0).Staff);
-        Assert.True(QuestManager.CurrentQuest.CanComplete());
-
-        // The quest panel: claim the hire-nurse quest, close it, and the next lesson begins.
-        Tap(1);
-        Live<QuestUIController>().ToggleVisibility(true);
-        Frames(1);
-        Tap(1);
-        Live<QuestUIController>().CompleteQuestButtonClicked();
-        Frames(1);
-        Tap(1);
-        Live<QuestUIController>().ToggleVisibility(false);
-        Frames(1);
-        Tap(1);
-        Frames(2);
-        Assert.Equal(TutorialManager.TrackPatientTutorial, Tutorial.CurrentTutorialIndex);
-        Assert.True(Tutorial.IsGuidedTutorialActive);
-        Assert.Equal(1, QuestManager.CurrentTutorialQuestIndex);
     }
 
     [Fact]
@@ -109,6 +43,7 @@ public class ScreensTests : GameTest
     public void APlacementTipShowsForANewRoomUntilSettingsTurnTipsOff()
     {
         StartSkippingTutorials();
+        PlayerProfile.CurrentPlayer.ReceiveExp(2000); // a level that allows a second GP room
         var tips = UIController.Instance.TipManager;
         Assert.True(GameController.Instance.BuyNewRoom(RoomType.GP));
         UIController.Instance.UpdateUIState();

@@ -122,7 +122,7 @@ public class ServerTests : GameTest
         Assert.False(GameStateManager.LocalPlay);
         Assert.Equal(id, PlayerProfile.CurrentPlayer.Id);
         Assert.Equal(money, PlayerProfile.CurrentPlayer.Money);
-        Assert.Equal(2, RoomManager.PlacedRooms.Count);
+        Assert.Equal(3, RoomManager.PlacedRooms.Count);
     }
 
     [Fact]
@@ -285,7 +285,7 @@ public class ServerTests : GameTest
         Assert.False(GameStateManager.IsVisitingHospital);
         Assert.False(NeighbourRequestManager.Instance.dataRequested);
         Assert.True(GameStateManager.HospitalLoadedSuccessfully);
-        Assert.Equal(2, RoomManager.PlacedRooms.Count);
+        Assert.Equal(3, RoomManager.PlacedRooms.Count);
     }
 
     [Fact]

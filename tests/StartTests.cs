@@ -11,7 +11,9 @@ public class StartTests : GameTest
         Assert.Equal(SceneController.LoginSceneName, SceneManager.GetActiveScene().name);
         LocalLogin();
         Assert.True(GameStateManager.LocalPlay);
-        Assert.Equal(2, RoomManager.PlacedRooms.Count);
+        Assert.Equal(3, RoomManager.PlacedRooms.Count);
+        // Past the guided tutorials (which hold the patients back), the hospital fills.
+        TutorialManager.Instance.SkipAllTutorials();
         Program.Run(20f);
         Assert.True(PersonManager.PatientCount > 0);
     }
