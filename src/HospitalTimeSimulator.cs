@@ -56,12 +56,17 @@ public static class HospitalTimeSimulator
 
         GameStateManager.IsSimulatingTime = true;
         remainingSeconds = secondsToSimulate;
+        // The clock goes back to when the player left and runs with the steps, so the hospital's
+        // timers (treatments, rests, building) run out in the simulated time.
+        System.DateTime serverNow = TimeManager.ServerUTC;
+        TimeManager.ServerUTC = serverNow.AddSeconds(-secondsToSimulate);
         try
         {
             while (remainingSeconds > 0f)
             {
                 float deltaTime = Mathf.Min(step, remainingSeconds);
                 remainingSeconds -= deltaTime;
+                TimeManager.ServerUTC = TimeManager.ServerUTC.AddSeconds(deltaTime);
                 SimulateStep(deltaTime);
 
                 int newReputation = PlayerProfile.CurrentPlayer.Reputation;
@@ -78,6 +83,7 @@ public static class HospitalTimeSimulator
         }
         finally
         {
+            TimeManager.ServerUTC = serverNow;
             remainingSeconds = 0f;
             GameStateManager.IsSimulatingTime = false;
         }

@@ -194,15 +194,14 @@ public class PeopleTests : GameTest
     [Fact]
     public void TimeAwayBringsPatientsAtTheSimulatedPace()
     {
-        StartGame();
-        LocalLogin();
-        TutorialManager.Instance.SkipAllTutorials();
-        Player.ReceiveExp(2000);
+        OpenStaffedHospital();
 
         // Two minutes away, sped up while simulated, are worth several new patients (one each
         // TimePerNewPatientInBuffer / PatientGenerationSpeed seconds of the sped-up time).
         HospitalTimeSimulator.SetSecondsToSimulate(120f);
         HospitalTimeSimulator.SimulateHospital();
         Assert.True(HospitalTimeSimulator.PatientsAdmitted >= 5, HospitalTimeSimulator.PatientsAdmitted + " admitted");
+        // Their treatments run out in the simulated time too.
+        Assert.True(HospitalTimeSimulator.PatientsCured > 0);
     }
 }

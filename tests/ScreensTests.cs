@@ -196,7 +196,8 @@ public class ScreensTests : GameTest
         SceneManager.LoadScene(Scenes.TestLabScene);
         Frames(1);
         var lab = Live<MC_IllnessProcessor>();
-        var patient = (MC_IllnessDiscoveryData)typeof(MC_IllnessProcessor).GetField("testIllness", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lab);
+        const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        var patient = (MC_IllnessDiscoveryData)typeof(MC_IllnessProcessor).GetField("testIllness", Private).GetValue(lab);
         Assert.Equal(MC_RoomCore.GP, patient.visitedRooms.Single());
         Assert.Equal(string.Concat(patient.discoveredSymptomsList.Select(symptom => symptom + "\n")), lab.displayT.text);
         Assert.All(patient.discoveredSymptomsList, symptom => Assert.Contains(symptom, patient.illnessToDiscover.symptomsList));
@@ -204,7 +205,8 @@ public class ScreensTests : GameTest
         lab.Button3Press();
         Assert.Equal(2, patient.visitedRooms.Count);
         lab.Button1Press();
-        bool right = patient.candidateIllness.Keys.First() == patient.illnessToDiscover;
+        // The first diagnosis button holds the first candidate found so far.
+        bool right = (MC_IllnessCore)typeof(MC_IllnessProcessor).GetField("dia1", Private).GetValue(lab) == patient.illnessToDiscover.illnessType;
         Assert.Equal(right ? "SUCCESS! CONGRATULATIONS!" : "OH NO PATIENT DIED!", lab.diagText.text);
     }
 }
