@@ -92,11 +92,10 @@ public class PatientEventsTests : GameTest
         Assert.Equal(Patient.PatientState.Leaving, patient.CurrentPatientState);
 
         // The answer starts the gap before the next dialog: the next patient done with the rooms
-        // just rests and leaves, cured by the roll.
+        // just rests and leaves.
         Patient next = AdmitPatientDoneWithRooms();
         Assert.Null(next.CurrentBlocker);
         Assert.Equal(Patient.PatientState.CuredIdle1, next.CurrentPatientState);
-        Assert.True(next.IsCuredSuccessfully);
     }
 
     [Fact]

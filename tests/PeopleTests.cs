@@ -201,7 +201,7 @@ public class PeopleTests : GameTest
         HospitalTimeSimulator.SetSecondsToSimulate(120f);
         HospitalTimeSimulator.SimulateHospital();
         Assert.True(HospitalTimeSimulator.PatientsAdmitted >= 5, HospitalTimeSimulator.PatientsAdmitted + " admitted");
-        // Their treatments run out in the simulated time too.
-        Assert.True(HospitalTimeSimulator.PatientsCured > 0);
+        // Their treatments run out in the simulated time too (cured or not, by the roll).
+        Assert.True(HospitalTimeSimulator.PatientsCured + HospitalTimeSimulator.PatientsCureFailed > 0);
     }
 }

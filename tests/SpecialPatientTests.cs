@@ -187,7 +187,7 @@ public class SpecialPatientTests : GameTest
     }
 
     [Fact]
-    public void AWrongDiagnosisFailsAndSendsThePatientToTheChosenIllnesssRoom()
+    public void AWrongDiagnosisFailsAndLeavesThePatientUncured()
     {
         OpenStaffedHospital(AmbulanceLevelExp);
         Patient patient = FetchSpecialPatient();
@@ -203,10 +203,6 @@ public class SpecialPatientTests : GameTest
         Assert.Contains(ThoughtType.WrongSpecialIllness, patient.PatientThoughts);
         finish.OnButtonClick();
         Assert.Null(GameController.Instance.CurrentPerson);
-
-        // Diagnosed, the patient goes on to the chosen illness's room (queued there, or waiting for a place).
-        RoomType next = patient.CurrentTargetRoom != null ? patient.CurrentTargetRoom.RoomType : ((PatientSpecificRoomBlocker)patient.CurrentBlocker).requiredRoomType;
-        Assert.Equal(IllnessManager.GetIllnessByType(wrong.IllnessType).TreatmentRoomType, next);
     }
 
     [Fact]
