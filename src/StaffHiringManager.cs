@@ -12,12 +12,6 @@ public static class StaffHiringManager
     public static TimeObject RefreshTimer;
 
     /// <summary>
-    /// Set once a hospital load has put its saved lists in, so the lists of the hospital shown
-    /// before are dropped first; cleared when the game runs again.
-    /// </summary>
-    private static bool listsLoaded;
-
-    /// <summary>
     /// A hospital is loaded with no candidates: its save puts its lists back, or new ones are drawn.
     /// </summary>
     public static void Clear()
@@ -30,7 +24,6 @@ public static class StaffHiringManager
 
     public static void UpdateStep(float deltaTime)
     {
-        listsLoaded = false;
         if (RefreshTimer == null || RefreshTimer.HasFinished)
         {
             GenerateNewHiringLists();
@@ -67,20 +60,13 @@ public static class StaffHiringManager
     }
 
     /// <summary>
-    /// Puts a loaded candidate on the list of its type.
+    /// Puts a loaded candidate on the list of its type (the lists start empty for each load: Clear).
     /// </summary>
     public static void AddStaffToList(StaffContainer container)
     {
         if (container == null)
         {
             return;
-        }
-        if (GameStateManager.IsLoadingHospital && !listsLoaded)
-        {
-            listsLoaded = true;
-            DoctorSelection.Clear();
-            NurseSelection.Clear();
-            HandymanSelection.Clear();
         }
         List<StaffContainer> list = GetListForType(container.PersonType);
         if (!list.Contains(container))
