@@ -53,13 +53,22 @@ public static class Panels
         { "BeautyLevelsListPanel", null },
         { "AdvisorUIController", "AdvisorListDrawer" },
         { "ManualCureUIController", "manual_cure_panel" },
+        { "LevelUpUIController", "levelup_unlocked_items" },
+        { "CraftingUIController", "ContentsPanel" },
     };
 
     /// <summary>Hooks the screen's OnShow/OnHide once its fields are filled.</summary>
     public static void HookShowEvents(Component screen)
     {
-        if (shownBy.ContainsKey(screen.GetType().Name) && screen.GetComponent<ScreenEvents>() == null)
-            screen.gameObject.AddComponent<ScreenEvents>();
+        string typeName = screen.GetType().Name;
+        if (!shownBy.ContainsKey(typeName) || screen.GetComponent<ScreenEvents>() != null) return;
+        // An element made for a field is named after the field, which another screen's field may
+        // share (the ambulance's ContentsPanel): the one that shows this screen gets its own name,
+        // as the editor named each, so showing the other screen neither shows nor refreshes this one.
+        var element = ShowingElement(screen);
+        if (element != null && shownBy[typeName] != null && screen.GetType().GetField(shownBy[typeName]) != null)
+            element.elementName = typeName + "." + element.elementName;
+        screen.gameObject.AddComponent<ScreenEvents>();
     }
 
     public static UIElement ShowingElement(Component screen)
@@ -136,8 +145,15 @@ public class Startup : MonoBehaviour
 
     void Start()
     {
+        // Starting hidden is the editor's setting, not a hide: the screens' OnHide don't run.
         foreach (var element in toHide)
-            if (element != null) element.Hide(true);
+        {
+            if (element == null) continue;
+            var hidden = element.OnOutAnimationsFinish;
+            element.OnOutAnimationsFinish = new UnityEngine.Events.UnityEvent();
+            element.Hide(true);
+            element.OnOutAnimationsFinish = hidden;
+        }
         toHide.Clear();
         Destroy(gameObject);
     }

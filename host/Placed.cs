@@ -27,6 +27,8 @@ public static class Placed
         { typeof(PatientDialogPanel), new[] { ("optionButtons", typeof(PatientDialogOptionItem), 2) } },
         { typeof(VipPatientDialogPanel), new[] { ("optionButtons", typeof(PatientDialogOptionItem), 2) } },
         { typeof(CraftingGuessUIController), new[] { ("guessBoxesParent", typeof(ResearchSlotListItem), 4), ("previousGuessListParent", typeof(CraftingGuessListItem), 5) } },
+        // A previous guess row shows its four guessed ingredients (no field: under the row itself).
+        { typeof(CraftingGuessListItem), new[] { ((string)null, typeof(WarehouseUIItemWithCheckmark), 4) } },
     };
 
     /// <summary>
@@ -70,8 +72,8 @@ public static class Placed
         if (!items.TryGetValue(screen.GetType(), out lists)) return;
         foreach (var (name, type, count) in lists)
         {
-            var field = screen.GetType().GetField(name, Fields);
-            var value = field.GetValue(screen);
+            var field = name == null ? null : screen.GetType().GetField(name, Fields);
+            var value = field == null ? screen.gameObject : field.GetValue(screen);
             if (value == null) continue;
             var list = value as System.Collections.IList;
             var parent = value is GameObject go ? go.transform : screen.transform;
@@ -104,7 +106,7 @@ public static class Placed
                 children.SetValue(child, i);
                 if (list != null && !list.IsFixedSize) list.Add(child);
             }
-            if (field.FieldType.IsArray) field.SetValue(screen, children);
+            if (field != null && field.FieldType.IsArray) field.SetValue(screen, children);
         }
     }
 }

@@ -57,7 +57,10 @@ public static class Prefabs
             type = typeof(MonoPoolObject);
         }
         var prefab = Wiring.Prefab(type, leaf).gameObject;
-        if (type != typeof(MonoPoolObject) && type != typeof(Transform))
+        // The recipe icon is its own button: its Awake hooks the Button on its object.
+        if (type == typeof(CraftingRecipeSmallUIItem))
+            prefab.AddComponent<UnityEngine.UI.Button>();
+        else if (type != typeof(MonoPoolObject) && type != typeof(Transform))
             new GameObject("Button", typeof(UnityEngine.UI.Button)).transform.SetParent(prefab.transform, false);
         return prefab;
     }

@@ -595,8 +595,14 @@ public class Patient : Person
         {
             if (IsIllnessSpecial)
             {
-                WaitForManualCure();
-                return false;
+                // Undiagnosed, the patient waits for the manual cure; a diagnosed illness that
+                // needs no treatment room ends the visit at once.
+                if (diagnosedIllness == IllnessType.None)
+                {
+                    WaitForManualCure();
+                    return false;
+                }
+                SpecialPatientFinished = true;
             }
             AllRoomsVisited();
             return false;

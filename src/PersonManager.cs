@@ -226,11 +226,11 @@ public static class PersonManager
 
     /// <summary>
     /// Diamonds to finish a treatment now: the time left times the cost per second, rounded up,
-    /// at least one diamond.
+    /// at least one diamond; free in the tutorials that teach it.
     /// </summary>
     public static int GetInstantTreatmentCost(float remainingTime)
     {
-        if (remainingTime <= 0f)
+        if (remainingTime <= 0f || TutorialActionManager.ShouldInstantTreatmentBeFree())
         {
             return 0;
         }

@@ -74,14 +74,51 @@ public class SpecialPatientGenerator
         FillSpecialPatients();
     }
 
+    /// <summary>
+    /// The manual cure lesson comes with the ambulance, when it is the next tutorial due.
+    /// </summary>
     public static void AmbulanceBecameUnlocked()
     {
-        GetGenerator(PatientClass.Special).Unlock();
+        SpecialPatientGenerator generator = GetGenerator(PatientClass.Special);
+        generator.Unlock();
+        if (TutorialManager.Instance.CurrentTutorialIndex == TutorialManager.ManualCureTutorial && !TutorialManager.Instance.IsGuidedTutorialActive)
+        {
+            // The lesson examines its patient with the tutorial's treatment, so the patient has
+            // an illness with the symptom it looks for.
+            SpecialSymptomType symptom = TreatmentManager.GetTreatmentExaminedSymptoms(TutorialManager.ManualCureTutorialTreatmentType)[0];
+            List<IllnessType> illnesses = IllnessManager.SpecialIllnesses.FindAll(type => ((SpecialIllness)IllnessManager.GetIllnessByType(type)).HasSymptom(symptom));
+            generator.StartTutorialWithPatient(TutorialManager.ManualCureTutorial, PatientGenerator.CreatePatientContainer(illnesses.Choose(), PatientClass.Special));
+        }
     }
 
+    /// <summary>
+    /// The VIP lesson comes with the helicopter until it has been played.
+    /// </summary>
     public static void HelicopterBecameUnlocked()
     {
-        GetGenerator(PatientClass.Vip).Unlock();
+        SpecialPatientGenerator generator = GetGenerator(PatientClass.Vip);
+        generator.Unlock();
+        if (!TutorialManager.Instance.IsVipTutorialCompleted() && !TutorialManager.Instance.IsGuidedTutorialActive)
+        {
+            generator.StartTutorialWithPatient(TutorialManager.VipTutorial, generator.GetSpecialPatient(0));
+        }
+    }
+
+    /// <summary>
+    /// The lesson shows a patient of the class in the hospital: the first vehicle brings the
+    /// patient in at once, and the lesson starts.
+    /// </summary>
+    private void StartTutorialWithPatient(int tutorial, PatientContainer container)
+    {
+        AmbulanceSlot slot = GetAmbulanceSlot(0);
+        if (slot == null || !slot.IsAvailable || container == null)
+        {
+            return;
+        }
+        specialPatients.Remove(container);
+        slot.SendForPatient(container, 0);
+        slot.ReturnWithPatient();
+        TutorialManager.Instance.StartTutorial(tutorial);
     }
 
     /// <summary>

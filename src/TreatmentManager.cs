@@ -15,7 +15,8 @@ public static class TreatmentManager
     }
 
     /// <summary>
-    /// The room examining each symptom group.
+    /// The room examining each symptom group; the GP examines the rest, the throat among them, as
+    /// the manual cure tutorial examines its patient's cough in the starting hospital.
     /// </summary>
     private static readonly Dictionary<SpecialSymptomGroup, RoomType> GroupRooms = new Dictionary<SpecialSymptomGroup, RoomType>()
     {
@@ -25,7 +26,6 @@ public static class TreatmentManager
         { SpecialSymptomGroup.General, RoomType.GP },
         { SpecialSymptomGroup.Abdomen, RoomType.Ultrasound },
         { SpecialSymptomGroup.Temperature, RoomType.GP },
-        { SpecialSymptomGroup.Throat, RoomType.ORL },
     };
 
     /// <summary>

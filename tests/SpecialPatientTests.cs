@@ -206,6 +206,30 @@ public class SpecialPatientTests : GameTest
     }
 
     [Fact]
+    public void ARightDiagnosisOfAnIllnessThatNeedsNoRoomEndsTheVisit()
+    {
+        OpenStaffedHospital(AmbulanceLevelExp);
+        var generator = SpecialPatientGenerator.GetGenerator(PatientClass.Special);
+        generator.AddSpecialPatient(PatientGenerator.CreatePatientContainer(IllnessType.Special_Virus_Flu, PatientClass.Special));
+        generator.SendSpecialRequest(generator.GetSpecialPatientsCount() - 1);
+        var garage = UIController.Instance.AmbulanceUIController;
+        garage.ToggleVisibility(true);
+        Frames(1);
+        garage.AmbulanceSlotsParent.GetComponentsInChildren<AmbulanceSlotUIItem>()[0].InstantButtonClicked();
+        Frames(1);
+        Patient patient = PersonManager.SpecialPatientsInHospital.Single();
+        Assert.Equal(RoomType.None, patient.Illness.TreatmentRoomType);
+
+        Decide(OpenManualCure(patient), IllnessType.Special_Virus_Flu);
+        Live<ManualCureFinishPanel>().OnButtonClick();
+        Assert.Null(patient.CurrentTargetRoom);
+        if (patient.CurrentBlocker is PatientDialogBlocker) GiveRequestedCures(patient, UIController.Instance.PatientDialogPanel);
+        Assert.IsNotType<PatientSpecialIllnessBlocker>(patient.CurrentBlocker);
+        RunUntil(() => !PersonManager.PatientsInHospital.Contains(patient), 60f);
+        Assert.True(patient.IsCuredSuccessfully);
+    }
+
+    [Fact]
     public void AnExaminationThatFindsNothingRulesOutTheIllnessesWithThatSymptom()
     {
         OpenStaffedHospital(AmbulanceLevelExp);

@@ -6,14 +6,24 @@ using Xunit;
 /// <summary>
 /// The guided tutorials (issue 10): a new local player is led from the starting hospital through
 /// hiring a nurse, following the first patient, claiming rewards, building the handyman closet and
-/// giving a patient the cures it asks for. A frame's own tap is TutorialActionManager.FrameTargetTapped
-/// (Tutorial Master calls it when the frame's target is tapped); the other steps are the buttons' calls.
+/// giving a patient the cures it asks for; then the manual cure and VIP tutorials that the ambulance
+/// and the helicopter bring, the research tutorial of level 12 and the beauty dialog's. A frame's own
+/// tap is TutorialActionManager.FrameTargetTapped (Tutorial Master calls it when the frame's target is
+/// tapped); the other steps are the buttons' calls.
 /// </summary>
 public class TutorialTests : GameTest
 {
     const int ReceptionX = 10, ReceptionY = 25, PharmacyX = 16, PharmacyY = 22;
 
     static TutorialManager Tutorials { get { return TutorialManager.Instance; } }
+
+    static ResearchCraftManager Research { get { return ResearchCraftManager.Instance; } }
+
+    static readonly WarehouseItemType[] BoosterTeaRecipe =
+    {
+        WarehouseItemType.Booster_HerbalTea, WarehouseItemType.Booster_HerbalTea,
+        WarehouseItemType.Booster_Vitamins, WarehouseItemType.Booster_Vitamins,
+    };
 
     static void Tap(int times = 1)
     {
@@ -206,5 +216,235 @@ public class TutorialTests : GameTest
         Assert.True(second.ClaimItem(false));
         AssertAt(TutorialManager.GiveCuresTutorial, 11);
         Assert.IsType<Patient>(GameController.Instance.CurrentPerson);
+    }
+
+    /// <summary>Gains the experience up to the level and confirms its level-up dialog, whose closing opens what the level unlocks.</summary>
+    static void LevelUpTo(int level)
+    {
+        PlayerProfile.CurrentPlayer.ReceiveExp(GalvoviaSettings.PlayerLevels[level - 1] - PlayerProfile.CurrentPlayer.Experience);
+        Frames(1);
+        Assert.Equal(level, PlayerProfile.CurrentPlayer.Level);
+        Assert.True(UIController.Instance.LevelUpUIController.IsShown);
+        Assert.False(Tutorials.IsGuidedTutorialActive);
+        UIController.Instance.LevelUpUIController.ToggleVisibility(false);
+        Frames(2);
+    }
+
+    [Fact]
+    public void TheAmbulanceComesWithAPatientAndTheManualCureLesson()
+    {
+        StartGame();
+        LocalLogin();
+        Tutorials.SkipTutorialUpTo(TutorialManager.ManualCureTutorial);
+        HireAndAssign(PharmacyX, PharmacyY);
+        LevelUpTo(GalvoviaSettings.AmbulanceUnlockLevel);
+        AssertAt(TutorialManager.ManualCureTutorial, 0);
+        Patient patient = PersonManager.SpecialPatientsInHospital.Single();
+        Assert.Same(patient, SpecialPatientGenerator.GetGenerator(PatientClass.Special).GetAmbulanceSlot(0).TrackedPatient);
+        Tap();
+        Assert.Same(patient, GameController.Instance.CurrentPerson);
+        Tap(6);
+        Program.Run(10f);
+        AssertAt(TutorialManager.ManualCureTutorial, 7);
+
+        var info = UIController.Instance.PatientInfoController.SpecialPatientPanel;
+        info.OnDiagnoseButtonClick();
+        Frames(1);
+        var cure = UIController.Instance.ManualCureUIController;
+        // The lesson's patient coughs, and the lesson's examination looks at the cough.
+        int cough = ((SpecialIllness)patient.Illness).SpecialSymptoms.IndexOf(SpecialSymptomType.Cough);
+        cure.BodyPanel.BodyNodes.Single(node => node.SymptomIndex == cough).OnClick();
+        cure.DiagnosisPanel.TreatmentCards.Single(card => card.TreatmentType == TutorialManager.ManualCureTutorialTreatmentType).OnButtonClick();
+        Assert.Equal(RoomType.GP, patient.CurrentTargetRoom.RoomType);
+        Tap(3);
+        AssertAt(TutorialManager.ManualCureTutorial, 10);
+        // The lesson's treatment is done at once for free, and its end moves the lesson on.
+        long diamonds = PlayerProfile.CurrentPlayer.PremiumMoney;
+        GameController.Instance.DetailsTapped(patient);
+        info.OnInstantTreatmentButtonClick();
+        Frames(1);
+        AssertAt(TutorialManager.ManualCureTutorial, 11);
+        Assert.Equal(diamonds, PlayerProfile.CurrentPlayer.PremiumMoney);
+        Tap(3);
+        Assert.False(Tutorials.IsGuidedTutorialActive);
+        Assert.Equal(TutorialManager.ResearchTutorial, Tutorials.CurrentTutorialIndex);
+    }
+
+    [Fact]
+    public void TheHelicopterComesWithAVipAndTheVipLessonBeforeItsPanelOpens()
+    {
+        StartGame();
+        LocalLogin();
+        Tutorials.SkipAllTutorials();
+        HireAndAssign(PharmacyX, PharmacyY);
+        LevelUpTo(GalvoviaSettings.HelicopterUnlockLevel);
+        AssertAt(TutorialManager.VipTutorial, 0);
+        Patient vip = PersonManager.VipPatientsInHospital.Single();
+        Tap();
+        Assert.Same(vip, GameController.Instance.CurrentPerson);
+        Tap(2);
+        Assert.False(Tutorials.IsGuidedTutorialActive);
+        Assert.True(Tutorials.IsVipTutorialCompleted());
+
+        var helicopter = UIController.Instance.HelicopterUIController;
+        helicopter.ToggleVisibility(true);
+        Frames(1);
+        Assert.True(helicopter.ContentsPanel.isVisible);
+        Assert.False(Tutorials.IsGuidedTutorialActive);
+    }
+
+    /// <summary>
+    /// A player past the starting tutorials (0 to 4) reaches level 12 and closes the level-up
+    /// popup, which starts the research tutorial.
+    /// </summary>
+    static void ReachLevel12()
+    {
+        StartGame();
+        LocalLogin();
+        Tutorials.SkipTutorialUpTo(TutorialManager.ManualCureTutorial);
+        LevelUpTo(12);
+        AssertAt(TutorialManager.ResearchTutorial, 0);
+    }
+
+    /// <summary>The research button, the booster tea in the tree and its research button.</summary>
+    static CraftingGuessUIController BeginBoosterTeaResearch()
+    {
+        Tap();
+        UIController.Instance.ResearchUIController.ResearchWorldButtonClicked();
+        Tap();
+        AssertAt(TutorialManager.ResearchTutorial, 2);
+        Frames(1);
+        Live<ResearchTreePanel>().ResearchTreeItemClicked(ResearchCraftType.Research_BoosterTea);
+        Tap();
+        Frames(1);
+        Live<ResearchItemInfoPanel>().BeginResearchClicked();
+        Tap();
+        Frames(1);
+        Assert.True(Research.IsResearchUnderway());
+        var guess = Live<CraftingGuessUIController>();
+        Assert.True(guess.gameObject.activeInHierarchy);
+        Tap(3);
+        AssertAt(TutorialManager.ResearchTutorial, 7);
+        return guess;
+    }
+
+    /// <summary>Four ingredient picks, the go button and the (free) instant finish: a tap each.</summary>
+    static void Guess(CraftingGuessUIController guess, params WarehouseItemType[] items)
+    {
+        var choices = Object.FindObjectsOfType<ResearchChoiceListItem>().Where(c => c.gameObject.activeInHierarchy).ToList();
+        foreach (var item in items)
+        {
+            guess.ItemChoiceClicked(choices.First(c => c.ItemType == item));
+            Tap();
+        }
+        guess.ResearchTimerClicked();
+        Tap();
+        Assert.Equal(0, Research.ResearchSlot.GetInstantPrice());
+        guess.ResearchTimerClicked();
+        Tap();
+    }
+
+    [Fact]
+    public void AtLevel12TheResearchTutorialLeadsFromResearchToABoosterUsedOnPatients()
+    {
+        ReachLevel12();
+        // A patient with a cold, whom the booster tea will help.
+        Patient cold = PatientGenerator.Instance.AdmitPatientIntoHospital(PatientGenerator.CreatePatientContainer(IllnessType.CommonCold));
+        Assert.NotNull(cold);
+        var guess = BeginBoosterTeaResearch();
+
+        // A first guess with the vitamins swapped for tea finds half the recipe.
+        Tap();
+        Guess(guess, WarehouseItemType.Booster_HerbalTea, WarehouseItemType.Booster_HerbalTea, WarehouseItemType.Booster_HerbalTea, WarehouseItemType.Booster_HerbalTea);
+        AssertAt(TutorialManager.ResearchTutorial, 14);
+        Assert.Single(Research.PreviousGuesses);
+        Assert.False(Tutorials.IsResearchTutorialCompleted());
+
+        Guess(guess, BoosterTeaRecipe);
+        Assert.True(Research.IsRecipeDiscovered(ResearchCraftType.Research_BoosterTea));
+        Assert.Equal(1, Warehouse.PlayerWarehouse.GetItemStocks(WarehouseItemType.Craft_BoosterTea));
+
+        // The crafting screen lists the new recipe; crafting it without the ingredients buys them.
+        var crafting = UIController.Instance.CraftingUIController;
+        crafting.OpenCraftingInstantBoostersClicked(true);
+        Frames(1);
+        var teaRecipe = Object.FindObjectsOfType<CraftingRecipeSmallUIItem>()
+            .Single(r => r.gameObject.activeInHierarchy && r.CraftingRecipe != null && r.CraftingRecipe.RecipeType == ResearchCraftType.Research_BoosterTea);
+        Tap();
+        teaRecipe.GetComponent<Button>().onClick.Invoke();
+        Assert.Equal(ResearchCraftType.Research_BoosterTea, crafting.RecipeUI.CurrentResultingRecipe.RecipeType);
+        Tap();
+        crafting.CraftButtonClicked();
+        Live<GenericAdvisorDialog>().OnConfirmClick();
+        Assert.Single(Research.InstantProduction.ProductionSlots, s => !s.IsAvailable);
+        Tap();
+
+        // The patient overview, its booster drawer and the booster tea applied to the cold patient.
+        AssertAt(TutorialManager.ResearchTutorial, 23);
+        var overview = UIController.Instance.PatientOverviewController;
+        overview.ToggleVisibility(true);
+        Frames(1);
+        Tap();
+        overview.BoostDrawerArrowButtonClicked(true);
+        Frames(1);
+        Tap();
+        Live<GlobalInstantBoostUIPanel>().boosterSelectionList.ListItemClicked(WarehouseItemType.Craft_BoosterTea);
+        Tap();
+        AssertAt(TutorialManager.ResearchTutorial, 26);
+        float health = cold.Health;
+        Live<GlobalInstantBoosterSlotUIItem>().ActivateBoostButtonClicked();
+        Assert.Equal(0, Warehouse.PlayerWarehouse.GetItemStocks(WarehouseItemType.Craft_BoosterTea));
+        Assert.True(cold.Health > health);
+        Tap(2);
+
+        // The crafting button ends it.
+        AssertAt(TutorialManager.ResearchTutorial, 28);
+        crafting.OpenCraftingInstantBoostersClicked(true);
+        Tap(2);
+        Assert.False(Tutorials.IsGuidedTutorialActive);
+        Assert.True(Tutorials.IsResearchTutorialCompleted());
+        Assert.False(TutorialActionManager.CheckResearchTutorialStart());
+    }
+
+    [Fact]
+    public void TheResearchTutorialResumesAfterARestartAtTheFrameOfItsResearch()
+    {
+        ReachLevel12();
+        var guess = BeginBoosterTeaResearch();
+        Tap();
+        Guess(guess, WarehouseItemType.Booster_HerbalTea, WarehouseItemType.Booster_HerbalTea, WarehouseItemType.Booster_HerbalTea, WarehouseItemType.Booster_HerbalTea);
+        Tap(2);
+
+        Restart();
+        LocalLogin();
+        AssertAt(TutorialManager.ResearchTutorial, 14);
+        Assert.Equal(ResearchCraftType.Research_BoosterTea, Research.ItemBeingResearched);
+        Assert.True(Live<CraftingGuessUIController>().gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void TheBeautyDialogRunsTheBeautyTutorialOnceToItsEnd()
+    {
+        StartGame();
+        LocalLogin();
+        Tutorials.SkipTutorialUpTo(TutorialManager.ManualCureTutorial);
+        BeautyLevelDialog.Instance.ToggleVisibility(true);
+        Frames(1);
+        AssertAt(TutorialManager.BeautyTutorial, 0);
+        Assert.True(BeautyLevelDialog.Instance.gameObject.activeInHierarchy);
+        Tap(2);
+        BeautyLevelsListPanel.Instance.ToggleVisibility(true);
+        Tap();
+        // A new hospital is far from the top beauty level, so frame 3 is shown.
+        Assert.False(AestheticsNeedManager.Instance.IsMaxBeautyQuality());
+        AssertAt(TutorialManager.BeautyTutorial, 3);
+        Tap(2);
+        Assert.False(Tutorials.IsGuidedTutorialActive);
+        Assert.True(Tutorials.IsBeautyTutorialCompleted());
+
+        BeautyLevelDialog.Instance.ToggleVisibility(false);
+        Frames(1);
+        BeautyLevelDialog.Instance.ToggleVisibility(true);
+        Assert.False(Tutorials.IsGuidedTutorialActive);
     }
 }
