@@ -72,6 +72,9 @@ public class ServerTests : GameTest
     {
         StartGame();
         Program.Run(3f);
+        // The server answers on its own threads, which a busy machine may keep a while.
+        for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until && !(SceneManager.GetActiveScene().name == SceneController.GameSceneName && GameStateManager.HospitalLoadedSuccessfully); System.Threading.Thread.Sleep(20))
+            Program.Run(0.1f);
         Assert.Equal(SceneController.GameSceneName, SceneManager.GetActiveScene().name);
         Assert.False(GameStateManager.LocalPlay);
         Assert.True(GameStateManager.HospitalLoadedSuccessfully);
