@@ -917,12 +917,6 @@ public class Patient : Person
                 TreatmentManager.ApplyTreatmentToPatient(treatment, this);
                 CurrentTreatment = treatment;
             }
-            else if (diagnosedIllness != IllnessType.None && GetNextRoomType() == RoomType.None)
-            {
-                SpecialPatientFinished = true;
-                AllRoomsVisited();
-                return;
-            }
         }
         TryToEnqueueForTreatment();
     }

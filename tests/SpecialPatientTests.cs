@@ -30,11 +30,17 @@ public class SpecialPatientTests : GameTest
         string name = pin.Patient.Name;
         pin.OnRequestClick();
         UIController.Instance.CityUIController.ShowCityButtonClicked();
+        ReturnAtOnce(garage);
+        return PersonManager.PatientsInHospital.Single(p => p.Name == name);
+    }
+
+    /// <summary>In the garage, the first vehicle out comes back at once with diamonds.</summary>
+    static void ReturnAtOnce(AmbulancePanelController garage)
+    {
         garage.ToggleVisibility(true);
         Frames(1);
         garage.AmbulanceSlotsParent.GetComponentsInChildren<AmbulanceSlotUIItem>()[0].InstantButtonClicked();
         Frames(1);
-        return PersonManager.PatientsInHospital.Single(p => p.Name == name);
     }
 
     static Patient FetchSpecialPatient(System.Func<SpecialIllness, bool> wanted = null)
@@ -212,11 +218,7 @@ public class SpecialPatientTests : GameTest
         var generator = SpecialPatientGenerator.GetGenerator(PatientClass.Special);
         generator.AddSpecialPatient(PatientGenerator.CreatePatientContainer(IllnessType.Special_Virus_Flu, PatientClass.Special));
         generator.SendSpecialRequest(generator.GetSpecialPatientsCount() - 1);
-        var garage = UIController.Instance.AmbulanceUIController;
-        garage.ToggleVisibility(true);
-        Frames(1);
-        garage.AmbulanceSlotsParent.GetComponentsInChildren<AmbulanceSlotUIItem>()[0].InstantButtonClicked();
-        Frames(1);
+        ReturnAtOnce(UIController.Instance.AmbulanceUIController);
         Patient patient = PersonManager.SpecialPatientsInHospital.Single();
         Assert.Equal(RoomType.None, patient.Illness.TreatmentRoomType);
 

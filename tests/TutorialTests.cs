@@ -13,8 +13,6 @@ using Xunit;
 /// </summary>
 public class TutorialTests : GameTest
 {
-    const int ReceptionX = 10, ReceptionY = 25, PharmacyX = 16, PharmacyY = 22;
-
     static TutorialManager Tutorials { get { return TutorialManager.Instance; } }
 
     static ResearchCraftManager Research { get { return ResearchCraftManager.Instance; } }
@@ -28,11 +26,6 @@ public class TutorialTests : GameTest
     static void Tap(int times = 1)
     {
         for (int i = 0; i < times; i++) TutorialActionManager.FrameTargetTapped();
-    }
-
-    static void Click(Component item)
-    {
-        item.GetComponentInChildren<Button>().onClick.Invoke();
     }
 
     static void AssertAt(int tutorial, int frame)
