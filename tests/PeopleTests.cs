@@ -64,12 +64,12 @@ public class PeopleTests : GameTest
         return patient;
     }
 
-    /// <summary>Runs the game a second at a time until the condition holds, at most the given seconds.</summary>
+    /// <summary>Runs the game a frame at a time until the condition holds, at most the given seconds.</summary>
     static void RunUntil(System.Func<bool> condition, float maxSeconds)
     {
-        for (float t = 0f; t < maxSeconds && !condition(); t += 1f)
+        for (float t = 0f; t < maxSeconds && !condition(); t += Program.Step)
         {
-            Program.Run(1f);
+            Program.Frame();
         }
         Assert.True(condition(), "not reached within " + maxSeconds + " s of game time");
     }
