@@ -5,8 +5,7 @@ public class HospitalTests : GameTest
     [Fact]
     public void TheAutosavedHospitalComesBackAfterARestartWithTheTimeAway()
     {
-        StartGame();
-        LocalLogin();
+        OpenStaffedHospital();
         string name = PlayerProfile.CurrentPlayer.Name;
         PlayerProfile.CurrentPlayer.Pay(1000, Currency.Regular);
         Program.Run(30f);
@@ -22,6 +21,9 @@ public class HospitalTests : GameTest
         Assert.Equal(money, PlayerProfile.CurrentPlayer.Money);
         Assert.Equal(3, RoomManager.PlacedRooms.Count);
         Assert.InRange(HospitalTimeSimulator.GetSecondsToSimulate(), 3599f, 3700f);
+        // Past the tutorials, the hour away was played through while the hospital loaded.
+        Assert.True(HospitalTimeSimulator.PatientsAdmitted > 0);
+        Assert.True(HospitalTimeSimulator.PatientsCured + HospitalTimeSimulator.PatientsCureFailed > 0);
     }
 
     [Fact]

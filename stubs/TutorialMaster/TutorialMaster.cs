@@ -34,9 +34,11 @@ public class TutorialMasterScript : MonoBehaviour
     public UnityEvent OnTutorialEnd = new UnityEvent();
     public UnityEvent OnFrameStart = new UnityEvent();
 
+    // Takes over as the scene's script and loads the completion it saved in PlayerPrefs.
     protected virtual void Awake()
     {
         HardCodeLab.TutorialMaster.tutorial.Attach(this);
+        HardCodeLab.TutorialMaster.data.AssignData();
     }
 }
 
