@@ -55,6 +55,7 @@ public static class Panels
         { "ManualCureUIController", "manual_cure_panel" },
         { "LevelUpUIController", "levelup_unlocked_items" },
         { "CraftingUIController", "ContentsPanel" },
+        { "PlayerNameDialog", "NamePanel" },
     };
 
     /// <summary>Hooks the screen's OnShow/OnHide once its fields are filled.</summary>

@@ -85,6 +85,9 @@ public static class Scenes
         AddVehicleSlots(ui.HelicopterUIController, PatientClass.Vip, typeof(HelicopterSlotUIItem), 1);
         // The info message shows its text in a child label.
         new GameObject("info_text", typeof(TMPro.TextMeshProUGUI)).transform.SetParent(ui.GeneralInfoMessage.transform, false);
+        // The name dialog starts hidden, its panel and mask alike.
+        Startup.HideAtStart(ui.PlayerNameDialog.NamePanel);
+        Startup.HideAtStart(ui.PlayerNameDialog.BlackMask);
         Wiring.Create<GameLoopController>("GameLoopController");
         Wiring.Create<UnityShopHandler>("UnityShopHandler");
         BuildTutorials();

@@ -117,10 +117,10 @@ public class ScreensTests : GameTest
         Assert.Equal(LocalizationManager.GetText("SYSTEM_LEAVEHOSPITAL_NAME"), GenericOptionDialog.Instance.TitleText.text);
         GenericOptionDialog.Instance.OnCancelClick();
 
-        // Right Shift + 2 gives diamonds in the editor only (UNITY_EDITOR=1 plays its part), once
-        // the new player has answered the name dialog.
-        UIController.Instance.PlayerNameDialog.NameInputField.text = "Saint Bob";
-        UIController.Instance.PlayerNameDialog.OnConfirmButtonClick();
+        // Right Shift + 2 gives diamonds in the editor only (UNITY_EDITOR=1 plays its part); the
+        // name dialog, which stops the debug keys while open, starts closed.
+        var names = UIController.Instance.PlayerNameDialog;
+        Assert.False(names.IsVisible());
         long diamonds = PlayerProfile.CurrentPlayer.PremiumMoney;
         Input.SimulateKeyPress(KeyCode.Alpha2, KeyCode.RightShift);
         Frames(1);
@@ -130,12 +130,17 @@ public class ScreensTests : GameTest
         {
             Input.SimulateKeyPress(KeyCode.Alpha2, KeyCode.RightShift);
             Frames(1);
+            // Left Shift + K opens the name dialog, filled with the current name.
+            Input.SimulateKeyPress(KeyCode.K, KeyCode.LeftShift);
+            Frames(1);
         }
         finally
         {
             System.Environment.SetEnvironmentVariable("UNITY_EDITOR", null);
         }
         Assert.Equal(diamonds + 500, PlayerProfile.CurrentPlayer.PremiumMoney);
+        Assert.True(names.IsVisible());
+        Assert.Equal(PlayerProfile.CurrentPlayer.Name, names.NameInputField.text);
     }
 
     [Fact]
