@@ -77,7 +77,9 @@ public static class Scenes
         Wiring.Create<VFXManager>("VFXManager");
         Wiring.Panel<GenericAdvisorDialog>("GenericAdvisorDialog");
         Wiring.Panel<GenericInputDialog>("GenericInputDialog");
-        AddLanguageButtons(Wiring.Create<UISingletonManager>("UISingletonManager").SettingsUIPrefab);
+        var settings = Wiring.Create<UISingletonManager>("UISingletonManager").SettingsUIPrefab;
+        AddLanguageButtons(settings);
+        AddDebugButtons(settings);
         var ui = Wiring.Create<UIController>("UIController");
         AddSpecialPatientPins(ui.CityUIController);
         AddPatientGroupPins(ui.CityUIController);
@@ -130,6 +132,17 @@ public static class Scenes
         groups.SetParent(city.CityUIPanel.transform, false);
         for (int i = 0; i < CityPatientGroupManager.CityGroupsCount; i++)
             Wiring.Child(typeof(MapPatientGroupItem), "patient_group_pin " + i, groups, 0);
+    }
+
+    /// <summary>
+    /// The settings screen's debug buttons, which it shows only in the editor: simulate an hour,
+    /// load the full hospital.
+    /// </summary>
+    static void AddDebugButtons(SettingsUIController settings)
+    {
+        var parent = settings.transform.Find("settings_screen") ?? settings.transform;
+        settings.DebugButtons = new[] { "debug_simulate_time", "debug_load_full_hospital" }
+            .Select(name => Wiring.Create<UnityEngine.UI.Button>(name, parent).gameObject).ToArray();
     }
 
     /// <summary>

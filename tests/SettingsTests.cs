@@ -25,6 +25,9 @@ public class SettingsTests : GameTest
         var settings = OpenSettings();
         Assert.Equal("Settings", settings.TitleLabel.text);
         Assert.Equal("Music: On", settings.MusicInfoLabel.text);
+        // The debug buttons show in the editor only.
+        Assert.NotEmpty(settings.DebugButtons);
+        Assert.All(settings.DebugButtons, b => Assert.False(b.activeSelf));
 
         settings.ToggleMusicButtonClicked();
         settings.ToggleSoundButtonClicked();
