@@ -45,6 +45,33 @@ public class SettingsTests : GameTest
     }
 
     [Fact]
+    public void InTheEditorTheSettingsShowTheirDebugButtonsAndLoadTheFullHospital()
+    {
+        System.Environment.SetEnvironmentVariable("UNITY_EDITOR", "1");
+        try
+        {
+            StartGame();
+            LocalLogin();
+            TutorialManager.Instance.SkipAllTutorials();
+            var settings = OpenSettings();
+            Assert.NotEmpty(settings.DebugButtons);
+            Assert.All(settings.DebugButtons, b => Assert.True(b.activeSelf));
+
+            settings.LoadFullHospitalButtonClicked();
+            for (int i = 0; i < 200 && !GameStateManager.HospitalLoadedSuccessfully; i++) Frames(1);
+            Assert.True(GameStateManager.HospitalLoadedSuccessfully);
+            // Every room type, each built where the layout put it.
+            var types = System.Enum.GetValues(typeof(RoomType)).Cast<RoomType>().Where(t => RoomDefinition.GetRoomDefinition(t) != null);
+            Assert.Equal(types.OrderBy(t => t), RoomManager.PlacedRooms.Select(r => r.RoomType).OrderBy(t => t));
+            Assert.Empty(RoomManager.ConstructionSites);
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("UNITY_EDITOR", null);
+        }
+    }
+
+    [Fact]
     public void ALanguageButtonReloadsTheGameInThatLanguage()
     {
         StartGame();
