@@ -48,6 +48,8 @@ public class SettingsTests : GameTest
     public void InTheEditorTheSettingsShowTheirDebugButtonsAndLoadTheFullHospital()
     {
         System.Environment.SetEnvironmentVariable("UNITY_EDITOR", "1");
+        // The resources load once a process: this one starts as the editor, which loads the full layout too.
+        typeof(ResourcesManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         try
         {
             StartGame();
