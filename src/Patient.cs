@@ -422,8 +422,9 @@ public class Patient : Person
     }
 
     /// <summary>
-    /// Happiness drops at the interval of the patient's subclass and health at the illness's; too
-    /// little happiness makes the patient leave angrily, no health kills them.
+    /// Happiness drops at the interval of the patient's subclass (unless an active timed booster
+    /// blocks it) and health at the illness's; too little happiness makes the patient leave
+    /// angrily, no health kills them.
     /// </summary>
     private void StatLossStep()
     {
@@ -434,7 +435,7 @@ public class Patient : Person
 
         happinessLossTimer += UpdateDeltaTime;
         float happinessInterval = PlayerStatsManager.CalculatePatientHappinessLossInterval(PatientSubClass);
-        if (happinessInterval > 0f && happinessLossTimer >= happinessInterval)
+        if (happinessInterval > 0f && happinessLossTimer >= happinessInterval && !HospitalGlobalEffects.Instance.PatientHappinessLossBlocked)
         {
             happinessLossTimer = 0f;
             Happiness -= GalvoviaSettings.HappinessLossAmount;
@@ -458,7 +459,8 @@ public class Patient : Person
                 {
                     loss *= 1f - CurrentCell.HealthLossModifier / 100f;
                 }
-                Health -= loss;
+                // An active timed health booster gives back its share of the maximum health each step.
+                Health -= loss - HospitalGlobalEffects.Instance.PatientHealthBoost * MaxHealth;
                 if (Health <= GalvoviaSettings.MinPatientHealth && GalvoviaSettings.PatientDeath)
                 {
                     Die();

@@ -466,10 +466,15 @@ public abstract class Staff : Person
     #region Energy and rest
 
     /// <summary>
-    /// Adds energy (negative amounts tire the member).
+    /// Adds energy (negative amounts tire the member, unless an active timed booster blocks staff
+    /// energy loss).
     /// </summary>
     public void EnergyGained(float amount)
     {
+        if (amount < 0f && HospitalGlobalEffects.Instance.StaffEnergyLossBlocked)
+        {
+            return;
+        }
         CurrentEnergy += amount;
         if (CurrentEnergy <= 0f && CanGetTired())
         {

@@ -194,6 +194,44 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
+    public void TimedBoostersRaiseHealthAndStopHappinessAndEnergyLoss()
+    {
+        OpenStaffedHospital(GalvoviaSettings.PlayerLevels[GalvoviaSettings.TimedBoosterUnlockLevel - 1]);
+        Player.ReceivePremiumMoney(1000);
+        var effects = UIController.Instance.GlobalEffectsController;
+        effects.ToggleVisibility(true);
+        var slots = Object.FindObjectsOfType<GlobalTimedBoosterSlotUIItem>(true);
+        slots[2].UnlockNewSlotButtonClicked();
+        slots[2].UnlockNewSlotButtonClicked();
+        foreach (WarehouseItemType booster in new[] { WarehouseItemType.Craft_Immunobooster, WarehouseItemType.Craft_Omega3, WarehouseItemType.Craft_CaffeineExtract })
+        {
+            Warehouse.PlayerWarehouse.AddItem(booster, 1);
+            slots.First(slot => slot.IsAvailable()).OnButtonClick();
+            effects.boosterSelectionList.ListItemClicked(booster);
+            Live<GlobalTimedBoostUIPanel>().ActivateBoosterButtonClicked();
+        }
+        effects.ToggleVisibility(false);
+        Assert.All(HospitalGlobalEffects.Instance.TimedBoosterSlots.BoosterSlots, slot => Assert.True(slot.IsActive));
+
+        // Until the GP has treated the patient, no time step takes happiness (a step takes
+        // HappinessLossAmount at once; thoughts and treatments move it by other amounts), health
+        // rises while no room has treated the patient yet, and the doctor loses no energy.
+        Patient patient = Admit(IllnessType.InfluenzaB);
+        Staff doctor = Placed(RoomType.GP).GetStaffAt(0);
+        float health = patient.Health, untreatedHealth = health, energy = doctor.CurrentEnergy;
+        for (float t = 0f; t < 120f && !patient.VisitedRooms.Contains(RoomType.GP); t += Program.Step)
+        {
+            if (patient.VisitedRooms.Count == 0) untreatedHealth = patient.Health;
+            float happiness = patient.Happiness;
+            Program.Frame();
+            Assert.NotEqual(GalvoviaSettings.HappinessLossAmount, happiness - patient.Happiness);
+        }
+        Assert.True(untreatedHealth > health, untreatedHealth + " <= " + health);
+        Assert.Contains(RoomType.GP, patient.VisitedRooms);
+        Assert.Equal(energy, doctor.CurrentEnergy);
+    }
+
+    [Fact]
     public void TimeAwayBringsPatientsAtTheSimulatedPace()
     {
         OpenStaffedHospital();
