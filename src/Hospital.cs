@@ -243,11 +243,13 @@ public class Hospital : MonoBehaviour
             StaffHiringManager.InitRefreshTimer();
         }
 
-        // A new hospital (the starting layout holds no quests) begins the tutorial quest chain.
+        // A new hospital (the starting layout holds no quests) begins the tutorial quest chain and
+        // turns tips back on.
         if (!GameStateManager.IsVisitingHospital && (container == null || container.PlayerQuests == null))
         {
             QuestManager.Clear();
             QuestManager.InitStartingQuest();
+            GeneralTipManager.InitNewHospital();
         }
     }
 

@@ -19,7 +19,7 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void LocalResetClearsTheSaveOnlyOnTheSecondTap()
+    public void LocalResetClearsTheSaveOnlyOnTheSecondTapAndTheNewHospitalTurnsTipsBackOn()
     {
         StartGame();
         var login = Live<LoginUIController>();
@@ -27,6 +27,8 @@ public class StartTests : GameTest
         Assert.False(PlayerPrefsManager.LocalSaveExists());
 
         LocalLogin();
+        SettingsUIController.Instance.SettingsButtonClicked();
+        SettingsUIController.Instance.ToggleTipsButtonClicked();
         Restart();
         Assert.True(PlayerPrefsManager.LocalSaveExists());
         login = Live<LoginUIController>();
@@ -34,5 +36,10 @@ public class StartTests : GameTest
         Assert.True(PlayerPrefsManager.LocalSaveExists());
         login.LocalResetButtonClicked();
         Assert.False(PlayerPrefsManager.LocalSaveExists());
+
+        // The new hospital turns the tips the player had switched off back on.
+        Assert.False(GeneralTipManager.TipsEnabled);
+        LocalLogin();
+        Assert.True(GeneralTipManager.TipsEnabled);
     }
 }
