@@ -141,6 +141,15 @@ public class ServerTests : GameTest
         string id = PlayerProfile.CurrentPlayer.Id;
         Assert.True(PremiumSaleManager.Instance.IsCurrentSaleActive());
         Assert.True(TimedContentManager.Instance.IsPropAvailable((PropType)1, 0));
+        // The entry named only props: the paint shop's walls, which the server sends empty, list
+        // no festive wall (Basic, Mint, Wallpaper).
+        PlayerProfile.CurrentPlayer.ReceiveExp(GalvoviaSettings.PlayerLevels[GalvoviaSettings.PaintShopUnlockLevel - 1]);
+        var paints = UIController.Instance.PaintShopUIPanel;
+        paints.OpenPaintShop();
+        paints.ChangePaintShopMode((int)PaintShopMode.InnerWalls);
+        Frames(2);
+        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<PaintShopCard>().Length);
+        paints.ToggleVisibility(false);
         Assert.Contains(AbGroupTestingManager.PlayerGroup, new[] { "A", "B" });
 
         var names = UIController.Instance.PlayerNameDialog;
