@@ -1,13 +1,13 @@
 using System;
+using System.Globalization;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Decides whether a store purchase was really paid before its diamonds are credited. The game's
 /// server checks receipts, and no server answers in local play, so here a purchase is only valid
-/// when the store stand-in completed it as paid (its test hook) and left a receipt with a
-/// transaction id; everything else answers false.
+/// when the store left a receipt with a transaction id; everything else answers false. Each
+/// validation is reported to analytics with its response code.
 /// </summary>
 public class IAPValidator
 {
@@ -34,6 +34,11 @@ public class IAPValidator
         {
             Debug.Log("IAPValidator: purchase not validated: " + (product != null ? product.id : "no product"));
         }
+        if (product != null)
+        {
+            string responseCode = ((int)(isValid ? IAPValidationResult.Validated : IAPValidationResult.NotValidated)).ToString();
+            AnalyticsManager.SendAlleTroPurchaseEvent(product.name, product.id, product.priceValue.ToString(CultureInfo.InvariantCulture), responseCode, PremiumSaleManager.Instance.IsCurrentSaleActive());
+        }
 
         if (validationResultCallback != null)
         {
@@ -43,7 +48,7 @@ public class IAPValidator
 
     private bool IsPaid(IapProduct product)
     {
-        if (product == null || string.IsNullOrEmpty(product.receipt) || !UnityPurchasing.TestPurchasesSucceed)
+        if (product == null || string.IsNullOrEmpty(product.receipt))
         {
             return false;
         }

@@ -170,11 +170,14 @@ public class ServerTests : GameTest
         Assert.Equal("Great game", (string)server.Player(id)["Feedback"][0]);
 
         // A diamond package bought at the store (ShopCardDiamondPackage's call): validated, credited
-        // with the sale's bonus and recorded by the server as paid.
+        // with the sale's bonus, counted by the purchase analytics as validated and recorded by the
+        // server as paid.
         long diamonds = PlayerProfile.CurrentPlayer.PremiumMoney;
         int small = PremiumShopManager.GetDiamondPackage(DiamondPackageType.DiamondSmall).DiamondValue;
+        int validated = AnalyticsManager.LifetimeStats.GetPurchaseValidationCounts()[0];
         UnityShopHandler.Instance.BuyConsumable(PremiumShopManager.SmallDiamondPackageIapID);
         Program.Run(0.2f);
+        Assert.Equal(validated + 1, AnalyticsManager.LifetimeStats.GetPurchaseValidationCounts()[0]);
         Assert.Equal(diamonds + small + small / 2, PlayerProfile.CurrentPlayer.PremiumMoney);
         Assert.True((bool)server.Player(id)["IsPayer"]);
 
