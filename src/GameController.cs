@@ -241,6 +241,23 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
+    /// The movement bar's store button: the selected placed room leaves the hospital and is kept in
+    /// storage at its level.
+    /// </summary>
+    public bool StoreCurrentRoom()
+    {
+        Room room = CurrentRoom;
+        if (room == null || !RoomManager.PlacedRooms.Contains(room))
+        {
+            return false;
+        }
+        RevertToIdle();
+        room.ItemDeleted();
+        RoomManager.StoreRoom(room.RoomType, room.Level);
+        return true;
+    }
+
+    /// <summary>
     /// Drops a placement, puts a moved item back and deselects whatever was selected.
     /// </summary>
     public void RevertToIdle()

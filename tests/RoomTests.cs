@@ -162,9 +162,11 @@ public class RoomTests : GameTest
         Assert.Equal(gp.ItemId, Cell(19, 16).OwningRoomId);
         Assert.False(Cell(10, 18).IsRoomOwned);
 
-        // Stored: taken out of the hospital, kept with its type and level.
-        gp.ItemDeleted();
-        RoomManager.StoreRoom(gp.RoomType, gp.Level);
+        // Stored from the movement bar: taken out of the hospital, kept with its type and level.
+        Tap(19, 16);
+        Assert.True(Game.StartItemMovement());
+        Assert.True(Game.StoreCurrentRoom());
+        Assert.Equal(GameState.Idle, GameStateManager.Instance.CurrentGameState);
         Assert.DoesNotContain(gp, RoomManager.PlacedRooms);
         Assert.False(Cell(19, 16).IsRoomOwned);
         money = Player.Money;
