@@ -187,6 +187,7 @@ public class Hospital : MonoBehaviour
     private static void InitManagers()
     {
         Warehouse.InitPlayerWarehouse();
+        HospitalGlobalEffects.Instance.Clear();
         WarehouseDailyStore.Instance.Clear();
         DailyLoginManager.Instance.Clear();
         AchievementsManager.Instance.Clear();
