@@ -164,7 +164,9 @@ public class RoomTests : GameTest
 
         // Stored from the movement bar: taken out of the hospital, kept with its type and level.
         Tap(19, 16);
+        UIController.Instance.RoomUIController.ToggleVisibility(false);
         Assert.True(Game.StartItemMovement());
+        Frames(1);
         Assert.True(Game.StoreCurrentRoom());
         Assert.Equal(GameState.Idle, GameStateManager.Instance.CurrentGameState);
         Assert.DoesNotContain(gp, RoomManager.PlacedRooms);
