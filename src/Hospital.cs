@@ -187,6 +187,7 @@ public class Hospital : MonoBehaviour
     private static void InitManagers()
     {
         Warehouse.InitPlayerWarehouse();
+        HospitalGlobalEffects.Instance.Clear();
         WarehouseDailyStore.Instance.Clear();
         DailyLoginManager.Instance.Clear();
         AchievementsManager.Instance.Clear();
@@ -243,11 +244,13 @@ public class Hospital : MonoBehaviour
             StaffHiringManager.InitRefreshTimer();
         }
 
-        // A new hospital (the starting layout holds no quests) begins the tutorial quest chain.
+        // A new hospital (the starting layout holds no quests) begins the tutorial quest chain and
+        // turns tips back on.
         if (!GameStateManager.IsVisitingHospital && (container == null || container.PlayerQuests == null))
         {
             QuestManager.Clear();
             QuestManager.InitStartingQuest();
+            GeneralTipManager.InitNewHospital();
         }
     }
 

@@ -141,6 +141,15 @@ public class ServerTests : GameTest
         string id = PlayerProfile.CurrentPlayer.Id;
         Assert.True(PremiumSaleManager.Instance.IsCurrentSaleActive());
         Assert.True(TimedContentManager.Instance.IsPropAvailable((PropType)1, 0));
+        // The entry named only props: the paint shop's walls, which the server sends empty, list
+        // no festive wall (Basic, Mint, Wallpaper).
+        PlayerProfile.CurrentPlayer.ReceiveExp(GalvoviaSettings.PlayerLevels[GalvoviaSettings.PaintShopUnlockLevel - 1]);
+        var paints = UIController.Instance.PaintShopUIPanel;
+        paints.OpenPaintShop();
+        paints.ChangePaintShopMode((int)PaintShopMode.InnerWalls);
+        Frames(2);
+        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<PaintShopCard>().Length);
+        paints.ToggleVisibility(false);
         Assert.Contains(AbGroupTestingManager.PlayerGroup, new[] { "A", "B" });
 
         var names = UIController.Instance.PlayerNameDialog;
@@ -161,11 +170,14 @@ public class ServerTests : GameTest
         Assert.Equal("Great game", (string)server.Player(id)["Feedback"][0]);
 
         // A diamond package bought at the store (ShopCardDiamondPackage's call): validated, credited
-        // with the sale's bonus and recorded by the server as paid.
+        // with the sale's bonus, counted by the purchase analytics as validated and recorded by the
+        // server as paid.
         long diamonds = PlayerProfile.CurrentPlayer.PremiumMoney;
         int small = PremiumShopManager.GetDiamondPackage(DiamondPackageType.DiamondSmall).DiamondValue;
+        int validated = AnalyticsManager.LifetimeStats.GetPurchaseValidationCounts()[0];
         UnityShopHandler.Instance.BuyConsumable(PremiumShopManager.SmallDiamondPackageIapID);
         Program.Run(0.2f);
+        Assert.Equal(validated + 1, AnalyticsManager.LifetimeStats.GetPurchaseValidationCounts()[0]);
         Assert.Equal(diamonds + small + small / 2, PlayerProfile.CurrentPlayer.PremiumMoney);
         Assert.True((bool)server.Player(id)["IsPayer"]);
 
