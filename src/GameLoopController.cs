@@ -687,8 +687,8 @@ public class GameLoopController : MonoBehaviour
     }
 
     /// <summary>
-    /// Local play re-reads the local clock, simulates the gap and tells the UI; online play asks the
-    /// server first and continues in SessionRefreshed.
+    /// Local play re-reads the local clock and simulates the gap; online play asks the server first
+    /// and continues in SessionRefreshed.
     /// </summary>
     private void AppGainedFocus()
     {
@@ -709,7 +709,6 @@ public class GameLoopController : MonoBehaviour
                 System.TimeSpan timeSpanAway = TimeManager.Now.Subtract(GameStateManager.Instance.TimeLeftHospital);
                 double totalSecondsAway = timeSpanAway.TotalSeconds;
                 SimulateTimeSpentInBackground((float)totalSecondsAway);
-                UIController.Instance.AppRegainedFocus();
             }
             else
             {

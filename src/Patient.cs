@@ -88,7 +88,24 @@ public class Patient : Person
     public int Difficulty;
     public HashSet<RoomType> VisitedRooms = new HashSet<RoomType>(new RoomTypeComparer());
     public List<ThoughtType> PatientThoughts = new List<ThoughtType>();
-    public PatientBlocker CurrentBlocker;
+    private PatientBlocker currentBlocker;
+
+    /// <summary>
+    /// A new blocker replaces the one that holds the patient (held for a room, then by a dialog):
+    /// the old block is lifted first, so the blocked list names the patient once.
+    /// </summary>
+    public PatientBlocker CurrentBlocker
+    {
+        get { return currentBlocker; }
+        set
+        {
+            if (value != null && currentBlocker != null)
+            {
+                PatientBlockerManager.Instance.BlockedPatients.Remove(this);
+            }
+            currentBlocker = value;
+        }
+    }
     public PatientNeedController NeedController = new PatientNeedController();
     public bool IsCuredSuccessfully;
     public bool IsAngrilyLeaving;

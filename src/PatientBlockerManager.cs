@@ -125,11 +125,7 @@ public class PatientBlockerManager
 		
 		patient.CurrentBlocker = blocker;
 		patient.CurrentPatientState = Patient.PatientState.Blocked;
-		// A patient held for a room and then by a dialog (the tutorial's) is listed once.
-		if (!BlockedPatients.Contains(patient))
-		{
-			BlockedPatients.Add(patient);
-		}
+		BlockedPatients.Add(patient);
 	}
 	
 	public void BlockPatientSpecificRoom(Patient patient, RoomType roomType)

@@ -205,25 +205,36 @@ public class PatientEventsTests : GameTest
     [Fact]
     public void AnAmbulanceOutComesBackAfterARestart()
     {
-        OpenHospital(20000);
-        Program.Run(1f);
-        UIController.Instance.CityUIController.ShowCityButtonClicked();
-        Frames(1);
-        MapSpecialPatientItem pin = UIController.Instance.CityUIController.SpecialPatientItems[0];
-        string name = pin.Patient.Name;
-        pin.OnRequestClick();
-        // Past the autosave, still on the road.
-        Program.Run(30f);
+        // A local restart reads the device's clock, so the trip is made longer than any real time
+        // the restart may take on a busy machine.
+        int tripTime = GalvoviaSettings.SpecialPatientRequestTime;
+        GalvoviaSettings.SpecialPatientRequestTime = (int)GameTimeConstants.Hour;
+        try
+        {
+            OpenHospital(20000);
+            Program.Run(1f);
+            UIController.Instance.CityUIController.ShowCityButtonClicked();
+            Frames(1);
+            MapSpecialPatientItem pin = UIController.Instance.CityUIController.SpecialPatientItems[0];
+            string name = pin.Patient.Name;
+            pin.OnRequestClick();
+            // Past the autosave, still on the road.
+            Program.Run(30f);
 
-        Restart();
-        LocalLogin();
-        var generator = SpecialPatientGenerator.GetGenerator(PatientClass.Special);
-        AmbulanceSlot ambulance = Enumerable.Range(0, generator.GetAmbulanceSlotsCount()).Select(generator.GetAmbulanceSlot).Single(slot => slot.TargetContainer?.Name == name);
-        Assert.False(ambulance.ReturnTime.HasFinished);
-        UIController.Instance.AmbulanceUIController.ToggleVisibility(true);
-        Frames(1);
-        RowOf(ambulance).InstantButtonClicked();
-        Patient patient = Assert.Single(PersonManager.SpecialPatientsInHospital, p => p.Name == name);
-        Assert.Same(patient, ambulance.TrackedPatient);
+            Restart();
+            LocalLogin();
+            var generator = SpecialPatientGenerator.GetGenerator(PatientClass.Special);
+            AmbulanceSlot ambulance = Enumerable.Range(0, generator.GetAmbulanceSlotsCount()).Select(generator.GetAmbulanceSlot).Single(slot => slot.TargetContainer?.Name == name);
+            Assert.False(ambulance.ReturnTime.HasFinished);
+            UIController.Instance.AmbulanceUIController.ToggleVisibility(true);
+            Frames(1);
+            RowOf(ambulance).InstantButtonClicked();
+            Patient patient = Assert.Single(PersonManager.SpecialPatientsInHospital, p => p.Name == name);
+            Assert.Same(patient, ambulance.TrackedPatient);
+        }
+        finally
+        {
+            GalvoviaSettings.SpecialPatientRequestTime = tripTime;
+        }
     }
 }

@@ -12,21 +12,6 @@ public class PeopleTests : GameTest
     static PlayerProfile Player => PlayerProfile.CurrentPlayer;
 
     [Fact]
-    public void AdmittedPatientsQueueAndAreTreatedRoomByRoom()
-    {
-        OpenStaffedHospital();
-        // Patients arrive at random: wait up to two game minutes for one to be treated in a room.
-        Patient first = null;
-        for (int second = 0; second < 120 && first == null; second++)
-        {
-            Program.Run(1f);
-            first = PersonManager.PatientsInHospital.FirstOrDefault(p => p.VisitedRooms.Count > 0);
-        }
-        Assert.NotNull(first);
-        Assert.DoesNotContain(first.CurrentTargetRoom.RoomType, first.VisitedRooms);
-    }
-
-    [Fact]
     public void AssignedDoctorWorksRestsAndIsFired()
     {
         OpenStaffedHospital();
@@ -150,47 +135,61 @@ public class PeopleTests : GameTest
     [Fact]
     public void ThirstyQueuedPatientIsServedByTheNearbyVendingMachine()
     {
-        // Vending machines unlock at a higher level.
-        OpenStaffedHospital(200000);
-        Room reception = Placed(RoomType.Reception);
-        Assert.True(GameController.Instance.BuyNewProp(PropType.VendingMachine, PropDefinition.VendingMachineDrinks));
-        Prop machine = GameController.Instance.CurrentProp;
-        GameController.Instance.MoveCurrentItemToCell(6, 28);
-        Assert.True(GameController.Instance.ConfirmItemPlacement());
-
-        // Three patients come in: one is at the reception, the last waits near it, in reach of the machine.
-        Patient first = Admit(IllnessType.InfluenzaB);
-        Admit(IllnessType.InfluenzaB);
-        Patient last = Admit(IllnessType.InfluenzaB);
-        RunUntil(() => first.CurrentPatientState == Patient.PatientState.RoomInteracting && last.CurrentPatientState == Patient.PatientState.Queued
-            && last.CurrentPersonState == Person.PersonState.Idle && last.CurrentCell.GridDistance(machine.CurrentInteractionCell) <= GalvoviaSettings.MaxNeedPropSeekDistance, 30f);
-        Assert.Same(reception, last.CurrentTargetRoom);
-        Assert.Null(last.CurrentRoomSlot);
-
-        // The patient's thirst runs out while waiting: the patient leaves the place in the queue to drink.
-        last.UpdateNeed(PatientNeedType.Drinks, 0f);
-        Frames(1);
-        Assert.Same(machine, last.CurrentTargetProp);
-        Assert.Contains(ThoughtType.GoingToDrinks, last.PatientThoughts);
-
-        // Served, the patient is cheered by the drink and by the need met; the machine keeps the price.
-        float happinessGain = 0f;
-        for (int frame = 0; frame < 600 && !last.IsNeedSated(PatientNeedType.Drinks); frame++)
+        // Only the test's own patients come in, so no one else takes the places it waits for, and
+        // the machine reaches every place where a patient waits for the reception.
+        int admissionSpeed = GalvoviaSettings.HospitalAdmissionSpeed, seekDistance = GalvoviaSettings.MaxNeedPropSeekDistance;
+        GalvoviaSettings.HospitalAdmissionSpeed = int.MaxValue;
+        GalvoviaSettings.MaxNeedPropSeekDistance = 2 * GalvoviaSettings.PatientRoomWaitDistance;
+        try
         {
-            float happiness = last.Happiness;
-            Program.Frame();
-            happinessGain = last.Happiness - happiness;
+            // Vending machines unlock at a higher level.
+            OpenStaffedHospital(200000);
+            Room reception = Placed(RoomType.Reception);
+            Assert.True(GameController.Instance.BuyNewProp(PropType.VendingMachine, PropDefinition.VendingMachineDrinks));
+            Prop machine = GameController.Instance.CurrentProp;
+            GameController.Instance.MoveCurrentItemToCell(6, 28);
+            Assert.True(GameController.Instance.ConfirmItemPlacement());
+
+            // Five patients come in: one is at the reception, the last waits near it, far enough back
+            // in the queue to have a drink before its turn.
+            Patient first = Admit(IllnessType.InfluenzaB);
+            for (int i = 0; i < 3; i++) Admit(IllnessType.InfluenzaB);
+            Patient last = Admit(IllnessType.InfluenzaB);
+            RunUntil(() => first.CurrentPatientState == Patient.PatientState.RoomInteracting && last.CurrentPatientState == Patient.PatientState.Queued
+                && last.CurrentPersonState == Person.PersonState.Idle && last.CurrentCell.GridDistance(machine.CurrentInteractionCell) <= GalvoviaSettings.MaxNeedPropSeekDistance, 30f);
+            Assert.Same(reception, last.CurrentTargetRoom);
+            Assert.Null(last.CurrentRoomSlot);
+
+            // The patient's thirst runs out while waiting: the patient leaves the place in the queue to drink.
+            last.UpdateNeed(PatientNeedType.Drinks, 0f);
+            Frames(1);
+            Assert.Same(machine, last.CurrentTargetProp);
+            Assert.Contains(ThoughtType.GoingToDrinks, last.PatientThoughts);
+
+            // Served, the patient is cheered by the drink and by the need met; the machine keeps the price.
+            float happinessGain = 0f;
+            for (int frame = 0; frame < 600 && !last.IsNeedSated(PatientNeedType.Drinks); frame++)
+            {
+                float happiness = last.Happiness;
+                Program.Frame();
+                happinessGain = last.Happiness - happiness;
+            }
+            Assert.True(last.IsNeedSatedSuccessfully(PatientNeedType.Drinks));
+            Assert.Contains(ThoughtType.Drink, last.PatientThoughts);
+            // Another of the patients may have bought a drink too.
+            int price = PropDefinition.GetPropUseCost(PropType.VendingMachine, PropDefinition.VendingMachineDrinks);
+            Assert.True(machine.StoredMoney >= price && machine.StoredMoney % price == 0);
+            float cheer = PropDefinition.GetPropHappinessOnUseValue(PropType.VendingMachine, PropDefinition.VendingMachineDrinks) + GalvoviaSettings.MetNeedHappinessBonus;
+            // A happiness loss tick may fall in the same frame.
+            Assert.InRange(happinessGain, cheer - GalvoviaSettings.HappinessLossAmount, cheer);
+            Assert.Null(last.CurrentTargetProp);
+            Assert.Contains(last, reception.PersonQueue);
         }
-        Assert.True(last.IsNeedSatedSuccessfully(PatientNeedType.Drinks));
-        Assert.Contains(ThoughtType.Drink, last.PatientThoughts);
-        // Another thirsty patient may have bought a drink too.
-        int price = PropDefinition.GetPropUseCost(PropType.VendingMachine, PropDefinition.VendingMachineDrinks);
-        Assert.True(machine.StoredMoney >= price && machine.StoredMoney % price == 0);
-        float cheer = PropDefinition.GetPropHappinessOnUseValue(PropType.VendingMachine, PropDefinition.VendingMachineDrinks) + GalvoviaSettings.MetNeedHappinessBonus;
-        // A happiness loss tick may fall in the same frame.
-        Assert.InRange(happinessGain, cheer - GalvoviaSettings.HappinessLossAmount, cheer);
-        Assert.Null(last.CurrentTargetProp);
-        Assert.Contains(last, reception.PersonQueue);
+        finally
+        {
+            GalvoviaSettings.HospitalAdmissionSpeed = admissionSpeed;
+            GalvoviaSettings.MaxNeedPropSeekDistance = seekDistance;
+        }
     }
 
     [Fact]

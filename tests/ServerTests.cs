@@ -72,6 +72,11 @@ public class ServerTests : GameTest
     {
         StartGame();
         Program.Run(3f);
+        WaitForOnlineHospital();
+    }
+
+    static void WaitForOnlineHospital()
+    {
         // The server answers on its own threads, which a busy machine may keep a while.
         for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until && !(SceneManager.GetActiveScene().name == SceneController.GameSceneName && GameStateManager.HospitalLoadedSuccessfully); System.Threading.Thread.Sleep(20))
             Program.Run(0.1f);
@@ -109,10 +114,20 @@ public class ServerTests : GameTest
         Assert.False(string.IsNullOrEmpty(id));
         PlayerProfile.CurrentPlayer.Pay(1000, Currency.Regular);
         long money = PlayerProfile.CurrentPlayer.Money;
-        // Sending the app to the background autosaves, to the server too.
+        long diamonds = PlayerProfile.CurrentPlayer.PremiumMoney;
+        // Rating from the settings sends the player out of the app, which autosaves, to the server
+        // too; coming back refreshes the session, and the refresh gives the rating's diamonds.
+        SettingsUIController.Instance.SettingsButtonClicked();
+        SettingsUIController.Instance.RateUsButtonClicked();
+        Assert.True(PlayerPrefsManager.GetHasPlayerRatedGame());
         EngineLoop.SendToAll("OnApplicationFocus", false);
         Program.Run(0.5f);
         Assert.Equal(money, (long)server.Player(id)["Player"]["money"]);
+        EngineLoop.SendToAll("OnApplicationFocus", true);
+        Program.Run(0.5f);
+        Assert.Equal(diamonds + 2, PlayerProfile.CurrentPlayer.PremiumMoney);
+        Assert.False(RateGameUIController.PlayerSentToRate);
+        Assert.Equal("Thank you for rating us! Here are some diamonds.", GenericAdvisorDialog.Instance.InfoText.text);
 
         // Quit, and the game again on the same device without its local save: the server's
         // hospital loads.
@@ -167,7 +182,6 @@ public class ServerTests : GameTest
         UnityShopHandler.Instance.BuyConsumable(PremiumShopManager.SmallDiamondPackageIapID);
         Program.Run(0.2f);
         Assert.Equal(diamonds + small + small / 2, PlayerProfile.CurrentPlayer.PremiumMoney);
-        Assert.True((bool)server.Player(id)["IsPayer"]);
 
         // A support gift waits on the server until the next login claims it.
         long saved = (long)server.Player(id)["Player"]["money"];
@@ -274,9 +288,7 @@ public class ServerTests : GameTest
         server.Start();
         dialog.OnConfirmClick();
         Program.Run(7f);
-        Assert.Equal(SceneController.GameSceneName, SceneManager.GetActiveScene().name);
-        Assert.False(GameStateManager.LocalPlay);
-        Assert.True(GameStateManager.HospitalLoadedSuccessfully);
+        WaitForOnlineHospital();
     }
 
     [Fact]

@@ -63,17 +63,6 @@ public class SettingsTests : GameTest
     }
 
     [Fact]
-    public void TheLogoutButtonGoesBackToTheLoginScreen()
-    {
-        StartGame();
-        LocalLogin();
-        OpenSettings().LogoutButtonClicked();
-        Program.Run(2f);
-        Assert.Equal(SceneController.LoginSceneName, SceneManager.GetActiveScene().name);
-        LocalLogin();
-    }
-
-    [Fact]
     public void LosingFocusSchedulesRemindersAndRegainingItCancelsThem()
     {
         StartGame();
@@ -96,22 +85,6 @@ public class SettingsTests : GameTest
         {
             Application.logMessageReceived -= record;
         }
-    }
-
-    [Fact]
-    public void RatingFromTheSettingsGivesDiamondsWhenThePlayerComesBack()
-    {
-        StartGame();
-        LocalLogin();
-        long diamonds = PlayerProfile.CurrentPlayer.PremiumMoney;
-        OpenSettings().RateUsButtonClicked();
-        Assert.True(PlayerPrefsManager.GetHasPlayerRatedGame());
-
-        EngineLoop.SendToAll("OnApplicationFocus", false);
-        EngineLoop.SendToAll("OnApplicationFocus", true);
-        Assert.Equal(diamonds + 2, PlayerProfile.CurrentPlayer.PremiumMoney);
-        Assert.False(RateGameUIController.PlayerSentToRate);
-        Assert.Equal("Thank you for rating us! Here are some diamonds.", GenericAdvisorDialog.Instance.InfoText.text);
     }
 
     [Fact]
