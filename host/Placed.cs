@@ -29,6 +29,7 @@ public static class Placed
         { typeof(CraftingGuessUIController), new[] { ("guessBoxesParent", typeof(ResearchSlotListItem), 4), ("previousGuessListParent", typeof(CraftingGuessListItem), 5) } },
         // A previous guess row shows its four guessed ingredients (no field: under the row itself).
         { typeof(CraftingGuessListItem), new[] { ((string)null, typeof(WarehouseUIItemWithCheckmark), 4) } },
+        { typeof(CraftingUIController), new[] { ("productionSlotsList", typeof(CraftingProductionSlotUIItem), GalvoviaSettings.MaxCraftingProductionSlots) } },
     };
 
     /// <summary>
@@ -107,6 +108,13 @@ public static class Placed
                 if (list != null && !list.IsFixedSize) list.Add(child);
             }
             if (field != null && field.FieldType.IsArray) field.SetValue(screen, children);
+            if (screen is CraftingUIController crafting)
+            {
+                // The slots sit in the screen's contents, which start hidden: a slot shows a
+                // building's production only once the screen is opened for one.
+                parent.SetParent(crafting.ContentsPanel.transform, false);
+                Startup.HideAtStart(crafting.ContentsPanel);
+            }
         }
     }
 }
