@@ -55,6 +55,9 @@ public static class Panels
         { "ManualCureUIController", "manual_cure_panel" },
         { "LevelUpUIController", "levelup_unlocked_items" },
         { "CraftingUIController", "ContentsPanel" },
+        { "QuestUIController", "quest_panel" },
+        { "DailyStreakRewardsUIPanel", "daily_streak" },
+        { "ReputationLevelUpUIController", "repup_panel" },
     };
 
     /// <summary>Hooks the screen's OnShow/OnHide once its fields are filled.</summary>
