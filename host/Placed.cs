@@ -29,6 +29,8 @@ public static class Placed
         { typeof(CraftingGuessUIController), new[] { ("guessBoxesParent", typeof(ResearchSlotListItem), 4), ("previousGuessListParent", typeof(CraftingGuessListItem), 5) } },
         // A previous guess row shows its four guessed ingredients (no field: under the row itself).
         { typeof(CraftingGuessListItem), new[] { ((string)null, typeof(WarehouseUIItemWithCheckmark), 4) } },
+        // The library's selected card lists the rooms its illness needs (five at most).
+        { typeof(PatientLibraryPanel), new[] { ("CardRequiredRooms", typeof(SimpleItemDisplayCard), 5) } },
         { typeof(CraftingUIController), new[] { ("productionSlotsList", typeof(CraftingProductionSlotUIItem), GalvoviaSettings.MaxCraftingProductionSlots) } },
     };
 

@@ -70,6 +70,9 @@ public class ScreensTests : GameTest
         Frames(2);
         var library = PatientLibraryPanel.Instance;
         Assert.Equal(IllnessManager.GetIllnessByType(IllnessType.CommonCold).Name, library.SelectedCardName.text);
+        // The card lists the rooms its illness needs.
+        Assert.Equal(new[] { RoomDefinition.GetRoomName(RoomType.GP), RoomDefinition.GetRoomName(RoomType.Pharmacy) },
+            library.CardRequiredRooms.Where(c => c.gameObject.activeSelf).Select(c => c.CardName.text));
 
         var card = Object.FindObjectsOfType<PatientLibraryCardItem>().First(c => c.IllnessType == IllnessType.Flu);
         card.OnClick();
