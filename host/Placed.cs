@@ -35,6 +35,15 @@ public static class Placed
     };
 
     /// <summary>
+    /// Item type → its text that sits on a badge of its own, shown and hidden with it (the code
+    /// switches the text's parent).
+    /// </summary>
+    static readonly Dictionary<Type, string> badges = new Dictionary<Type, string>
+    {
+        { typeof(PaintShopCard), "limitedOfferText" },
+    };
+
+    /// <summary>
     /// List controller → the cell prefab each of its prefab fields holds: a view of the subclass
     /// that the controller fills, where the field names only the base cell view.
     /// </summary>
@@ -71,6 +80,13 @@ public static class Placed
 
     public static void Add(Component screen, int depth)
     {
+        string badgeText;
+        if (badges.TryGetValue(screen.GetType(), out badgeText) && screen.GetType().GetField(badgeText, Fields).GetValue(screen) is Component text)
+        {
+            var badge = new GameObject(badgeText + "_badge").transform;
+            badge.SetParent(screen.transform, false);
+            text.transform.SetParent(badge, false);
+        }
         (string field, Type item, int count)[] lists;
         if (!items.TryGetValue(screen.GetType(), out lists)) return;
         foreach (var (name, type, count) in lists)

@@ -241,8 +241,12 @@ public class RoomTests : GameTest
         Click(cards[2], "buyButton");
         Assert.Equal(diamonds - PaintDefinition.GetFloorDefinition(FloorPaintType.Marble).GetPrice(), Player.PremiumMoney);
         Assert.Equal(FloorPaintType.Marble, PaintShop.Instance.CurrentFloorPaint);
+        // The cards stay on screen after a buy and an apply.
+        cards = ShownPaintCards();
+        Assert.Equal(3, cards.Length);
         Click(cards[0], "applyButton");
         Assert.Equal(FloorPaintType.Basic, PaintShop.Instance.CurrentFloorPaint);
+        Assert.Equal(3, ShownPaintCards().Length);
 
         panel.ChangePaintShopMode((int)PaintShopMode.InnerWalls);
         Frames(1);
