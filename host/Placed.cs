@@ -80,6 +80,9 @@ public static class Placed
 
     public static void Add(Component screen, int depth)
     {
+        // A shop card is its own button: its Start hooks the Button on its object.
+        if (screen is ShopCard && screen.GetComponent<UnityEngine.UI.Button>() == null)
+            screen.gameObject.AddComponent<UnityEngine.UI.Button>();
         string badgeText;
         if (badges.TryGetValue(screen.GetType(), out badgeText) && screen.GetType().GetField(badgeText, Fields).GetValue(screen) is Component text)
         {
