@@ -33,6 +33,12 @@ public static class Scenes
             lab.buttonList[i] = Wiring.Create<UnityEngine.UI.Button>("Button " + i, lab.transform);
             Wiring.Create<UnityEngine.UI.Text>("Text", lab.buttonList[i].transform);
         }
+        // Each button calls its press, as the editor hooked them: Button1Press..Button5Press.
+        lab.buttonList[0].onClick.AddListener(lab.Button1Press);
+        lab.buttonList[1].onClick.AddListener(lab.Button2Press);
+        lab.buttonList[2].onClick.AddListener(lab.Button3Press);
+        lab.buttonList[3].onClick.AddListener(lab.Button4Press);
+        lab.buttonList[4].onClick.AddListener(lab.Button5Press);
     }
 
     /// <summary>

@@ -205,9 +205,9 @@ public class ScreensTests : GameTest
         Assert.Equal(string.Concat(patient.discoveredSymptomsList.Select(symptom => symptom + "\n")), lab.displayT.text);
         Assert.All(patient.discoveredSymptomsList, symptom => Assert.Contains(symptom, patient.illnessToDiscover.symptomsList));
 
-        lab.Button3Press();
+        Click(lab.buttonList[2]);
         Assert.Equal(2, patient.visitedRooms.Count);
-        lab.Button1Press();
+        Click(lab.buttonList[0]);
         // The first diagnosis button holds the first candidate found so far.
         bool right = (MC_IllnessCore)typeof(MC_IllnessProcessor).GetField("dia1", Private).GetValue(lab) == patient.illnessToDiscover.illnessType;
         Assert.Equal(right ? "SUCCESS! CONGRATULATIONS!" : "OH NO PATIENT DIED!", lab.diagText.text);
