@@ -87,6 +87,7 @@ public static class Scenes
         var ui = Wiring.Create<UIController>("UIController");
         AddSpecialPatientPins(ui.CityUIController);
         AddPatientGroupPins(ui.CityUIController);
+        AddNeighbourHospitals(ui.CityUIController);
         AddVehicleSlots(ui.AmbulanceUIController, PatientClass.Special, typeof(AmbulanceSlotUIItem), GalvoviaSettings.MaxAmbulanceSlots);
         AddVehicleSlots(ui.HelicopterUIController, PatientClass.Vip, typeof(HelicopterSlotUIItem), 1);
         // The info message shows its text in a child label.
@@ -133,6 +134,31 @@ public static class Scenes
         groups.SetParent(city.CityUIPanel.transform, false);
         for (int i = 0; i < CityPatientGroupManager.CityGroupsCount; i++)
             Wiring.Child(typeof(MapPatientGroupItem), "patient_group_pin " + i, groups, 0);
+    }
+
+    /// <summary>The neighbours' plots on the city map.</summary>
+    const int NeighbourPlots = 8;
+
+    /// <summary>
+    /// The city map's neighbour hospitals: a building and a details card per plot, in step; the card's
+    /// small form selects it and its large form's button visits the neighbour.
+    /// </summary>
+    static void AddNeighbourHospitals(CityUIController city)
+    {
+        var plots = new GameObject("neighbour_hospitals").transform;
+        plots.SetParent(city.CityUIPanel.transform, false);
+        for (int i = 0; i < NeighbourPlots; i++)
+        {
+            var building = new GameObject("neighbour_building " + i);
+            building.transform.SetParent(plots, false);
+            city.NeighbourBuildings.Add(building);
+            var card = (CityPlayerDetailsPanel)Wiring.Child(typeof(CityPlayerDetailsPanel), "neighbour_card " + i, plots, 0);
+            card.SmallDetailsPanel.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(card.SmallDetailsButtonTapped);
+            var visit = new GameObject("visit_button", typeof(UnityEngine.UI.Button));
+            visit.transform.SetParent(card.LargeDetailsPanel.transform, false);
+            visit.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(card.VisitPlayerButtonClicked);
+            city.NeighbourHospitalItems.Add(card);
+        }
     }
 
     /// <summary>

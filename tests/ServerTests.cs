@@ -193,6 +193,9 @@ public class ServerTests : GameTest
         Program.Run(0.2f);
         Assert.True(city.IsShowingCityMap);
         PlayerContainer neighbour = Assert.Single(NeighbourRequestManager.Instance.CityNeighbours);
+        // The map shows the neighbour on a card of its own.
+        var card = Assert.Single(city.NeighbourHospitalItems, c => c.gameObject.activeInHierarchy);
+        Assert.Equal(neighbour.PlayerName, card.NameLabel.text);
 
         var leagues = UIController.Instance.LeaguePanel;
         leagues.ShowLeagueGroup();
@@ -224,9 +227,11 @@ public class ServerTests : GameTest
         Assert.Equal(CityEventManager.CurrentEvent.Goals.Count, ((JArray)server.Player(id)["GoalScores"]).Count);
         events.ToggleVisibility(false);
 
-        // The neighbour's hospital (CityPlayerDetailsPanel's visit button), and home again through
-        // the city button, which logs in again and brings the event's reward.
-        NeighbourRequestManager.Instance.RequestFetchNeighbour(neighbour.PlayerId, null, neighbour.PlayerName);
+        // The neighbour's hospital, through its card on the map (tapped, then its visit button),
+        // and home again through the city button, which logs in again and brings the event's reward.
+        Assert.True(card.gameObject.activeInHierarchy);
+        card.SmallDetailsPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        card.LargeDetailsPanel.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
         Program.Run(3f);
         Assert.True(GameStateManager.IsVisitingHospital);
         Assert.True(GameStateManager.HospitalLoadedSuccessfully);
