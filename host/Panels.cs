@@ -21,6 +21,17 @@ public static class Panels
         "ResearchTreePanel", "ResearchUIController", "WarehouseUIController",
     };
 
+    /// <summary>
+    /// Screens that show themselves whose OnHide the editor hooked to their element's hide too (the
+    /// patient info screen's is not: its hide ends a frame late, after a dialog opened for the
+    /// same patient, and would deselect that patient).
+    /// </summary>
+    static readonly HashSet<string> selfHidden = new HashSet<string>
+    {
+        "ConnectionLossDialog", "GlobalEffectsUIController", "GlobalInstantBoostUIPanel", "LeaderboardPanel", "PatientOverviewUIController",
+        "PlayerLevelDialog", "ReputationLevelDialog", "ResearchTreePanel", "ResearchUIController", "WarehouseUIController",
+    };
+
     static readonly Dictionary<string, string[]> namedElements = new Dictionary<string, string[]>
     {
         { "DailyStreakRewardsUIPanel", new[] { "daily_streak", "daily_streak_mask" } },
@@ -99,6 +110,14 @@ public static class Panels
             element.OnInAnimationsStart.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), screen, show));
     }
 
+    /// <summary>The element's hide, once finished, calls the screen's OnHide.</summary>
+    static void WireHide(UIElement element, Component screen)
+    {
+        var hide = screen.GetType().GetMethod("OnHide", Type.EmptyTypes);
+        if (hide != null)
+            element.OnOutAnimationsFinish.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), screen, hide));
+    }
+
     /// <summary>Where the serialized contents of a screen go: its own object, or its first named element.</summary>
     public static Transform ContentParent(Component screen, bool hideAtStart)
     {
@@ -107,6 +126,7 @@ public static class Panels
         {
             var own = Wiring.Element(screen.gameObject, typeName);
             WireShow(own, screen);
+            if (selfHidden.Contains(typeName)) WireHide(own, screen);
             if (hideAtStart) Startup.HideAtStart(own);
             return screen.transform;
         }
