@@ -69,6 +69,11 @@ public static class Panels
         { "QuestUIController", "quest_panel" },
         { "DailyStreakRewardsUIPanel", "daily_streak" },
         { "ReputationLevelUpUIController", "repup_panel" },
+        { "CityUIController", "CityUIPanel" },
+        { "RoomUpgradeUIController", "upgrade_simple" },
+        { "StaffHiringUIController", "hiring_list_panel" },
+        { "RoomQueueController", "RoomQueuePanel" },
+        { "WelcomeUIController", "WelcomePanelElement" },
     };
 
     /// <summary>Hooks the screen's OnShow/OnHide once its fields are filled.</summary>
@@ -83,7 +88,11 @@ public static class Panels
         if (element != null && shownBy[typeName] != null && screen.GetType().GetField(shownBy[typeName]) != null)
             element.elementName = typeName + "." + element.elementName;
         screen.gameObject.AddComponent<ScreenEvents>();
+        if (element != null && startHidden.Contains(typeName) && !EngineLoop.IsAsset(screen.gameObject)) Startup.HideAtStart(element);
     }
+
+    /// <summary>Hooked screens whose panel (a field's element) starts hidden, as the editor set it.</summary>
+    static readonly HashSet<string> startHidden = new HashSet<string> { "RoomQueueController", "WelcomeUIController" };
 
     public static UIElement ShowingElement(Component screen)
     {

@@ -209,6 +209,7 @@ public class PatientEventsTests : GameTest
         Program.Run(1f);
         UIController.Instance.CityUIController.ShowCityButtonClicked();
         Frames(1);
+        Assert.Equal(0, CameraManager.Instance.Camera.cullingMask); // the full-screen map hides the hospital
         MapSpecialPatientItem pin = UIController.Instance.CityUIController.SpecialPatientItems[0];
         string name = pin.Patient.Name;
         pin.OnRequestClick();
