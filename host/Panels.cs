@@ -74,6 +74,9 @@ public static class Panels
         { "StaffHiringUIController", "hiring_list_panel" },
         { "RoomQueueController", "RoomQueuePanel" },
         { "WelcomeUIController", "WelcomePanelElement" },
+        { "PurchaseBlockPanel", "block_cards" },
+        { "StaffSelectionUIController", "staff_selection" },
+        { "PatientDialogPanel", "patient_dialog_panel" },
     };
 
     /// <summary>Hooks the screen's OnShow/OnHide once its fields are filled.</summary>
