@@ -77,6 +77,7 @@ public static class Panels
         { "PurchaseBlockPanel", "block_cards" },
         { "StaffSelectionUIController", "staff_selection" },
         { "PatientDialogPanel", "patient_dialog_panel" },
+        { "SettingsUIController", "settings_screen" },
     };
 
     /// <summary>Hooks the screen's OnShow/OnHide once its fields are filled.</summary>

@@ -35,6 +35,11 @@ public class ScreensTests : GameTest
 
         row.RemoveClicked();
         Assert.Null(HospitalAlertManager.Instance.GetAlertOfType(HospitalAlertType.LowHospitalBeauty));
+        // The settings screen, once shown, leaves the alerts mode.
+        Assert.Equal(UIDisplayMode.Alerts, UIStateManager.DisplayMode);
+        UIController.Instance.SettingsButtonClicked();
+        Assert.Equal(UIDisplayMode.None, UIStateManager.DisplayMode);
+        SettingsUIController.Instance.ToggleVisibility(false);
         advisor.ToggleVisibility(false);
         Assert.False(advisor.AdvisorListDrawer.isVisible);
     }
