@@ -29,6 +29,18 @@ public static class Placed
         { typeof(CraftingGuessUIController), new[] { ("guessBoxesParent", typeof(ResearchSlotListItem), 4), ("previousGuessListParent", typeof(CraftingGuessListItem), 5) } },
         // A previous guess row shows its four guessed ingredients (no field: under the row itself).
         { typeof(CraftingGuessListItem), new[] { ((string)null, typeof(WarehouseUIItemWithCheckmark), 4) } },
+        // The library's selected card lists the rooms its illness needs (five at most).
+        { typeof(PatientLibraryPanel), new[] { ("CardRequiredRooms", typeof(SimpleItemDisplayCard), 5) } },
+        { typeof(CraftingUIController), new[] { ("productionSlotsList", typeof(CraftingProductionSlotUIItem), GalvoviaSettings.MaxCraftingProductionSlots) } },
+    };
+
+    /// <summary>
+    /// Item type → its text that sits on a badge of its own, shown and hidden with it (the code
+    /// switches the text's parent).
+    /// </summary>
+    static readonly Dictionary<Type, string> badges = new Dictionary<Type, string>
+    {
+        { typeof(PaintShopCard), "limitedOfferText" },
     };
 
     /// <summary>
@@ -68,6 +80,16 @@ public static class Placed
 
     public static void Add(Component screen, int depth)
     {
+        // A shop card is its own button: its Start hooks the Button on its object.
+        if (screen is ShopCard && screen.GetComponent<UnityEngine.UI.Button>() == null)
+            screen.gameObject.AddComponent<UnityEngine.UI.Button>();
+        string badgeText;
+        if (badges.TryGetValue(screen.GetType(), out badgeText) && screen.GetType().GetField(badgeText, Fields).GetValue(screen) is Component text)
+        {
+            var badge = new GameObject(badgeText + "_badge").transform;
+            badge.SetParent(screen.transform, false);
+            text.transform.SetParent(badge, false);
+        }
         (string field, Type item, int count)[] lists;
         if (!items.TryGetValue(screen.GetType(), out lists)) return;
         foreach (var (name, type, count) in lists)
@@ -107,6 +129,13 @@ public static class Placed
                 if (list != null && !list.IsFixedSize) list.Add(child);
             }
             if (field != null && field.FieldType.IsArray) field.SetValue(screen, children);
+            if (screen is CraftingUIController crafting)
+            {
+                // The slots sit in the screen's contents, which start hidden: a slot shows a
+                // building's production only once the screen is opened for one.
+                parent.SetParent(crafting.ContentsPanel.transform, false);
+                Startup.HideAtStart(crafting.ContentsPanel);
+            }
         }
     }
 }

@@ -35,6 +35,11 @@ public class ScreensTests : GameTest
 
         row.RemoveClicked();
         Assert.Null(HospitalAlertManager.Instance.GetAlertOfType(HospitalAlertType.LowHospitalBeauty));
+        // The settings screen, once shown, leaves the alerts mode.
+        Assert.Equal(UIDisplayMode.Alerts, UIStateManager.DisplayMode);
+        UIController.Instance.SettingsButtonClicked();
+        Assert.Equal(UIDisplayMode.None, UIStateManager.DisplayMode);
+        SettingsUIController.Instance.ToggleVisibility(false);
         advisor.ToggleVisibility(false);
         Assert.False(advisor.AdvisorListDrawer.isVisible);
     }
@@ -70,6 +75,9 @@ public class ScreensTests : GameTest
         Frames(2);
         var library = PatientLibraryPanel.Instance;
         Assert.Equal(IllnessManager.GetIllnessByType(IllnessType.CommonCold).Name, library.SelectedCardName.text);
+        // The card lists the rooms its illness needs.
+        Assert.Equal(new[] { RoomDefinition.GetRoomName(RoomType.GP), RoomDefinition.GetRoomName(RoomType.Pharmacy) },
+            library.CardRequiredRooms.Where(c => c.gameObject.activeSelf).Select(c => c.CardName.text));
 
         var card = Object.FindObjectsOfType<PatientLibraryCardItem>().First(c => c.IllnessType == IllnessType.Flu);
         card.OnClick();
@@ -207,9 +215,9 @@ public class ScreensTests : GameTest
         Assert.Equal(string.Concat(patient.discoveredSymptomsList.Select(symptom => symptom + "\n")), lab.displayT.text);
         Assert.All(patient.discoveredSymptomsList, symptom => Assert.Contains(symptom, patient.illnessToDiscover.symptomsList));
 
-        lab.Button3Press();
+        Click(lab.buttonList[2]);
         Assert.Equal(2, patient.visitedRooms.Count);
-        lab.Button1Press();
+        Click(lab.buttonList[0]);
         // The first diagnosis button holds the first candidate found so far.
         bool right = (MC_IllnessCore)typeof(MC_IllnessProcessor).GetField("dia1", Private).GetValue(lab) == patient.illnessToDiscover.illnessType;
         Assert.Equal(right ? "SUCCESS! CONGRATULATIONS!" : "OH NO PATIENT DIED!", lab.diagText.text);
