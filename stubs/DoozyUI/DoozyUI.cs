@@ -18,9 +18,16 @@ namespace DoozyUI
 
         bool? visible;
 
+        // Every element made (added or copied), so that UIManager finds elements by name without
+        // going through the whole scene at each call.
+        internal static readonly System.Collections.Generic.List<UIElement> All = new System.Collections.Generic.List<UIElement>();
+
+        public UIElement() { All.Add(this); }
+
         internal override void ResetForClone(GameObject go)
         {
             base.ResetForClone(go);
+            All.Add(this);
             OnInAnimationsStart = new UnityEvent(); OnInAnimationsFinish = new UnityEvent();
             OnOutAnimationsStart = new UnityEvent(); OnOutAnimationsFinish = new UnityEvent();
             hiding = null;
@@ -81,8 +88,9 @@ namespace DoozyUI
 
         public static UIElement[] GetUiElements(string elementName, string elementCategory = null)
         {
-            return Array.FindAll(UnityEngine.Object.FindObjectsOfType<UIElement>(true),
-                e => e.elementName == elementName && (elementCategory == null || e.elementCategory == elementCategory));
+            UIElement.All.RemoveAll(e => e.isDestroyed);
+            return UIElement.All.FindAll(e => e.elementName == elementName && (elementCategory == null || e.elementCategory == elementCategory)
+                && !EngineLoop.IsAsset(e.gameObject)).ToArray();
         }
 
         public static void ShowUiElement(string elementName, bool instantAction = false) { foreach (var e in GetUiElements(elementName)) e.Show(instantAction); }
