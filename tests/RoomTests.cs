@@ -54,12 +54,12 @@ public class RoomTests : GameTest
         return prop;
     }
 
-    /// <summary>Taps the construction site and pays its instant button, then closes the panel.</summary>
+    /// <summary>Taps the construction site and pays its instant button, then taps away (the panel closes).</summary>
     static void FinishAtOnce(int x, int y)
     {
         Tap(x, y);
         UIController.Instance.RoomUIController.InstantButtonClicked();
-        UIController.Instance.RoomUIController.OnHide();
+        Game.RevertToIdle();
     }
 
     /// <summary>Time passes on the game's clock (as while the player waits).</summary>
@@ -82,7 +82,7 @@ public class RoomTests : GameTest
         selection.StaffSelectionButtonClicked(handyman);
         selection.AssignStaffButtonClicked();
         selection.ToggleVisibility(false);
-        UIController.Instance.RoomUIController.OnHide();
+        Game.RevertToIdle();
         Assert.Same(closet, handyman.AssignedRoom);
         return handyman;
     }
@@ -310,7 +310,7 @@ public class RoomTests : GameTest
         Assert.Single(RoomManager.ConstructionSites);
         Player.PremiumMoney = diamonds;
         UIController.Instance.RoomUIController.InstantButtonClicked();
-        UIController.Instance.RoomUIController.OnHide();
+        Game.RevertToIdle();
         Assert.Empty(RoomManager.ConstructionSites);
         Assert.True(Game.BuyNewRoom(RoomType.Lab));
         Assert.Equal(0, RoomManager.GetRoomInstantConstructionCost((int)GalvoviaSettings.InstantTimerCostFreeTime));
