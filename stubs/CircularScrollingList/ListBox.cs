@@ -58,8 +58,6 @@ public class ListBox : MonoBehaviour
     }
     bool Vertical { get { var c = Ctrl; return c == null || c.vertical; } }
 
-    public int ContentID { get { return contentID; } }
-
     void Start() { SetInitialPosition(listBoxID); }
 
     void Update()

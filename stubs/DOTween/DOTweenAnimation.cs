@@ -9,9 +9,6 @@ namespace DG.Tweening.Core
 {
     public abstract class ABSAnimationComponent : MonoBehaviour
     {
-        public UpdateType updateType;
-        public bool isSpeedBased;
-        public bool hasOnStart, hasOnPlay, hasOnUpdate, hasOnStepComplete, hasOnComplete, hasOnTweenCreated, hasOnRewind;
         public UnityEvent onStart = new UnityEvent();
         public UnityEvent onPlay = new UnityEvent();
         public UnityEvent onUpdate = new UnityEvent();
@@ -37,14 +34,12 @@ namespace DG.Tweening.Core
         public abstract void DORewind();
         public abstract void DOComplete();
         public abstract void DOKill();
-        public virtual void DOPlayForward() { DOPlay(); }
-        public virtual void DOPlayBackwards() { DORewind(); }
     }
 
     public enum DOTweenAnimationType
     {
         None, Move, LocalMove, Rotate, LocalRotate, Scale, Color, Fade, Text, PunchPosition, PunchRotation, PunchScale,
-        ShakePosition, ShakeRotation, ShakeScale, CameraAspect, CameraBackgroundColor, CameraFieldOfView, CameraOrthoSize, CameraPixelRect, CameraRect, UIWidthHeight
+        ShakePosition, ShakeRotation, ShakeScale, UIWidthHeight
     }
 }
 
@@ -65,13 +60,11 @@ namespace DG.Tweening
         public bool isActive = true;
         public bool isValid = true;
         public bool autoPlay = true;
-        public bool useTargetAsV3;
         public float endValueFloat;
         public Vector3 endValueV3;
         public Vector2 endValueV2;
         public Color endValueColor = new Color(1f, 1f, 1f, 1f);
         public string endValueString = "";
-        public Rect endValueRect;
         public bool optionalBool0;
         public float optionalFloat0;
         public int optionalInt0;
@@ -163,10 +156,5 @@ namespace DG.Tweening
         public override void DORewind() { tween?.Rewind(); }
         public override void DOComplete() { tween?.Complete(); }
         public override void DOKill() { tween?.Kill(); tween = null; }
-        public void DOPlayById(string id) { if (id == this.id) DOPlay(); }
-        public void DORestartById(string id) { if (id == this.id) DORestart(); }
-        public void DOPauseAllById(string id) { DOTween.Pause(id); }
-        public void DOPlayAllById(string id) { DOTween.Play(id); }
-        public void DOKillAllById(string id) { DOTween.Kill(id); }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for DOTween's chained setters (TweenSettingsExtensions) and shortcut DO* extension methods on engine, UI and TMP components.
-using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,22 +8,16 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t != null) t.ease = ease; return t; }
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween { return t.SetEase(ease); }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null) t.delay = delay; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { if (t != null) t.loops = loops == 0 ? 1 : loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { if (t != null) { t.SetLoops(loops); t.loopType = loopType; } return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (t != null) t.independentUpdate = isIndependentUpdate; return t; }
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween { return t.SetUpdate(isIndependentUpdate); }
         public static T SetId<T>(this T t, object id) where T : Tween { if (t != null) { t.id = id; t.stringId = id as string; } return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { if (t != null) t.target = target; return t; }
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { if (t != null) t.autoKill = autoKillOnCompletion; return t; }
         public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { if (t != null) t.isRelative = isRelative; return t; }
-        public static T SetRecyclable<T>(this T t, bool recyclable = true) where T : Tween { return t; }
-        public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { return t; }
-        public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween { if (t != null && t.target == null) t.target = gameObject; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
         public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPlay = action; return t; }
-        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPause = action; return t; }
         public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onRewind = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStepComplete = action; return t; }
@@ -32,7 +25,6 @@ namespace DG.Tweening
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onKill = action; return t; }
         public static T Play<T>(this T t) where T : Tween { t?.PlayNow(); return t; }
         public static T Pause<T>(this T t) where T : Tween { t?.PauseNow(); return t; }
-        public static Tweener From(this Tweener t) { return t.From(false); }
         public static Tweener From(this Tweener t, bool isRelative)
         {
             switch (t)
@@ -57,17 +49,11 @@ namespace DG.Tweening
 
         // Transform
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) { return DOTween.Make(() => t.position, v => t.position = v, endValue, duration, Add, t); }
-        public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false) { return DOTween.Make(() => t.position.x, v => t.position = new Vector3(v, t.position.y, t.position.z), endValue, duration, Add, t); }
-        public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false) { return DOTween.Make(() => t.position.y, v => t.position = new Vector3(t.position.x, v, t.position.z), endValue, duration, Add, t); }
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) { return DOTween.Make(() => t.localPosition, v => t.localPosition = v, endValue, duration, Add, t); }
-        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false) { return DOTween.Make(() => t.localPosition.x, v => t.localPosition = new Vector3(v, t.localPosition.y, t.localPosition.z), endValue, duration, Add, t); }
-        public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false) { return DOTween.Make(() => t.localPosition.y, v => t.localPosition = new Vector3(t.localPosition.x, v, t.localPosition.z), endValue, duration, Add, t); }
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) { return DOTween.Make(() => t.eulerAngles, v => t.eulerAngles = v, endValue, duration, Add, t); }
         public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) { return DOTween.Make(() => t.localEulerAngles, v => t.localEulerAngles = v, endValue, duration, Add, t); }
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) { return DOTween.Make(() => t.localScale, v => t.localScale = v, endValue, duration, Add, t); }
         public static Tweener DOScale(this Transform t, float endValue, float duration) { return t.DOScale(new Vector3(endValue, endValue, endValue), duration); }
-        public static Tweener DOScaleX(this Transform t, float endValue, float duration) { return DOTween.Make(() => t.localScale.x, v => t.localScale = new Vector3(v, t.localScale.y, t.localScale.z), endValue, duration, Add, t); }
-        public static Tweener DOScaleY(this Transform t, float endValue, float duration) { return DOTween.Make(() => t.localScale.y, v => t.localScale = new Vector3(t.localScale.x, v, t.localScale.z), endValue, duration, Add, t); }
         // punches and shakes come back to where they started
         public static Tweener DOPunchPosition(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f, bool snapping = false) { return DOTween.Make(() => t.localPosition, v => t.localPosition = v, punch, duration, Add, t, true); }
         public static Tweener DOPunchRotation(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f) { return DOTween.Make(() => t.localEulerAngles, v => t.localEulerAngles = v, punch, duration, Add, t, true); }
@@ -78,32 +64,19 @@ namespace DG.Tweening
 
         // RectTransform
         public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration, bool snapping = false) { return DOTween.Make(() => t.anchoredPosition, v => t.anchoredPosition = v, endValue, duration, Add, t); }
-        public static Tweener DOAnchorPosX(this RectTransform t, float endValue, float duration, bool snapping = false) { return DOTween.Make(() => t.anchoredPosition.x, v => t.anchoredPosition = new Vector2(v, t.anchoredPosition.y), endValue, duration, Add, t); }
-        public static Tweener DOAnchorPosY(this RectTransform t, float endValue, float duration, bool snapping = false) { return DOTween.Make(() => t.anchoredPosition.y, v => t.anchoredPosition = new Vector2(t.anchoredPosition.x, v), endValue, duration, Add, t); }
         public static Tweener DOSizeDelta(this RectTransform t, Vector2 endValue, float duration, bool snapping = false) { return DOTween.Make(() => t.sizeDelta, v => t.sizeDelta = v, endValue, duration, Add, t); }
 
         // UI, sprites, materials
         public static Tweener DOFade(this CanvasGroup g, float endValue, float duration) { return DOTween.Make(() => g.alpha, v => g.alpha = v, endValue, duration, Add, g); }
         public static Tweener DOFade(this Graphic g, float endValue, float duration) { return DOTween.Make(() => g.color.a, v => g.color = WithAlpha(g.color, v), endValue, duration, Add, g); }
         public static Tweener DOColor(this Graphic g, Color endValue, float duration) { return DOTween.Make(() => g.color, v => g.color = v, endValue, duration, Add, g); }
-        public static Tweener DOFillAmount(this Image image, float endValue, float duration) { return DOTween.Make(() => image.fillAmount, v => image.fillAmount = v, Mathf.Clamp01(endValue), duration, Add, image); }
         public static Tweener DOText(this Text text, string endValue, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null) { return DOTween.Make(() => text.text, v => text.text = v, endValue, duration, null, text); }
         public static Tweener DOText(this TMP_Text text, string endValue, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null) { return DOTween.Make(() => text.text, v => text.text = v, endValue, duration, null, text); }
         public static Tweener DOFade(this SpriteRenderer r, float endValue, float duration) { return DOTween.Make(() => r.color.a, v => r.color = WithAlpha(r.color, v), endValue, duration, Add, r); }
         public static Tweener DOColor(this SpriteRenderer r, Color endValue, float duration) { return DOTween.Make(() => r.color, v => r.color = v, endValue, duration, Add, r); }
         public static Tweener DOFade(this Material m, float endValue, float duration) { return DOTween.Make(() => m.color.a, v => m.color = WithAlpha(m.color, v), endValue, duration, Add, m); }
         public static Tweener DOColor(this Material m, Color endValue, float duration) { return DOTween.Make(() => m.color, v => m.color = v, endValue, duration, Add, m); }
-
-        // controls by target
-        public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
-        public static int DOComplete(this Component target, bool withCallbacks = false) { return DOTween.Complete(target, withCallbacks); }
-        public static int DOPause(this Component target) { return DOTween.Pause(target); }
-        public static int DOPlay(this Component target) { return DOTween.Play(target); }
-        public static int DORestart(this Component target, bool includeDelay = true) { return DOTween.Restart(target, includeDelay); }
-        public static int DORewind(this Component target, bool includeDelay = true) { return DOTween.Rewind(target, includeDelay); }
-        public static int DOTogglePause(this Component target) { return DOTween.TogglePause(target); }
-        public static int DOKill(this Material target, bool complete = false) { return DOTween.Kill(target, complete); }
     }
 
-    public enum ScrambleMode { None, All, Uppercase, Lowercase, Numerals, Custom }
+    public enum ScrambleMode { None }
 }

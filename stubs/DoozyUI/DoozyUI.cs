@@ -74,10 +74,8 @@ namespace DoozyUI
     {
         public const string DEFAULT_CATEGORY_NAME = "Uncategorized";
         const string SoundKey = "soundState";
-        const string MusicKey = "musicState";
 
         public static bool isSoundOn { get; set; } = true;
-        public static bool isMusicOn { get; set; } = true;
 
         public static UIElement[] GetUiElements(string elementName, string elementCategory = null)
         {
@@ -86,14 +84,10 @@ namespace DoozyUI
         }
 
         public static void ShowUiElement(string elementName, bool instantAction = false) { foreach (var e in GetUiElements(elementName)) e.Show(instantAction); }
-        public static void ShowUiElement(string elementName, string elementCategory, bool instantAction = false) { foreach (var e in GetUiElements(elementName, elementCategory)) e.Show(instantAction); }
         public static void HideUiElement(string elementName, bool instantAction = false) { foreach (var e in GetUiElements(elementName)) e.Hide(instantAction); }
-        public static void HideUiElement(string elementName, string elementCategory, bool instantAction = false) { foreach (var e in GetUiElements(elementName, elementCategory)) e.Hide(instantAction); }
 
-        // Sound and music states are kept in PlayerPrefs (1 = on, the default).
+        // The sound state is kept in PlayerPrefs (1 = on, the default).
         public static void SoundCheck() { isSoundOn = PlayerPrefs.GetInt(SoundKey, 1) == 1; }
         public static void ToggleSound() { isSoundOn = !isSoundOn; PlayerPrefs.SetInt(SoundKey, isSoundOn ? 1 : 0); }
-        public static void MusicCheck() { isMusicOn = PlayerPrefs.GetInt(MusicKey, 1) == 1; }
-        public static void ToggleMusic() { isMusicOn = !isMusicOn; PlayerPrefs.SetInt(MusicKey, isMusicOn ? 1 : 0); }
     }
 }

@@ -10,28 +10,6 @@ namespace EnhancedUI
     {
         public T[] data = new T[0];
         public int Count;
-        public T this[int i] { get { return data[i]; } set { data[i] = value; } }
-        void Grow() { if (Count == data.Length) Array.Resize(ref data, Math.Max(4, data.Length * 2)); }
-        public void Add(T item) { Grow(); data[Count++] = item; }
-        public void AddStart(T item) { Insert(item, 0); }
-        public void Insert(T item, int position)
-        {
-            Grow();
-            Array.Copy(data, position, data, position + 1, Count - position);
-            data[position] = item;
-            Count++;
-        }
-        public void RemoveAt(int index)
-        {
-            Array.Copy(data, index + 1, data, index, Count - index - 1);
-            data[--Count] = default(T);
-        }
-        public void Remove(T item) { int i = Array.IndexOf(data, item, 0, Count); if (i >= 0) RemoveAt(i); }
-        public T RemoveStart() { var v = First(); if (Count > 0) RemoveAt(0); return v; }
-        public T RemoveEnd() { var v = Last(); if (Count > 0) RemoveAt(Count - 1); return v; }
-        public bool Contains(T item) { return Array.IndexOf(data, item, 0, Count) >= 0; }
-        public T First() { return Count > 0 ? data[0] : default(T); }
-        public T Last() { return Count > 0 ? data[Count - 1] : default(T); }
         public void Clear() { Array.Clear(data, 0, data.Length); Count = 0; }
         public void Reset() { Clear(); }
     }
@@ -62,15 +40,11 @@ namespace EnhancedUI.EnhancedScroller
     public class EnhancedScroller : MonoBehaviour
     {
         public enum ScrollDirectionEnum { Vertical, Horizontal }
-        public enum CellViewPositionEnum { Before, After }
-        public enum ScrollbarVisibilityEnum { OnlyIfNeeded, Always, Never }
-        public enum TweenType { immediate, linear, spring, easeInQuad, easeOutQuad, easeInOutQuad }
+        public enum TweenType { immediate }
 
         public ScrollDirectionEnum scrollDirection;
         public float spacing;
         public RectOffset padding = new RectOffset();
-        public bool loop;
-        public ScrollbarVisibilityEnum scrollbarVisibility;
         public CellViewVisibilityChangedDelegate cellViewVisibilityChanged;
         public ScrollerScrolledDelegate scrollerScrolled;
 
@@ -87,9 +61,6 @@ namespace EnhancedUI.EnhancedScroller
         float contentSize;
 
         public IEnhancedScrollerDelegate Delegate { get { return scrollerDelegate; } set { scrollerDelegate = value; reloadPending = true; } }
-        public ScrollRect ScrollRect { get { Init(); return scrollRect; } }
-        public RectTransform Container { get { Init(); return container; } }
-        public int NumberOfCells { get { return scrollerDelegate != null ? scrollerDelegate.GetNumberOfCells(this) : 0; } }
         public float ScrollRectSize
         {
             get { var r = ((RectTransform)transform).rect; return scrollDirection == ScrollDirectionEnum.Vertical ? r.height : r.width; }
@@ -111,10 +82,6 @@ namespace EnhancedUI.EnhancedScroller
             }
         }
         public float NormalizedScrollPosition { get { return ScrollSize > 0f ? scrollPosition / ScrollSize : 0f; } }
-        public int StartCellViewIndex { get { return activeCells.Count > 0 ? 0 : -1; } }
-        public int EndCellViewIndex { get { return activeCells.Count - 1; } }
-        public int StartDataIndex { get { return activeCells.Count > 0 ? activeCells[0].dataIndex : -1; } }
-        public int EndDataIndex { get { return activeCells.Count > 0 ? activeCells[activeCells.Count - 1].dataIndex : -1; } }
 
         void Init()
         {
@@ -218,24 +185,6 @@ namespace EnhancedUI.EnhancedScroller
             return view;
         }
 
-        public EnhancedScrollerCellView GetCellViewAtDataIndex(int dataIndex)
-        {
-            foreach (var c in activeCells) if (c != null && c.dataIndex == dataIndex) return c;
-            return null;
-        }
-
-        public void RefreshActiveCellViews()
-        {
-            foreach (var c in activeCells.ToArray()) if (c != null) c.RefreshCellView();
-        }
-
-        public float GetScrollPositionForCellViewIndex(int cellViewIndex, CellViewPositionEnum insertPosition)
-        {
-            if (cellViewIndex < 0 || cellViewIndex >= offsets.Count) return 0f;
-            return insertPosition == CellViewPositionEnum.Before ? offsets[cellViewIndex] : offsets[cellViewIndex] + sizes[cellViewIndex];
-        }
-        public float GetScrollPositionForDataIndex(int dataIndex, CellViewPositionEnum insertPosition) { return GetScrollPositionForCellViewIndex(dataIndex, insertPosition); }
-
         public void JumpToDataIndex(int dataIndex, float scrollerOffset = 0f, float cellOffset = 0f, bool useSpacing = true, TweenType tweenType = TweenType.immediate, float tweenTime = 0f, Action jumpComplete = null)
         {
             if (dataIndex >= 0 && dataIndex < offsets.Count)
@@ -263,13 +212,5 @@ namespace EnhancedUI.EnhancedScroller
             foreach (var c in activeCells.ToArray()) Recycle(c);
             activeCells.Clear();
         }
-
-        public void ClearRecycled()
-        {
-            foreach (var c in recycledCells) if (c != null) Destroy(c.gameObject);
-            recycledCells.Clear();
-        }
-
-        public void ClearAll() { ClearActive(); ClearRecycled(); }
     }
 }

@@ -9,7 +9,7 @@ namespace Facebook.Unity
     public delegate void HideUnityDelegate(bool isUnityShown);
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET }
 
     public interface IResult
     {
@@ -38,7 +38,6 @@ namespace Facebook.Unity
     {
         public static AccessToken CurrentAccessToken { get; private set; }
         public string UserId { get; private set; }
-        public string TokenString { get; private set; }
     }
 
     public static class FB

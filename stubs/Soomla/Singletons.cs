@@ -41,6 +41,5 @@ namespace Soomla.Traceback.Singletons
 
     public abstract class CodeGeneratedSingleton<T> : UnitySingleton where T : UnitySingleton
     {
-        public static T Instance { get { return GetSynchronousCodeGeneratedInstance<T>(); } }
     }
 }

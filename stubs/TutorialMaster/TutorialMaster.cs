@@ -65,7 +65,6 @@ namespace HardCodeLab.TutorialMaster
             id = 0;
             frame.SetFrame(-1);
         }
-        public static TutorialMasterScript.tutorialClass current { get { return isPlaying ? tmObject.myTutorials[id] : null; } }
 
         public static void Start(int tutorialId) { Start(tutorialId, false); }
         public static void Start(int tutorialId, bool fromSavedFrame)
