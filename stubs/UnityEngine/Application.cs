@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public static bool isEditor { get { return Environment.GetEnvironmentVariable("UNITY_EDITOR") == "1"; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static bool isFocused { get; internal set; } = true;
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool runInBackground { get; set; }
@@ -18,13 +17,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.standin.hospital";
-        public static string productName { get; set; } = "Hospital";
-        public static string companyName { get; set; } = "";
-        public static string unityVersion { get { return "stand-in"; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static string persistentDataPath
         {
             get
@@ -42,24 +34,20 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
         public static void Quit() { EngineLoop.Quit(); }
-        public static void Quit(int exitCode) { EngineLoop.Quit(); }
     }
-
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public enum RuntimePlatform
     {
         OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+        LinuxPlayer = 13
     }
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
-        Hungarian = Hugarian
+        Afrikaans, Chinese, English,
+        French, German, Indonesian, Italian, Japanese, Korean,
+        Portuguese, Russian,
+        Spanish, ChineseSimplified
     }
 
     public static class SystemInfo
@@ -73,22 +61,12 @@ namespace UnityEngine
             }
         }
         public static string deviceModel { get { return "Headless"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
-        public static int systemMemorySize { get { return 4096; } }
     }
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
     public static class Screen
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get { return 326f; } }
-        public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
     }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         internal readonly IEnumerator root;
         internal readonly string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal string invokeName;
         internal object wait;
         internal float waitStart, waitStartReal;
         internal int lastFrame = -1;
@@ -32,7 +31,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -45,19 +43,16 @@ namespace UnityEngine
     {
         public float waitTime { get; set; }
         readonly float until;
-        public WaitForSecondsRealtime(float time) { waitTime = time; until = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
     }
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return !predicate(); } }
     }
     public sealed class WaitWhile : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return predicate(); } }
     }
 
@@ -65,9 +60,7 @@ namespace UnityEngine
     {
         internal bool finished;
         public bool isDone { get { return finished; } }
-        public float progress { get { return finished ? 1f : (allowSceneActivation ? 0f : 0.9f); } }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Finish() { finished = true; completed?.Invoke(this); }
     }

@@ -178,7 +178,6 @@ namespace UnityEngine
             if (!(obj is GameObject) && !(obj is Component)) { obj.isDestroyed = true; return; }
             if (!destroyQueue.Contains(obj)) destroyQueue.Add(obj);
         }
-        internal static void DestroyLater(Object obj, float delay) { delayedDestroys.Add(new KeyValuePair<float, Object>(Time.time + delay, obj)); }
 
         internal static void DestroyNow(Object obj)
         {
@@ -335,12 +334,6 @@ namespace UnityEngine
                 FlushDestroyQueue();
             }
             finally { InFrame = false; }
-        }
-
-        /// <summary>Advances game time by whole frames of the given step.</summary>
-        public static void Run(float seconds, float step)
-        {
-            for (float t = 0f; t < seconds - 1e-4f && !QuitRequested; t += step) Step(step);
         }
 
         /// <summary>

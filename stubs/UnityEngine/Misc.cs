@@ -4,33 +4,15 @@ using System;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum TextAnchor { UpperLeft, UpperRight }
 
-    public class GUIStyleState { public Color textColor { get; set; } = Color.black; public Texture2D background { get; set; } }
+    public class GUIStyleState { public Color textColor { get; set; } = Color.black; }
     public class GUIStyle
     {
         public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { if (other != null) { fontSize = other.fontSize; alignment = other.alignment; normal = other.normal; } }
         public int fontSize { get; set; }
         public TextAnchor alignment { get; set; }
-        public FontStyle fontStyle { get; set; }
-        public bool wordWrap { get; set; }
         public GUIStyleState normal { get; set; } = new GUIStyleState();
-    }
-    public static class GUI
-    {
-        public static Color color { get; set; } = Color.white;
-        public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
-        public static bool Button(Rect position, string text) { return false; }
-    }
-
-    public static class JsonUtility
-    {
-        public static string ToJson(object obj) { return Newtonsoft.Json.JsonConvert.SerializeObject(obj); }
-        public static string ToJson(object obj, bool prettyPrint) { return Newtonsoft.Json.JsonConvert.SerializeObject(obj, prettyPrint ? Newtonsoft.Json.Formatting.Indented : Newtonsoft.Json.Formatting.None); }
-        public static T FromJson<T>(string json) { return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json); }
     }
 
     // On this player there is no Java VM: the bridge answers every call with nothing, and says so once.
@@ -43,11 +25,7 @@ namespace UnityEngine
             told = true;
             Debug.Log("No Java VM on this player: " + what + " and later Java calls do nothing");
         }
-        public AndroidJavaObject(string className, params object[] args) { NoJavaVM(className); }
         protected AndroidJavaObject() { }
-        public void Call(string methodName, params object[] args) { NoJavaVM(methodName); }
-        public T Call<T>(string methodName, params object[] args) { NoJavaVM(methodName); return default(T); }
-        public T Get<T>(string fieldName) { NoJavaVM(fieldName); return default(T); }
         public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject

@@ -10,15 +10,11 @@ namespace UnityEngine
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta * timeScale; } }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get { return frameDelta; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float fixedTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static int frameCount { get; private set; }
-        public static float maximumDeltaTime { get; set; } = 0.3333f;
         static float levelLoadTime;
 
         internal static void BeginFrame(float dt)

@@ -7,16 +7,14 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         internal Scene(string name, int index) { this.name = name; buildIndex = index; }
         public string name { get; }
         public int buildIndex { get; }
-        public bool isLoaded { get { return name != null; } }
         public bool IsValid() { return name != null; }
-        public string path { get { return name; } }
         public override string ToString() { return name ?? "(no scene)"; }
     }
 
@@ -38,20 +36,14 @@ namespace UnityEngine.SceneManagement
             else builders.Add(new KeyValuePair<string, Action>(name, build));
         }
 
-        public static int sceneCount { get { return active.IsValid() ? 1 : 0; } }
-        public static int sceneCountInBuildSettings { get { return builders.Count; } }
         public static Scene GetActiveScene() { return active; }
 
         static string NameOf(int index) { return index >= 0 && index < builders.Count ? builders[index].Key : null; }
         static int IndexOf(string name) { return builders.FindIndex(b => string.Equals(b.Key, name, StringComparison.OrdinalIgnoreCase)); }
 
         public static void LoadScene(int sceneBuildIndex) { LoadScene(NameOf(sceneBuildIndex)); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(NameOf(sceneBuildIndex)); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
         public static void LoadScene(string sceneName) { Request(sceneName); }
 
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(NameOf(sceneBuildIndex)); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return LoadSceneAsync(sceneName); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return Request(sceneName); }
 
         static AsyncOperation Request(string sceneName)
