@@ -15,7 +15,6 @@ namespace UnityEngine
         static readonly List<GameObject> gameObjects = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Object> destroyQueue = new List<Object>();
-        static readonly List<KeyValuePair<float, Object>> delayedDestroys = new List<KeyValuePair<float, Object>>();
         static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
         static readonly List<Behaviour> pendingRefresh = new List<Behaviour>();
         static int suspendDepth;
@@ -117,7 +116,7 @@ namespace UnityEngine
             try
             {
                 var result = Call(mb, name, arg);
-                if (result is IEnumerator routine) StartCoroutine(mb, routine, null);
+                if (result is IEnumerator routine) StartCoroutine(mb, routine);
             }
             catch (TargetInvocationException e) { Report(e.InnerException); }
         }
@@ -217,8 +216,6 @@ namespace UnityEngine
 
         static void FlushDestroyQueue()
         {
-            for (int i = delayedDestroys.Count - 1; i >= 0; i--)
-                if (delayedDestroys[i].Key <= Time.time) { QueueDestroy(delayedDestroys[i].Value); delayedDestroys.RemoveAt(i); }
             while (destroyQueue.Count > 0)
             {
                 var batch = destroyQueue.ToArray();
@@ -228,7 +225,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (owner.gameObject == null || !owner.gameObject.activeInHierarchy)
@@ -236,7 +233,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine(owner, routine, methodName);
+            var co = new Coroutine(owner, routine);
             owner.coroutines.Add(co);
             Advance(co);
             return co;
@@ -267,7 +264,6 @@ namespace UnityEngine
                     if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                     co.wait = y;
                     co.waitStart = Time.time;
-                    co.waitStartReal = Time.realtimeSinceStartup;
                     return;
                 }
                 co.done = true;
@@ -286,10 +282,8 @@ namespace UnityEngine
             {
                 case null: return true;
                 case WaitForSeconds s: return Time.time - co.waitStart >= s.seconds;
-                case WaitForSecondsRealtime r: return Time.realtimeSinceStartup - co.waitStartReal >= r.waitTime;
                 case Coroutine other: return other.done;
                 case AsyncOperation op: return op.isDone;
-                case CustomYieldInstruction custom: return !custom.keepWaiting;
                 default: return true;
             }
         }
@@ -356,7 +350,7 @@ namespace UnityEngine
         {
             foreach (var go in gameObjects.ToArray()) if (go.transform.parent == null && !go.isAsset) DestroyTree(go);
             gameObjects.RemoveAll(go => go.isDestroyed || !go.transform.root.gameObject.isAsset);
-            behaviours.Clear(); destroyQueue.Clear(); delayedDestroys.Clear(); pendingRefresh.Clear();
+            behaviours.Clear(); destroyQueue.Clear(); pendingRefresh.Clear();
             suspendDepth = 0; fixedAccumulator = 0f; ExceptionCount = 0; QuitRequested = false; Application.isFocused = true;
             Time.Reset();
             SceneManager.Reset();
