@@ -39,7 +39,5 @@ namespace Soomla.Traceback.Singletons
         }
     }
 
-    public abstract class CodeGeneratedSingleton<T> : UnitySingleton where T : UnitySingleton
-    {
-    }
+    public abstract class CodeGeneratedSingleton<T> : UnitySingleton where T : UnitySingleton { }
 }

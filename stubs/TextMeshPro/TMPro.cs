@@ -14,9 +14,7 @@ namespace TMPro
     }
 
     public class TextMeshProUGUI : TMP_Text { }
-    public class TextMeshPro : TMP_Text
-    {
-    }
+    public class TextMeshPro : TMP_Text { }
 
     public class TMP_InputField : Selectable
     {

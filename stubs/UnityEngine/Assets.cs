@@ -4,9 +4,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class ScriptableObject : Object
-    {
-    }
+    public class ScriptableObject : Object { }
 
     public class TextAsset : Object
     {
@@ -52,7 +50,5 @@ namespace UnityEngine
         public float length { get; internal set; }
     }
 
-    public class RuntimeAnimatorController : Object
-    {
-    }
+    public class RuntimeAnimatorController : Object { }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the engine's built-in components (camera, renderers, colliders, animator, audio,
-// canvas): they keep the values set on them; nothing is drawn, simulated or played.
+// canvas group): they keep the values set on them; nothing is drawn, simulated or played.
 
 namespace UnityEngine
 {
@@ -42,9 +42,7 @@ namespace UnityEngine
         public void Update(float deltaTime) { }
     }
 
-    public struct AnimatorStateInfo
-    {
-    }
+    public struct AnimatorStateInfo { }
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {

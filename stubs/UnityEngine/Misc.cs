@@ -1,5 +1,5 @@
 // Stand-in for the remaining engine helpers the game touches: IMGUI style values, Social
-// (never signed in), the Android Java bridge (no Java VM: calls do nothing), JsonUtility (over Newtonsoft.Json).
+// (never signed in), the Android Java bridge (no Java VM: calls do nothing).
 using System;
 
 namespace UnityEngine

@@ -13,10 +13,7 @@ namespace UnityEngine.EventSystems
         public void Reset() { used = false; }
     }
 
-
-    public class PointerEventData : BaseEventData
-    {
-    }
+    public class PointerEventData : BaseEventData { }
 
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }

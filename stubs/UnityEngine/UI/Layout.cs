@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI layout components (LayoutGroup, GridLayoutGroup, LayoutRebuilder) and UnityEngine.RectOffset: settings are kept, no layout is computed.
+// Stand-in for UnityEngine.UI layout components (LayoutGroup, GridLayoutGroup) and UnityEngine.RectOffset: settings are kept, no layout is computed.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
