@@ -198,7 +198,6 @@ namespace UnityEngine
             foreach (var c in go.components.ToArray()) DestroyComponent(c);
             go.transform.SetParentSilently(null);
             go.isDestroyed = true;
-            gameObjects.Remove(go);
         }
 
         static void DestroyComponent(Component c)
@@ -209,19 +208,28 @@ namespace UnityEngine
                 if (mb.live) { mb.live = false; Send(mb, "OnDisable", null); }
                 StopCoroutines(mb, co => true);
                 if (mb.awoken) Send(mb, "OnDestroy", null);
-                behaviours.Remove(mb);
             }
             c.isDestroyed = true;
         }
 
         static void FlushDestroyQueue()
         {
+            if (destroyQueue.Count == 0) return;
             while (destroyQueue.Count > 0)
             {
                 var batch = destroyQueue.ToArray();
                 destroyQueue.Clear();
                 foreach (var obj in batch) DestroyNow(obj);
             }
+            Sweep();
+        }
+
+        // Destroyed objects leave the registry in one pass after a batch (one by one, a scene's
+        // thousands of objects took quadratic time).
+        static void Sweep()
+        {
+            gameObjects.RemoveAll(go => go.isDestroyed);
+            behaviours.RemoveAll(mb => mb.isDestroyed);
         }
 
         // ---- coroutines ----
@@ -361,6 +369,7 @@ namespace UnityEngine
         {
             foreach (var go in gameObjects.ToArray())
                 if (!go.isDestroyed && go.transform.parent == null && !go.dontDestroyOnLoad && !go.isAsset) DestroyTree(go);
+            Sweep();
         }
         internal static void BuildScene(Action build)
         {
