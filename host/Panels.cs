@@ -79,6 +79,7 @@ public static class Panels
         { "StaffSelectionUIController", "staff_selection" },
         { "PatientDialogPanel", "patient_dialog_panel" },
         { "SettingsUIController", "settings_screen" },
+        { "AmbulancePanelController", "BlackMask" },
     };
 
     /// <summary>Hooks the screen's OnShow/OnHide once its fields are filled.</summary>
