@@ -440,7 +440,7 @@ public class Patient : Person
 
     /// <summary>
     /// Happiness drops at the interval of the patient's subclass (unless an active timed booster
-    /// blocks it) and health at the illness's; too little happiness makes the patient leave
+    /// blocks it, and a happiness booster raises it) and health at the illness's; too little happiness makes the patient leave
     /// angrily, no health kills them.
     /// </summary>
     private void StatLossStep()
@@ -452,11 +452,13 @@ public class Patient : Person
 
         happinessLossTimer += UpdateDeltaTime;
         float happinessInterval = PlayerStatsManager.CalculatePatientHappinessLossInterval(PatientSubClass);
-        if (happinessInterval > 0f && happinessLossTimer >= happinessInterval && !HospitalGlobalEffects.Instance.PatientHappinessLossBlocked)
+        if (happinessInterval > 0f && happinessLossTimer >= happinessInterval)
         {
             happinessLossTimer = 0f;
-            Happiness -= GalvoviaSettings.HappinessLossAmount;
-            if (Happiness < GalvoviaSettings.UnhappyPatientThreshold && PatientClass != PatientClass.Vip)
+            // An active timed happiness booster gives back its share of the maximum happiness each step.
+            bool lossBlocked = HospitalGlobalEffects.Instance.PatientHappinessLossBlocked;
+            Happiness -= (lossBlocked ? 0f : GalvoviaSettings.HappinessLossAmount) - HospitalGlobalEffects.Instance.PatientHappinessBoost * MaxHappiness;
+            if (!lossBlocked && Happiness < GalvoviaSettings.UnhappyPatientThreshold && PatientClass != PatientClass.Vip)
             {
                 IsAngrilyLeaving = true;
                 LeaveHospital();

@@ -208,7 +208,8 @@ public abstract class Staff : Person
         CancelRest();
         CurrentDestination = null;
         CurrentPersonState = PersonState.Idle;
-        WanderingTimer = GetWanderingInterval();
+        // The inactive member's interval: a subclass marks itself inactive only after this call.
+        WanderingTimer = GalvoviaSettings.StaffMemberWanderingInterval;
     }
 
     /// <summary>
@@ -330,7 +331,8 @@ public abstract class Staff : Person
     }
 
     /// <summary>
-    /// A free cell of the block of the assigned room (or of the current cell).
+    /// A free cell of the block of the assigned room (or of the current cell), else a valid
+    /// wandering cell nearby (never outside, as at the entrance).
     /// </summary>
     public virtual GridCell NewRandomDestination()
     {
@@ -343,7 +345,7 @@ public abstract class Staff : Person
         if (cell == null)
         {
             List<GridCell> cells = AStarPathfinder.ReachableNeighbourhood(origin, GalvoviaSettings.HandymanWanderingRange);
-            cells.RemoveAll(c => c.IsRoomOwned);
+            cells.RemoveAll(c => c == CurrentCell || !PathManager.IsCellValidWanderingTarget(c));
             cell = cells.Count > 0 ? cells.Choose() : null;
         }
         return cell;

@@ -193,7 +193,7 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void TimedBoostersRaiseHealthAndStopHappinessAndEnergyLoss()
+    public void TimedBoostersRaiseHealthAndHappinessAndStopHappinessAndEnergyLoss()
     {
         OpenStaffedHospital(GalvoviaSettings.PlayerLevels[GalvoviaSettings.TimedBoosterUnlockLevel - 1]);
         Player.ReceivePremiumMoney(1000);
@@ -202,7 +202,7 @@ public class PeopleTests : GameTest
         var slots = Object.FindObjectsOfType<GlobalTimedBoosterSlotUIItem>(true);
         slots[2].UnlockNewSlotButtonClicked();
         slots[2].UnlockNewSlotButtonClicked();
-        foreach (WarehouseItemType booster in new[] { WarehouseItemType.Craft_Immunobooster, WarehouseItemType.Craft_Omega3, WarehouseItemType.Craft_CaffeineExtract })
+        foreach (WarehouseItemType booster in new[] { WarehouseItemType.Craft_Neurostimulant, WarehouseItemType.Craft_Omega3, WarehouseItemType.Craft_CaffeineExtract })
         {
             Warehouse.PlayerWarehouse.AddItem(booster, 1);
             slots.First(slot => slot.IsAvailable()).OnButtonClick();
@@ -213,18 +213,23 @@ public class PeopleTests : GameTest
         Assert.All(HospitalGlobalEffects.Instance.TimedBoosterSlots.BoosterSlots, slot => Assert.True(slot.IsActive));
 
         // Until the GP has treated the patient, no time step takes happiness (a step takes
-        // HappinessLossAmount at once; thoughts and treatments move it by other amounts), health
-        // rises while no room has treated the patient yet, and the doctor loses no energy.
+        // HappinessLossAmount at once; thoughts and treatments move it by other amounts) and
+        // the happiness booster's steps add its share, health rises while no room has treated
+        // the patient yet, and the doctor loses no energy.
         Patient patient = Admit(IllnessType.InfluenzaB);
         Staff doctor = Placed(RoomType.GP).GetStaffAt(0);
         float health = patient.Health, untreatedHealth = health, energy = doctor.CurrentEnergy;
+        float boost = HospitalGlobalEffects.Instance.PatientHappinessBoost * patient.MaxHappiness;
+        bool boosted = false;
         for (float t = 0f; t < 120f && !patient.VisitedRooms.Contains(RoomType.GP); t += Program.Step)
         {
             if (patient.VisitedRooms.Count == 0) untreatedHealth = patient.Health;
             float happiness = patient.Happiness;
             Program.Frame();
             Assert.NotEqual(GalvoviaSettings.HappinessLossAmount, happiness - patient.Happiness);
+            boosted |= System.Math.Abs(patient.Happiness - happiness - boost) < 0.01f;
         }
+        Assert.True(boosted);
         Assert.True(untreatedHealth > health, untreatedHealth + " <= " + health);
         Assert.Contains(RoomType.GP, patient.VisitedRooms);
         Assert.Equal(energy, doctor.CurrentEnergy);

@@ -266,6 +266,36 @@ public class RoomTests : GameTest
     }
 
     [Fact]
+    public void AHandymanHiredFromTheListWaitsInsideUntilAssigned()
+    {
+        StartPlaying();
+        Room closet = PlaceNewRoom(RoomType.HandymanCloset, 6, 30, turn: true);
+        FinishAtOnce(6, 30);
+        Tap(6, 30);
+        StaffSelectionUIController selection = UIController.Instance.RoomStaffUIController;
+        selection.Refresh(0);
+        selection.GoToHiringListButtonClicked();
+        UIController.Instance.StaffHiringUIController.ToggleVisibility(true);
+        Frames(1);
+        Click(Live<StaffHiringListItem>());
+        Frames(1);
+
+        // The new hand waits at the entrance for the inactive wander interval, then wanders only to
+        // cells inside: reaching the entrance unassigned would take him out of the hospital.
+        Handyman handyman = (Handyman)StaffManager.Instance.GetStaffMembersOfType(PersonType.Handyman).Single();
+        Assert.Same(Hospital.Instance.HospitalEntrance, handyman.CurrentCell);
+        Assert.Null(handyman.CurrentDestination);
+        for (int i = 0; i < 50; i++) Assert.True(PathManager.IsCellValidWanderingTarget(handyman.NewRandomDestination()));
+        RunUntil(() => handyman.CurrentCell.BlockId >= 0, 30f);
+        Assert.Contains(handyman, StaffManager.Instance.GetStaffMembersOfType(PersonType.Handyman));
+
+        Click(Live<StaffSelectionListItem>());
+        selection.AssignStaffButtonClicked();
+        Game.RevertToIdle();
+        Assert.Same(closet, handyman.AssignedRoom);
+    }
+
+    [Fact]
     public void ABrokenDownRoomIsFixedByAHandyman()
     {
         StartPlaying();
