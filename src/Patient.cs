@@ -440,8 +440,8 @@ public class Patient : Person
 
     /// <summary>
     /// Happiness drops at the interval of the patient's subclass (unless an active timed booster
-    /// blocks it, and a happiness booster raises it) and health at the illness's; too little happiness makes the patient leave
-    /// angrily, no health kills them.
+    /// blocks it, and a happiness booster raises it) and health at the illness's; too little
+    /// happiness makes the patient leave angrily, no health kills them.
     /// </summary>
     private void StatLossStep()
     {

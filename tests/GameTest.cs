@@ -53,8 +53,8 @@ public abstract class GameTest : EngineTest
         item.GetComponentInChildren<Button>().onClick.Invoke();
     }
 
-    /// <summary>Taps the room, opens its staff slot's hiring list, hires the first candidate and assigns them.</summary>
-    protected static Staff HireAndAssign(int x, int y)
+    /// <summary>Taps the room, opens its staff slot's hiring list and hires the first candidate.</summary>
+    protected static Room HireFromList(int x, int y)
     {
         InputManager.Instance.TapCell(x, y);
         Room room = GameController.Instance.CurrentRoom;
@@ -65,8 +65,15 @@ public abstract class GameTest : EngineTest
         Frames(1);
         Click(Live<StaffHiringListItem>());
         Frames(1);
+        return room;
+    }
+
+    /// <summary>Hires from the room's list (HireFromList) and assigns the new member from the selection screen.</summary>
+    protected static Staff HireAndAssign(int x, int y)
+    {
+        Room room = HireFromList(x, y);
         Click(Live<StaffSelectionListItem>());
-        selection.AssignStaffButtonClicked();
+        UIController.Instance.RoomStaffUIController.AssignStaffButtonClicked();
         GameController.Instance.RevertToIdle();
         Assert.True(room.IsRoomActive);
         return room.GetStaffAt(0);

@@ -271,14 +271,7 @@ public class RoomTests : GameTest
         StartPlaying();
         Room closet = PlaceNewRoom(RoomType.HandymanCloset, 6, 30, turn: true);
         FinishAtOnce(6, 30);
-        Tap(6, 30);
-        StaffSelectionUIController selection = UIController.Instance.RoomStaffUIController;
-        selection.Refresh(0);
-        selection.GoToHiringListButtonClicked();
-        UIController.Instance.StaffHiringUIController.ToggleVisibility(true);
-        Frames(1);
-        Click(Live<StaffHiringListItem>());
-        Frames(1);
+        HireFromList(6, 30);
 
         // The new hand waits at the entrance for the inactive wander interval, then wanders only to
         // cells inside: reaching the entrance unassigned would take him out of the hospital.
@@ -290,7 +283,7 @@ public class RoomTests : GameTest
         Assert.Contains(handyman, StaffManager.Instance.GetStaffMembersOfType(PersonType.Handyman));
 
         Click(Live<StaffSelectionListItem>());
-        selection.AssignStaffButtonClicked();
+        UIController.Instance.RoomStaffUIController.AssignStaffButtonClicked();
         Game.RevertToIdle();
         Assert.Same(closet, handyman.AssignedRoom);
     }
