@@ -1166,7 +1166,7 @@ public class Room : GridItem
     #region Breakdown
 
     /// <summary>
-    /// Sends a free handyman (one of the room's region first) to fix the broken room.
+    /// Sends a free handyman (one of the room's region first, none on his way to a bin) to fix the broken room.
     /// </summary>
     private void RequestFixing()
     {
@@ -1180,7 +1180,7 @@ public class Room : GridItem
         for (int i = 0; i < handymen.Count; i++)
         {
             Handyman handyman = handymen[i] as Handyman;
-            if (handyman == null || handyman.CurrentHandymanState != Handyman.HandymanState.Wandering || handyman.AssignedRoom == null)
+            if (handyman == null || handyman.CurrentHandymanState != Handyman.HandymanState.Wandering || handyman.CurrentTargetProp != null || handyman.AssignedRoom == null)
             {
                 continue;
             }

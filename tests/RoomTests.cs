@@ -310,6 +310,25 @@ public class RoomTests : GameTest
     }
 
     [Fact]
+    public void AHandymanOnHisWayToABinFixesABrokenRoomOnlyOnceHeHasEmptiedIt()
+    {
+        StartPlaying();
+        Handyman handyman = HireHandyman();
+        Prop bin = PlaceNewProp(PropType.Bin, 8, 33);
+        bin.StoredFilth = bin.FilthCapacity;
+        RunUntil(() => handyman.CurrentTargetProp == bin, 60f);
+        Assert.Same(bin, handyman.CurrentTargetProp);
+        Room reception = RoomManager.GetPlacedRoomsOfType(RoomType.Reception).Single();
+        reception.RoomCondition = 0;
+
+        RunUntil(() => reception.FixingHandyman != null, 240f);
+        Assert.Same(handyman, reception.FixingHandyman);
+        Assert.Equal(0, bin.StoredFilth);
+        RunUntil(() => !reception.IsBrokenDown, 120f);
+        Assert.False(reception.IsBrokenDown);
+    }
+
+    [Fact]
     public void ARoomNeedsItsLevelARoomUnderItsLimitAndNoOtherConstruction()
     {
         StartGame();
