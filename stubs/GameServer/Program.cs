@@ -230,6 +230,11 @@ namespace GameServer
                     WebSocketReceiveResult result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
                     if (result.MessageType == WebSocketMessageType.Close)
                     {
+                        // The session ends before the close is answered, so a login right after it finds none.
+                        lock (sync)
+                        {
+                            connections.Remove(connection);
+                        }
                         await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None);
                         break;
                     }
