@@ -123,11 +123,14 @@ public class AestheticsDefinition {
     /// <summary>
     /// Expected decor rises in stepsPerWeek flat steps between anchors. Example: reputation 600
     /// gives a band of 300..900 and a step of 100 reputation, which is step 3, so 105 + 3 * 20 =
-    /// 165. Reputation below 300 reaches the last anchor's 3600. Reputation of 40000 or more also
+    /// 165. Reputation below 300 uses the first anchor's 105. Reputation of 40000 or more
     /// uses the last anchor.
     /// </summary>
     public static int GetExpectedBaselineBeauty(long reputation) {
         int levelIndex = 0;
+        if(reputation < expectedBeautyWeeks[0].ReputationNeeded) {
+            return expectedBeautyWeeks[0].ExpectedBeauty;
+        }
         for(; levelIndex < expectedBeautyWeeks.Count; levelIndex++) {
             if(levelIndex == expectedBeautyWeeks.Count - 1) {
                 return expectedBeautyWeeks[levelIndex].ExpectedBeauty;

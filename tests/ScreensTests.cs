@@ -98,6 +98,8 @@ public class ScreensTests : GameTest
         Assert.Equal(TutorialManager.BeautyTutorial, Tutorial.CurrentTutorialIndex);
         Assert.True(Tutorial.IsGuidedTutorialActive);
         Assert.Equal(AestheticsNeedManager.Instance.HospitalBeautyValue.ToString(), BeautyLevelDialog.Instance.CurrentBeautyText.text);
+        // A new hospital's reputation, below every anchor, expects less beauty than a higher one.
+        Assert.True(AestheticsNeedManager.Instance.GetExpectedBaselineBeautyValue() < AestheticsDefinition.GetExpectedBaselineBeauty(PlayerProfile.CurrentPlayer.Reputation + 1000));
 
         BeautyLevelsListPanel.Instance.ToggleVisibility(true);
         Frames(2);
