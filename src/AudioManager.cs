@@ -412,7 +412,7 @@ public class AudioManager : MonoBehaviour
 		// on the same frame.
 		DontDestroyOnLoad(this);
 
-		if (instance == null)
+		if (instance == null || instance == this)
 		{
 			instance = this;
 		}
