@@ -107,7 +107,7 @@ public class CityEvent
         goal.TimesScored++;
         CityEventManager.CurrentEventScore += goal.GoalValue;
         int newGoalTier = GetGoalTargetTier(goal.TimesScored);
-        if(newGoalTier != oldGoalTier)
+        if(newGoalTier != oldGoalTier || goal.TimesScored == GetGoalTierTargetScore(oldGoalTier))
         {
             ScoreGoalTier(goalIndex, oldGoalTier);
         }
