@@ -47,11 +47,11 @@ public class CityEventRankingRewardListItem : EnhancedScrollerCellView {
 
 			// If the start rank and the end rank are the same, only show
 			// the starting rank because there is nowhere to display the ending rank
-			if (startRank == 1) {
-				// Rank 1 always shows alone, whatever its end rank.
+			if (startRank == 1 || startRank == endRank) {
+				// Rank 1 always shows alone, whatever its end rank, as does a tier of one rank.
 				rankText = startRank.ToString();
-			} else if (startRank == endRank) {
-				// Equal start and end happens only for the last tier, so it is shown open-ended,
+			} else if (endRank < startRank) {
+				// An end below the start happens only for the last tier, so it is shown open-ended,
 				// e.g. "10+".
 				rankText = string.Format("{0}+", startRank);
 			} else {

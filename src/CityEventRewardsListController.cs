@@ -42,23 +42,22 @@ public class CityEventRewardsListController : EnhancedListController  {
 
 		// Fill in the end ranks. It has to be done in reverse order
 		int endRank = -1;
-		// Walks from the worst tier up so each tier can take the start rank of the one after it.
+		// Walks from the worst tier up so each tier can end just before the start rank of the one after it.
 		for (int i = Data.Count - 1; i >= 0; i--) {
 			CityEventRankingRewardData rankData = (CityEventRankingRewardData)Data[i];
 
 			// The last entry has no following entry, so its
-			// end rank is set to its own start rank.
+			// end rank is set just below its own start rank.
 			if (endRank == -1) {
-				// The last tier's end equals its start, which the list item shows as "N+".
-				endRank = rankData.StartRank;
+				// The last tier's end lies below its start, which the list item shows as "N+".
+				endRank = rankData.StartRank - 1;
 			}
 
-			// Example: start ranks 0, 1, 5 get end ranks 1, 5, 5; ranks overlap by one at each
-			// boundary.
+			// Example: start ranks 0, 1, 5 get end ranks 0, 4, 4; no rank falls in two tiers.
 			rankData.EndRank = endRank;
 
 			// Ensure the end rank for the next rankData is set
-			endRank = rankData.StartRank;
+			endRank = rankData.StartRank - 1;
 		}
 	}
 
