@@ -54,6 +54,10 @@ public class CraftingGuessUIController : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
+        // Already initialized if OnShow ran before Start.
+        if (itemChoicesItems != null)
+            return;
+
         //Initialize the list of possible ingredients for the current research/crafting item
         itemChoicesItems = new List<ResearchChoiceListItem>();
         // The list items that already exist under the parent are reused; more are instantiated
@@ -76,7 +80,9 @@ public class CraftingGuessUIController : MonoBehaviour
     public void OnShow()
     {
         // OnShow may run before Start if the panel is shown in the same frame it is enabled; the
-        // lists would still be null then.
+        // lists are initialized here in that case.
+        if (itemChoicesItems == null)
+            Start();
         Refresh();
     }
 
