@@ -63,8 +63,8 @@ public class DoctorContainer : StaffContainer
 	public static int GetPortraitIndex (PersonGender gender, bool isNurse, int modelVariation, string name)
 	{
 		int result = modelVariation;
-		// The hash of a char is non-negative, so the % steps below stay non-negative.
-		int portrait = name [0].GetHashCode ();
+		// The sign bit of the char hash is cleared, so the % steps below stay non-negative.
+		int portrait = name [0].GetHashCode () & 0x7FFFFFFF;
 		if (gender == PersonGender.Female) {
 			if (isNurse) {
 				portrait = 0;
