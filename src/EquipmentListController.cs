@@ -145,13 +145,13 @@ public class EquipmentListController : EnhancedListController
     public void SelectListItem(int index)
     {
         ReloadData();
-        // An empty list still ends at index 0, and Data[0] below then has no row to read.
+        // An empty list still ends at index 0, and no row is read below then.
         if(index < 0 || index >= Data.Count)
         {
             index = 0;
         }
         selectedDataIndex = index;
-        if (onListItemClick != null)
+        if (onListItemClick != null && Data.Count > 0)
         {
             var data = Data[selectedDataIndex] as WarehouseUIItemData;
             onListItemClick(data.ItemType);
