@@ -525,12 +525,17 @@ public class FacebookManager
         if (friends == null)
             return;
 
-        // The current player sorts first and everyone else by descending score. The comparer only
-        // checks f1, so the current player's position also depends on which side the sort passes
-        // it.
+        // The current player sorts first and everyone else by descending score. The comparer
+        // checks both sides, and null entries sort last.
         friends.Sort((FacebookFriendData f1, FacebookFriendData f2) => {
-            if (f1.IsCurrentPlayer)
+            if (f1 == f2)
+                return 0;
+            if (f1 == null)
+                return 1;
+            if (f2 == null)
                 return -1;
+            if (f1.IsCurrentPlayer != f2.IsCurrentPlayer)
+                return f1.IsCurrentPlayer ? -1 : 1;
 
             return f2.Score.CompareTo((f1.Score));
         });
@@ -554,22 +559,21 @@ public class FacebookManager
     }
 
     /// <summary>
-    /// The current player is checked before the list, so CurrentPlayerFbData must be set once
-    /// Friends exists.
+    /// The current player, once CurrentPlayerFbData is set, is checked before the list.
     /// </summary>
     static FacebookFriendData GetFriendWithId(string id)
     {
         if (id == null || Friends == null)
             return null;
 
-        if (string.Compare(id, CurrentPlayerFbData.FacebookId) == 0)
+        if (CurrentPlayerFbData != null && string.Compare(id, CurrentPlayerFbData.FacebookId) == 0)
         {
             return CurrentPlayerFbData;
         }
 
         for (int i = 0; i < Friends.Count; i++)
         {
-            if (string.Compare(id, Friends[i].FacebookId) == 0)
+            if (Friends[i] != null && string.Compare(id, Friends[i].FacebookId) == 0)
             {
                 return Friends[i];
             }
@@ -614,7 +618,7 @@ public class FacebookManager
         if (GalvoviaSettings.IsDebug || GalvoviaSettings.IsTesting)
             return;
 
-        float.TryParse(dollarPrice, out float dPrice);
+        float.TryParse(dollarPrice, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out float dPrice);
         float? validPrice = null;
         if (dPrice > 0)
             validPrice = dPrice;
