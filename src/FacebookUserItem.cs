@@ -42,7 +42,12 @@ public class FacebookUserItem : EnhancedScrollerCellView {
 		RefreshVisitButton(friend.IsCurrentPlayer);
 
 		// Get the profile picture of this friend
-		friend.GetProfilePicture(RefreshProfilePicture);
+		RefreshProfilePicture(null);
+		friend.GetProfilePicture(texture => {
+			if (this.friend == friend) {
+				RefreshProfilePicture(texture);
+			}
+		});
 	}
 
 
