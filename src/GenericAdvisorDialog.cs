@@ -320,7 +320,8 @@ public class GenericAdvisorDialog : MonoBehaviour
         // image.
         for (int i = 0; i < AdvisorImages.Length; i++)
         {
-            AdvisorImages[i].gameObject.SetActive(i == advisorType);
+            if (AdvisorImages[i] != null)
+                AdvisorImages[i].gameObject.SetActive(i == advisorType);
         }
     }
 
