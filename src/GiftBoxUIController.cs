@@ -149,6 +149,7 @@ public class GiftBoxUIController : UISingleton<GiftBoxUIController>
         for(; index < RewardItems.Count; index++)
         {
             GiftRewardDisplayItem rewardDisplayItem = RewardItems[index];
+            rewardDisplayItem.Package = null;
             rewardDisplayItem.gameObject.SetActive(false);
         }
     }
