@@ -183,8 +183,12 @@ public class HospitalGlobalEffects
         {
             for (int i = 0; i < targetIllnesses.Count; i++)
             {
-                // A patient with two target illnesses would be listed twice and so boosted twice.
-                targetPatients.AddRange(PersonManager.GetPatientsWithIllness(targetIllnesses[i]));
+                // A patient with two target illnesses is listed only once and so boosted once.
+                foreach (Patient patient in PersonManager.GetPatientsWithIllness(targetIllnesses[i]))
+                {
+                    if (!targetPatients.Contains(patient))
+                        targetPatients.Add(patient);
+                }
             }
         }
     
