@@ -36,8 +36,8 @@ public class IllnessManager
     private static bool initialized = false;
 
     /// <summary>
-    /// Rebuilds every table from scratch, including an empty DiscoveredIllnesses set. Calling this
-    /// after discoveries have been recorded discards them. An IllnessType listed twice under one
+    /// Rebuilds every table from scratch. An existing DiscoveredIllnesses set is kept, and an empty
+    /// one is created only when none exists yet. An IllnessType listed twice under one
     /// subclass is allowed, but adding the same key twice to illnessPool or IllnessesBySubClass
     /// throws.
     /// </summary>
@@ -48,7 +48,10 @@ public class IllnessManager
         FullyTreatableIllnesses = new List<IllnessType>();
         BlockableIllnesses = new List<IllnessType>();
 
-        DiscoveredIllnesses = new HashSet<IllnessType>(new IllnessTypeComparer());
+        if (DiscoveredIllnesses == null)
+        {
+            DiscoveredIllnesses = new HashSet<IllnessType>(new IllnessTypeComparer());
+        }
 
         // Each non-special illness should appear under exactly one subclass.
         // GetPatientSubClassForIllness returns the first subclass whose list contains the illness,
