@@ -43,8 +43,8 @@ public class IncreaseCureRateQuestGoal : QuestGoal
 
 	public override bool CanComplete()
 	{
-		// This always checks the overall rate, even for a per-illness goal.
-		return Mathf.RoundToInt(PlayerStatsManager.GetOverallCureRate() * 100) >= TargetGoal;
+		// This checks the overall rate, or the target illness's rate for a per-illness goal.
+		return GetWatchedValue() >= TargetGoal;
 	}
 
 	public override string GetGoalProgressDesc()
