@@ -100,7 +100,7 @@ public class League
     /// </summary>
     public GiftBoxType GetGiftRewardForStanding(int standing)
     {
-        if (standing < 0 || standing > GroupStandingRewards.Count - 1)
+        if (GroupStandingRewards == null || standing < 0 || standing > GroupStandingRewards.Count - 1)
             return GiftBoxType.NONE;
 
         return GroupStandingRewards[standing];
