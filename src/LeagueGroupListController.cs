@@ -59,10 +59,11 @@ public class LeagueGroupListController : EnhancedListController
         else
         {
             // Index is computed after the promotion insert, hence +1; e.g. 10 players, 3 relegated
-            // gives 8, above the last three. This assumes a promotion divider was inserted.
-            relegationIndex = leagueGroup.Count - LeagueManager.Instance.CurrentLeague.RelegatedPlayers + 1;
+            // gives 8, above the last three. The +1 applies only when a promotion divider was inserted.
+            relegationIndex = leagueGroup.Count - LeagueManager.Instance.CurrentLeague.RelegatedPlayers + (promotionIndex >= 0 ? 1 : 0);
             relegationIndex = Mathf.Clamp(relegationIndex, 0, Data.Count);
             Data.Insert(relegationIndex, null);
+            if (relegationIndex <= promotionIndex) promotionIndex++;
         }
         
         ScrollView.ReloadData();
