@@ -24,10 +24,11 @@ public class LoaderBarWithIcon : MonoBehaviour
 	Coroutine textAnimCoroutine;
 
 	/// <summary>
-	/// Shared by the bar and text animations as the last shown value; -1 means nothing shown yet,
-	/// so the first call with 0 or more always animates.
+	/// Last value shown by the text animation, and currentBarAnimValue by the bar; -1 means nothing
+	/// shown yet, so the first call with 0 or more always animates.
 	/// </summary>
 	long currentAnimValue = -1;
+	long currentBarAnimValue = -1;
 
     float textAnimTime = 0.1f;
     float barFillAnimTime = 0.25f;
@@ -88,7 +89,7 @@ public class LoaderBarWithIcon : MonoBehaviour
 
 		// Skips a restart when the target is already shown, so repeated refreshes don't replay the
 		// tween.
-		if(targetValue == currentAnimValue)
+		if(targetValue == currentBarAnimValue)
 		{
 			return;
 		}
@@ -99,7 +100,7 @@ public class LoaderBarWithIcon : MonoBehaviour
 		{
 			StopCoroutine(barFillCoroutine);
 		}
-		barFillCoroutine = StartCoroutine(SimpleBarFillAnim(currentAnimValue, targetValue, fillStart, fillEnd));
+		barFillCoroutine = StartCoroutine(SimpleBarFillAnim(currentBarAnimValue, targetValue, fillStart, fillEnd));
 	}
 
 	IEnumerator SimpleBarFillAnim(long startingValue, long targetValue, long fillStart, long fillEnd)
@@ -116,7 +117,7 @@ public class LoaderBarWithIcon : MonoBehaviour
 		{
 			float progress = timer / barFillAnimTime;
 			float lerp = Mathf.Lerp(startingValue, targetValue, progress);
-			currentAnimValue = (long)lerp;
+			currentBarAnimValue = (long)lerp;
 			float barFill = (lerp - fillStart) / divisor;
 			ChangeBarFill(barFill);
 
@@ -126,8 +127,8 @@ public class LoaderBarWithIcon : MonoBehaviour
 
 		// Snaps to the exact target, because the last frame's progress stays below 1 and the long
 		// cast truncates.
-		currentAnimValue = targetValue;
-		float finalFill = (currentAnimValue - fillStart) / divisor;
+		currentBarAnimValue = targetValue;
+		float finalFill = (currentBarAnimValue - fillStart) / divisor;
 		ChangeBarFill(finalFill);
 	}
 	#endregion
