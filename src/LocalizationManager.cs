@@ -105,8 +105,8 @@ public class LocalizationManager
             value = value.Substring(0, value.Length - 1);
         }
 
-        // Hashtable.Add throws on a repeated key, which aborts the rest of the load.
-        textTable.Add(key, value);
+        // A repeated key keeps the value from its last line.
+        textTable[key] = value;
     }
 
     public static bool IsLanguageLoaded()
