@@ -189,7 +189,7 @@ public class LoginController
             InitSavedPlayer(playerToLoad);
             AnalyticsManager.InitLifetimeStats(lifetimeStats);
 
-            if ((serverData != null && serverData.SoomlaEnabled) || GameStateManager.LocalPlay)
+            if (playerToLoad != null && ((serverData != null && serverData.SoomlaEnabled) || GameStateManager.LocalPlay))
             {
                 InitSoomla(playerToLoad.PlayerId, playerToLoad.IsPayer);
             }
