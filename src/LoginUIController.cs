@@ -82,6 +82,10 @@ public class LoginUIController : MonoBehaviour
 			{
 				OpenServerSocket();
 			}
+			else if (nextAutoConnectTime <= 0.0f)
+			{
+				nextAutoConnectTime = Mathf.Epsilon;
+			}
 		}
 
 		// Checked every step but StartLoadingHospital ignores repeats, so the scene is loaded only
