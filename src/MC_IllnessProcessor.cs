@@ -81,30 +81,34 @@ public class MC_IllnessProcessor : MonoBehaviour {
 		DoButtons ();
 	}
 	/// <summary>
-	/// Buttons take the first entries in dictionary order, not the highest scores. Slots with fewer
-	/// candidates keep their old label and old stored value, so pressing one repeats an earlier
-	/// room or diagnosis.
+	/// Buttons take the first entries in dictionary order, not the highest scores. Slots without a
+	/// candidate are hidden until enough candidates exist again.
 	/// </summary>
 	void DoButtons(){
 		List<MC_RoomCore> keyRoom = new List<MC_RoomCore> (testIllness.candidateRooms.Keys);
 		List<MC_IllnessRecord> keyIlle = new List<MC_IllnessRecord> (testIllness.candidateIllness.Keys);
 
+		buttonList [2].gameObject.SetActive (keyRoom.Count > 0);
 		if (keyRoom.Count > 0) {
 			roo1 = keyRoom [0];
 			buttonList [2].GetComponentInChildren<Text> ().text = roo1.ToString ();
 		}
+		buttonList [3].gameObject.SetActive (keyRoom.Count > 1);
 		if (keyRoom.Count > 1) {
 			roo2 = keyRoom [1];
 			buttonList [3].GetComponentInChildren<Text> ().text = roo2.ToString ();
 		}
+		buttonList [4].gameObject.SetActive (keyRoom.Count > 2);
 		if (keyRoom.Count > 2) {
 			roo3 = keyRoom [2];
 			buttonList [4].GetComponentInChildren<Text> ().text = roo3.ToString ();
 		}
+		buttonList [0].gameObject.SetActive (keyIlle.Count > 0);
 		if (keyIlle.Count > 0) {
 			dia1 = keyIlle [0].illnessType;
 			buttonList [0].GetComponentInChildren<Text> ().text = dia1.ToString ();
 		}
+		buttonList [1].gameObject.SetActive (keyIlle.Count > 1);
 		if (keyIlle.Count > 1) {
 			dia2 = keyIlle [1].illnessType;
 			buttonList [1].GetComponentInChildren<Text> ().text = dia2.ToString ();
