@@ -84,13 +84,12 @@ public class ManualCureBodyPanel : MonoBehaviour
             bodyNode.ToggleVisibility(show);
         }
 
-        // More nodes than symptoms makes Init index past the end of the symptom list; the log only
-        // reports the mismatch before that happens.
+        // Only as many nodes as there are symptoms are initialised; the log reports any mismatch.
         if(symptomNodes.Count != illnessSymptoms.Count) {
             Debug.LogError("Number of nodes is different from number of illness symptoms! Nodes: " + symptomNodes.Count + ". Symptoms: " + illnessSymptoms.Count);
         }
 
-        for(int i = 0; i < symptomNodes.Count; i++) {
+        for(int i = 0; i < symptomNodes.Count && i < illnessSymptoms.Count; i++) {
             var bodyNode = symptomNodes[i];
             bodyNode.Init(i, patient);
         }
