@@ -97,7 +97,7 @@ public class ManualCureDecisionButton : MonoBehaviour
         }
 
         // Symptoms beyond the number of child nodes are not shown; nodes beyond the symptom count
-        // keep their previous state.
+        // are hidden.
         for(int i = 0; i < specialIllness.SpecialSymptoms.Count && i < symptomNodes.Count; i++) {
             Sprite symptomIcon = SpecialSymptomManager.GetSymptomSprite(specialIllness.SpecialSymptoms[i]);
             symptomNodes[i].ChangeIcon(symptomIcon);
@@ -105,6 +105,9 @@ public class ManualCureDecisionButton : MonoBehaviour
             bool found = foundSymptoms.Contains(specialIllness.SpecialSymptoms[i]);
             symptomNodes[i].ChangeCheckmarkStatus(found, false);
             symptomNodes[i].ToggleVisibility(true);
+        }
+        for(int i = specialIllness.SpecialSymptoms.Count; i < symptomNodes.Count; i++) {
+            symptomNodes[i].ToggleVisibility(false);
         }
     }
     #endregion
