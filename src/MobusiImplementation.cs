@@ -296,10 +296,15 @@ public class MobusiImplementation : MonoBehaviour, MobusiMediationDelegate
     public void OnReward(MobusiMediation.AdTypes adType, string provider, string zoneId)
     {
         Debug.Log("Provider : " + provider + "zone: " + zoneId + " onReward");
-        DecrementAvailableRv(currentlyShownRvType);
-
-        if (rewardVideoCallback != null)
-            rewardVideoCallback();
+        var rvType = currentlyShownRvType;
+        var callback = rewardVideoCallback;
+        UnityMainThreadDispatcher.Instance().Enqueue(() =>
+            {
+                DecrementAvailableRv(rvType);
+                if (callback != null)
+                    callback();
+            }
+        );
 
         FabricAnswersManager.LogCustomEvent("Video watched", null);
         AnalyticsManager.SendAppsFlyerAnalytics("af_rewarded", null);
@@ -316,6 +321,8 @@ public class MobusiImplementation : MonoBehaviour, MobusiMediationDelegate
 
     public void OnShow(MobusiMediation.AdTypes adType, string provider, string zoneId)
     {
+        if (adType == MobusiMediation.AdTypes.REWARDED)
+            isRVLoaded = false;
         UnityMainThreadDispatcher.Instance().Enqueue(() =>
             {
                 AudioListener.pause = true;
