@@ -332,8 +332,9 @@ public class PatientContainer : PersonContainer
 
 				bool wasSatedSuccessfully = SatedNeeds[i] > 0;
 
-				// Needs are re-sated as unsuccessful, whatever the saved sign was.
-				patient.SateNeed(need, false);
+				// Needs are re-sated with the success flag given by the saved sign; the first need
+				// type, 0, has no sign and comes back unsuccessful.
+				patient.SateNeed(need, wasSatedSuccessfully);
 			}
 		}
 
