@@ -57,7 +57,10 @@ public class PatientGroupListItem : EnhancedScrollerCellView
         // here, so showing them relies on Refresh on the item.
         for (; i < groupIllnessList.Count; i++)
         {
-            groupIllnessList[i].ToggleVisibility(false);
+            if (groupIllnessList[i] != null)
+            {
+                groupIllnessList[i].ToggleVisibility(false);
+            }
         }
     }
 
