@@ -180,8 +180,7 @@ public class PatientLibraryPanel : UISingleton<PatientLibraryPanel>
     }
     private void RefreshSelectedCardRequiredRooms(Illness illness)
     {
-        // Cards beyond the illness's rooms are hidden. The first loop never re-activates a card,
-        // so a card hidden for one illness stays hidden when a later illness needs more rooms.
+        // Cards beyond the illness's rooms are hidden, and the first loop shows each card it fills.
         // Rooms beyond CardRequiredRooms.Count are dropped.
         RequiredText.text = UIUtil.GetColoredText(Constants.HexColorYellow, LocalizationManager.GetText("UI_ILLNESSFOUND_REQUIRES_HEADLINE"));
 
@@ -196,6 +195,7 @@ public class PatientLibraryPanel : UISingleton<PatientLibraryPanel>
             RoomType roomType = roomsToVisit[i];
             Sprite icon = RoomDefinition.GetRoomIcon(roomType);
             string roomName = RoomDefinition.GetRoomName(roomType);
+            CardRequiredRooms[i].gameObject.SetActive(true);
             CardRequiredRooms[i].Init(icon, roomName, false, false);
 
             // A room type the player has not placed yet is shown in grayscale; a null material
