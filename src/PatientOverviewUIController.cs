@@ -179,7 +179,7 @@ public class PatientOverviewUIController : MonoBehaviour
     public void OnShow()
     {
         Refresh();
-        RefreshPatientListTitle(false);
+        RefreshPatientList();
         if (BoostersLockedPanel != null)
         {
             BoostersLockedPanel.SetActive(false);
