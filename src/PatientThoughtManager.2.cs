@@ -254,7 +254,7 @@ public class PatientThoughtManager
 				PatientString = "THOUGHT_PATIENT_LONGQUEUEFORFOOD_TEXT",
 				AdvisorString = "THOUGHT_ADVISOR_LONGQUEUEFORFOOD_TEXT",
 				AdviceString = string.Empty,
-				HappinessModifier = -GalvoviaSettings.HappinessPenaltyThirst
+				HappinessModifier = GalvoviaSettings.HappinessPenaltyThirst
 			});
 		PatientThoughts.Add (ThoughtType.LongQueueForToilet,
 			new PatientThoughtDefinition {
@@ -263,7 +263,7 @@ public class PatientThoughtManager
 				PatientString = "THOUGHT_PATIENT_LONGQUEUEFORTOILET_TEXT",
 				AdvisorString = "THOUGHT_ADVISOR_LONGQUEUEFORTOILET_TEXT",
 				AdviceString = string.Empty,
-				HappinessModifier = -GalvoviaSettings.HappinessPenaltyNoToilet
+				HappinessModifier = GalvoviaSettings.HappinessPenaltyNoToilet
 			});			
         PatientThoughts.Add (ThoughtType.LongQueueForMedical,
 			new PatientThoughtDefinition {
@@ -439,7 +439,7 @@ public class PatientThoughtManager
 	/// </summary>
 	public List<PatientThought> GetPatientThoughtsOfType (ThoughtType thoughtType)
 	{
-		if (this.AllThoughts.ContainsKey (thoughtType)) {
+		if (this.AllThoughts != null && this.AllThoughts.ContainsKey (thoughtType)) {
 			return this.AllThoughts [thoughtType];
 		}
 			
@@ -558,7 +558,7 @@ public class PatientThoughtManager
 
 	public void RemoveThoughtsOfType (ThoughtType thoughtType, GridCell cell = null, GridItem item = null)
 	{
-		if (this.AllThoughts.ContainsKey (thoughtType)) {
+		if (this.AllThoughts != null && this.AllThoughts.ContainsKey (thoughtType)) {
 			var thoughts = this.GetPatientThoughtsOfType (thoughtType);
 			// Walks backwards because RemoveThought takes entries out of this same list during the
 			// loop.
