@@ -510,6 +510,11 @@ public class PersonContainer : HospitalItemContainer
     {
         base.PrepareContainerForSave();
 
+        if (GridX.HasValue && GridY.HasValue)
+        {
+            Coords = new int[] { GridX.Value, GridY.Value };
+        }
+
         Name = null;
         Gender = PersonGender.NONE;
         GridX = null;
