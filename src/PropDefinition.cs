@@ -1021,6 +1021,11 @@ public class PropDefinition
     /// </summary>
     public static int GetPropVariationWhichUnlocksAtLevel(PropType propType, int playerLevel)
     {
+        if (PropDefinitions == null)
+        {
+            InitPropInventory();
+        }
+
         if (!PropDefinitions.ContainsKey(propType))
         {
             Debug.LogError("No definition for " + propType);
@@ -1047,6 +1052,11 @@ public class PropDefinition
     public static List<int> GetUnlockedPropVariations(PropType propType, int playerLevel)
     {
         List<int> result = new List<int>();
+
+        if (PropDefinitions == null)
+        {
+            InitPropInventory();
+        }
 
         // An unknown type gives an empty list after logging an error, not null.
         if (!PropDefinitions.ContainsKey(propType))
