@@ -348,9 +348,8 @@ public class QuestStrings
 
     public static bool IsDefinedStringVariable(QuestStringId id)
     {
-        // A strict comparison: RandomRoomQuestName (500) itself returns false, while its
-        // description and every generic id after it return true. All tutorial ids, being below
-        // 500, return false.
-        return id > QuestStringId.RandomRoomQuestName;
+        // RandomRoomQuestName (500) itself, its description and every generic id after it
+        // return true. All tutorial ids, being below 500, return false.
+        return id >= QuestStringId.RandomRoomQuestName;
     }
 }
