@@ -116,9 +116,9 @@ public class RateGameUIController
 	}
 
 	private void PlayerHidRatingDialog() {
-		// This sets the same hide flag as a flat refusal, so ShouldShowDialog blocks it forever
-		// and the 48-hour timer never comes into play.
-		PlayerPrefsManager.SetHasPlayerHidRatingDialog(true);
+		// Unlike a flat refusal, this leaves the hide flag clear so the 48-hour timer
+		// decides when the prompt returns.
+		PlayerPrefsManager.SetHasPlayerHidRatingDialog(false);
 		
 		// Reset the next timer
 		ResetNextDialogTimer();
