@@ -168,6 +168,8 @@ public class ReputationLevelUpUIController : MonoBehaviour
 
     public void OnHide()
     {
+        UIController.Instance.ToggleMainLeftRightButtons(true);
+
         // The gifts info dialog is shown only once, after this dialog closes, and never during the
         // guided tutorial. The flag is saved right after it is shown.
         if (!PlayerPrefsManager.GetIsInfoDialogShown(PlayerPrefsManager.GiftInfoDialogShownKey)
