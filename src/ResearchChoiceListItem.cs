@@ -23,8 +23,8 @@ public class ResearchChoiceListItem : WarehouseUIItem
         if(ItemCount != null)
         {
             ItemCount.text = string.Empty;
-            // The count's parent container is hidden here and nothing in SetIconAndCount shows it
-            // again.
+            // The count's parent container is hidden here; SetIconAndCount shows it for a positive
+            // count.
             ItemCount.transform.parent.gameObject.SetActive(false);
         }
 
@@ -42,6 +42,7 @@ public class ResearchChoiceListItem : WarehouseUIItem
         if(ItemCount!=null)
         {
             ItemCount.text = count.ToString();
+            ItemCount.transform.parent.gameObject.SetActive(count > 0);
         }
     }
 }
