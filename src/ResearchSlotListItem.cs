@@ -42,13 +42,17 @@ public class ResearchSlotListItem : MonoBehaviour
             return;
 
         Sprite sprite = WarehouseItemDefinition.GetItemSprite(item);
-        // Items without a sprite, which NONE may be, are not stored and the icon is not hidden.
-        // Clearing only changes the stored value, and the old icon can stay visible.
+        // Items without a sprite, which NONE may be, are not stored and the icon is hidden.
+        // Clearing changes the stored value, and the refresh hides the old icon.
         if (sprite != null)
         {
             FilledItem = item;
             ItemIcon.gameObject.SetActive(true);
             ItemIcon.sprite = sprite;
+        }
+        else
+        {
+            ItemIcon.gameObject.SetActive(false);
         }
     }
 
