@@ -205,6 +205,7 @@ public abstract class RewardVideoActionButton : MonoBehaviour
         }
         else
         {
+            flag = flag && !forceHide;
             for (int i = 0; i < children.Length; ++i)
             {
                 if (null != children[i] && children[i].activeSelf != flag)
