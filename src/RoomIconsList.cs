@@ -34,10 +34,11 @@ public class RoomIconsList : MonoBehaviour
         for(int i = 0; i < roomStatusLength; i++)
         {
             // First uncomplete item detected will be assigned the indicator flag
-            if (roomStatuses[i] == 1)
+            if (roomStatuses[i] != 1)
             {
-                arrowIndicatorIndex++;
+                break;
             }
+            arrowIndicatorIndex++;
         }
 
         // Now init all slots based on which room type and status it is
