@@ -168,7 +168,7 @@ namespace SIProcessor
 
             using (var writer = new StreamWriter(fPathWrite))
             {
-                writer.WriteLine("public enum SpecialSymptomType2\n{");
+                writer.WriteLine("public enum IllnessType2\n{");
                 foreach (string i in symptomsList)
                 {
 
