@@ -18,10 +18,11 @@ public class ShopCardDiamondPackage : ShopCard
 	public TextMeshProUGUI SaleTitleLabel;
 
 	/// <summary>
-	/// The argument is not used; the card shows whatever PackageType already holds.
+	/// Stores the given package type in PackageType and refreshes the card for it.
 	/// </summary>
 	public void Init(DiamondPackageType packageType)
 	{
+		PackageType = packageType;
 		Refresh();
 	}
 
