@@ -21,6 +21,8 @@ public class ShopCardGiftBox : ShopCard
 
 	public GameObject GiftBoxChancesPanel;
 
+	private Vector3 appliedSpriteOffset;
+
 	public void Refresh(GiftBoxListData listData)
 	{
 		if (listData == null)
@@ -29,16 +31,19 @@ public class ShopCardGiftBox : ShopCard
 		}
 		GiftBoxType = listData.GiftBoxType;
 		base.Refresh();
-		// Super and Epic box sprites are moved up in world units. The shift is added again on each
-		// Refresh, so a reused card moves further with every call.
+		// Super and Epic box sprites are moved up in world units. The previous shift is removed
+		// first, so a reused card keeps a single shift for its current box type.
+		cardImage.transform.position -= appliedSpriteOffset;
+		appliedSpriteOffset = Vector3.zero;
 		if (GiftBoxType == GiftBoxType.Super)
 		{
-			cardImage.transform.position += new Vector3(0f, 0.09f, 0f);
+			appliedSpriteOffset = new Vector3(0f, 0.09f, 0f);
 		}
 		else if (GiftBoxType == GiftBoxType.Epic)
 		{
-			cardImage.transform.position += new Vector3(0f, 0.23f, 0f);
+			appliedSpriteOffset = new Vector3(0f, 0.23f, 0f);
 		}
+		cardImage.transform.position += appliedSpriteOffset;
 		if ((bool)CurrencyImage)
 		{
 			if (GetCurrency() == Currency.Money)
