@@ -83,7 +83,7 @@ public class TimedContentManager
         if (container == null)
             return;
 
-        if (!container.IsAvailable())
+        if (container.EndDate <= TimeManager.Now)
             return;
 
         TimedContent.Add(container);
@@ -103,7 +103,7 @@ public class TimedContentManager
                 continue;
             }
 
-            if (!TimedContent[i].IsAvailable())
+            if (TimedContent[i].EndDate <= TimeManager.Now)
             {
                 TimedContent.RemoveAt(i);
                 continue;

@@ -39,8 +39,7 @@ public class TimedContentContainer : DataContainer
 
     public bool IsAvailable()
     {
-        // Only the end date is checked, so content whose start date has not come yet still counts
-        // as available.
-        return EndDate > TimeManager.Now;
+        // Available from the start date until the end date.
+        return StartDate <= TimeManager.Now && EndDate > TimeManager.Now;
     }
 }

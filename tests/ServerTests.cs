@@ -149,13 +149,17 @@ public class ServerTests : GameTest
         long end = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400;
         server.Admin("{\"sale\": {\"end_date\": " + end + ", \"target_packages\": [0], \"sale_bonuses\": {\"bonus_diamonds\": 0.5}, \"sale_type\": 0},"
             + " \"timed_content\": [{\"start_date\": \"2020-01-01T00:00:00\", \"end_date\": \"2099-01-01T00:00:00\","
-            + " \"content_data\": \"{\\\"props\\\": [1], \\\"prop_variations\\\": [0]}\"}]}");
+            + " \"content_data\": \"{\\\"props\\\": [1], \\\"prop_variations\\\": [0]}\"},"
+            + " {\"start_date\": \"2098-01-01T00:00:00\", \"end_date\": \"2099-01-01T00:00:00\","
+            + " \"content_data\": \"{\\\"props\\\": [2], \\\"prop_variations\\\": [0]}\"}]}");
         UnityPurchasing.TestStoreAvailable = true;
         UnityPurchasing.TestPurchasesSucceed = true;
         StartOnline();
         string id = PlayerProfile.CurrentPlayer.Id;
         Assert.True(PremiumSaleManager.Instance.IsCurrentSaleActive());
         Assert.True(TimedContentManager.Instance.IsPropAvailable((PropType)1, 0));
+        // Content whose start date has not come yet is not available.
+        Assert.False(TimedContentManager.Instance.IsPropAvailable((PropType)2, 0));
         // The entry named only props: the paint shop's walls, which the server sends empty, list
         // no festive wall (Basic, Mint, Wallpaper).
         PlayerProfile.CurrentPlayer.ReceiveExp(GalvoviaSettings.PlayerLevels[GalvoviaSettings.PaintShopUnlockLevel - 1]);
