@@ -613,7 +613,7 @@ public class TutorialManager
 		Room room = null;
 		if (RoomManager.GetConstructionSitesCount(RoomType.HandymanCloset) > 0)
 		{
-			room = RoomManager.ConstructionSites[0];
+			room = RoomManager.GetConstructionSitesOfType(RoomType.HandymanCloset)[0];
 		}
 		else if (RoomManager.GetPlacedRoomsCount(RoomType.HandymanCloset) > 0)
 		{
