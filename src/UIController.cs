@@ -515,6 +515,7 @@ public class UIController : MonoBehaviour
 
         PatientInfoController.ToggleVisibility(false);
         VipPatientInfoController.ToggleVisibility(false);
+        StaffInfoController.ToggleVisibility(false);
 
         TipManager.ToggleVisibility(false);
 
