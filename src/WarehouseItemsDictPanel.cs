@@ -12,7 +12,7 @@ public class WarehouseItemsDictPanel : MonoBehaviour
 	private void Awake()
 	{
 		// Tiles are collected once, including inactive ones, and reused as a fixed pool.
-		WarehouseUIItemWithCount[] componentsInChildren = this.listParent.GetComponentsInChildren<WarehouseUIItemWithCount>();
+		WarehouseUIItemWithCount[] componentsInChildren = this.listParent.GetComponentsInChildren<WarehouseUIItemWithCount>(true);
 		this.uiItems = new List<WarehouseUIItemWithCount>(componentsInChildren);
 	}
 
