@@ -142,7 +142,8 @@ public class SpecialPatientTests : GameTest
     public void SpecialPatientFetchedByAmbulanceIsExaminedDiagnosedAndCured()
     {
         OpenStaffedHospital(AmbulanceLevelExp);
-        Patient patient = FetchSpecialPatient(illness => illness.SpecialSymptoms.Any(IsExaminedAtGp));
+        // The flu, treated in no room, would not go on to the pharmacy.
+        Patient patient = FetchSpecialPatient(illness => illness.SpecialSymptoms.Any(IsExaminedAtGp) && illness.TreatmentRoom == RoomType.Pharmacy);
         var illness = (SpecialIllness)patient.Illness;
         Assert.Equal(Patient.PatientState.Blocked, patient.CurrentPatientState);
         Assert.Equal(new[] { illness.GetInitialSymptom() }, patient.SpecialSymptoms);
