@@ -83,196 +83,194 @@ public class WarehouseItemEffectsPanel : MonoBehaviour
 
 	private void RefreshRoomEquipment(WarehouseItemType itemType)
 	{
-		// num starts at -1 and is increased before each filled row, so it always indexes the last
+		// rowIndex starts at -1 and is increased before each filled row, so it always indexes the last
 		// row used. Adding 1 before HideEffects hides everything after it.
-		int num = -1;
+		int rowIndex = -1;
 		float itemRoomTimeBonus = WarehouseItemDefinition.GetItemRoomTimeBonus(itemType);
 		if (itemRoomTimeBonus > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite timerSprite = ResourcesManager.Instance.TimerSprite;
-			string text = LocalizationManager.GetText("UI_ROOMSELECT_TIME_TEXT");
+			string label = LocalizationManager.GetText("UI_ROOMSELECT_TIME_TEXT");
 			string timeString = StringUtil.GetTimeString(itemRoomTimeBonus, false);
 			// A room time bonus shortens treatment, so it is shown with a minus sign.
 			timeString = "-" + timeString;
-			this.effectItems[num].RefreshEffects(timerSprite, text, timeString);
+			this.effectItems[rowIndex].RefreshEffects(timerSprite, label, timeString);
 		}
 		float itemRoomIncomeBonus = WarehouseItemDefinition.GetItemRoomIncomeBonus(itemType);
 		if (itemRoomIncomeBonus > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite coinSprite = ResourcesManager.Instance.CoinSprite;
-			string text2 = LocalizationManager.GetText("UI_ROOMSELECT_INCOME_TEXT");
+			string label = LocalizationManager.GetText("UI_ROOMSELECT_INCOME_TEXT");
 			string value = string.Format("+{0}", itemRoomIncomeBonus);
-			this.effectItems[num].RefreshEffects(coinSprite, text2, value);
+			this.effectItems[rowIndex].RefreshEffects(coinSprite, label, value);
 		}
 		float itemRoomHealthBonus = WarehouseItemDefinition.GetItemRoomHealthBonus(itemType);
 		if (itemRoomHealthBonus > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite redCrossSprite = ResourcesManager.Instance.RedCrossSprite;
-			string text3 = LocalizationManager.GetText("UI_PATIENTHEALTH_TEXT");
-			string value2 = string.Format("+{0}", itemRoomHealthBonus);
-			this.effectItems[num].RefreshEffects(redCrossSprite, text3, value2);
+			string label = LocalizationManager.GetText("UI_PATIENTHEALTH_TEXT");
+			string value = string.Format("+{0}", itemRoomHealthBonus);
+			this.effectItems[rowIndex].RefreshEffects(redCrossSprite, label, value);
 		}
 		float itemRoomHappinessBonus = WarehouseItemDefinition.GetItemRoomHappinessBonus(itemType);
 		if (itemRoomHappinessBonus > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite happyFaceSprite = ResourcesManager.Instance.HappyFaceSprite;
-			string text4 = LocalizationManager.GetText("UI_PATIENTHAPPINESS_TEXT");
-			string value3 = string.Format("+{0}", itemRoomHappinessBonus);
-			this.effectItems[num].RefreshEffects(happyFaceSprite, text4, value3);
+			string label = LocalizationManager.GetText("UI_PATIENTHAPPINESS_TEXT");
+			string value = string.Format("+{0}", itemRoomHappinessBonus);
+			this.effectItems[rowIndex].RefreshEffects(happyFaceSprite, label, value);
 		}
-		num++;
-		this.HideEffects(num);
+		rowIndex++;
+		this.HideEffects(rowIndex);
 	}
 
 	private void RefreshStaffEquipment(WarehouseItemType itemType)
 	{
 		float itemStaminaBonus = WarehouseItemDefinition.GetItemStaminaBonus(itemType);
-		int num = -1;
+		int rowIndex = -1;
 		if (itemStaminaBonus > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite staminaIcon = ResourcesManager.Instance.StaminaIcon;
-			string text = LocalizationManager.GetText("STAFF_STATS_STAMINA_TEXT");
+			string label = LocalizationManager.GetText("STAFF_STATS_STAMINA_TEXT");
 			// Each stat label is formatted with an empty argument to fill its placeholder.
-			text = string.Format(text, string.Empty);
+			label = string.Format(label, string.Empty);
 			string value = string.Format("+{0}", itemStaminaBonus);
-			this.effectItems[num].RefreshEffects(staminaIcon, text, value);
+			this.effectItems[rowIndex].RefreshEffects(staminaIcon, label, value);
 		}
 		float itemSkillBonus = WarehouseItemDefinition.GetItemSkillBonus(itemType);
 		if (itemSkillBonus > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite skillIcon = ResourcesManager.Instance.SkillIcon;
-			string text2 = LocalizationManager.GetText("STAFF_STATS_SKILL_TEXT");
-			text2 = string.Format(text2, string.Empty);
-			string value2 = string.Format("+{0}", itemSkillBonus);
-			this.effectItems[num].RefreshEffects(skillIcon, text2, value2);
+			string label = LocalizationManager.GetText("STAFF_STATS_SKILL_TEXT");
+			label = string.Format(label, string.Empty);
+			string value = string.Format("+{0}", itemSkillBonus);
+			this.effectItems[rowIndex].RefreshEffects(skillIcon, label, value);
 		}
 		float itemCharismaBonus = WarehouseItemDefinition.GetItemCharismaBonus(itemType);
 		if (itemCharismaBonus > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite charismaIcon = ResourcesManager.Instance.CharismaIcon;
-			string text3 = LocalizationManager.GetText("STAFF_STATS_CHARISMA_TEXT");
-			text3 = string.Format(text3, string.Empty);
-			string value3 = string.Format("+{0}", itemCharismaBonus);
-			this.effectItems[num].RefreshEffects(charismaIcon, text3, value3);
+			string label = LocalizationManager.GetText("STAFF_STATS_CHARISMA_TEXT");
+			label = string.Format(label, string.Empty);
+			string value = string.Format("+{0}", itemCharismaBonus);
+			this.effectItems[rowIndex].RefreshEffects(charismaIcon, label, value);
 		}
-		num++;
-		this.HideEffects(num);
+		rowIndex++;
+		this.HideEffects(rowIndex);
 	}
 
 	private void RefreshPatientBooster(WarehouseItemType itemType)
 	{
 		float patientHealthBonus = WarehouseItemDefinition.GetPatientHealthBonus(itemType);
-		int num = -1;
+		int rowIndex = -1;
 		if (patientHealthBonus > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite redCrossSprite = ResourcesManager.Instance.RedCrossSprite;
-			string text = LocalizationManager.GetText("UI_PATIENTHEALTH_TEXT");
+			string label = LocalizationManager.GetText("UI_PATIENTHEALTH_TEXT");
 			string value = string.Format("+{0}", patientHealthBonus);
-			this.effectItems[num].RefreshEffects(redCrossSprite, text, value);
+			this.effectItems[rowIndex].RefreshEffects(redCrossSprite, label, value);
 		}
 		float patientHappinessBonus = WarehouseItemDefinition.GetPatientHappinessBonus(itemType);
 		if (patientHappinessBonus > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite happyFaceSprite = ResourcesManager.Instance.HappyFaceSprite;
-			string text2 = LocalizationManager.GetText("UI_PATIENTHAPPINESS_TEXT");
-			string value2 = string.Format("+{0}", patientHappinessBonus);
-			this.effectItems[num].RefreshEffects(happyFaceSprite, text2, value2);
+			string label = LocalizationManager.GetText("UI_PATIENTHAPPINESS_TEXT");
+			string value = string.Format("+{0}", patientHappinessBonus);
+			this.effectItems[rowIndex].RefreshEffects(happyFaceSprite, label, value);
 		}
-		num++;
-		this.HideEffects(num);
+		rowIndex++;
+		this.HideEffects(rowIndex);
 	}
 
 	private void RefreshGlobalTimedBooster(WarehouseItemType itemType)
 	{
-		int num = -1;
+		int rowIndex = -1;
 		float patientHealthBoost = GlobalBoosterDefinition.GetPatientHealthBoost(itemType);
 		if (patientHealthBoost > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite redCrossSprite = ResourcesManager.Instance.RedCrossSprite;
-			string text = LocalizationManager.GetText("UI_GLOBAL_BOOSTERS_PER_TREATMENT_TEXT");
+			string label = LocalizationManager.GetText("UI_GLOBAL_BOOSTERS_PER_TREATMENT_TEXT");
 			// The "0%" format multiplies by 100. For example, 0.25 is shown as "+25%".
 			string value = string.Format("+{0:0%}", patientHealthBoost);
-			this.effectItems[num].RefreshEffects(redCrossSprite, text, value);
+			this.effectItems[rowIndex].RefreshEffects(redCrossSprite, label, value);
 		}
 		float patientHappinessBoost = GlobalBoosterDefinition.GetPatientHappinessBoost(itemType);
 		if (patientHappinessBoost > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite happyFaceSprite = ResourcesManager.Instance.HappyFaceSprite;
-			string text2 = LocalizationManager.GetText("UI_GLOBAL_BOOSTERS_PER_TREATMENT_TEXT");
-			string value2 = string.Format("+{0:0%}", patientHappinessBoost);
-			this.effectItems[num].RefreshEffects(happyFaceSprite, text2, value2);
+			string label = LocalizationManager.GetText("UI_GLOBAL_BOOSTERS_PER_TREATMENT_TEXT");
+			string value = string.Format("+{0:0%}", patientHappinessBoost);
+			this.effectItems[rowIndex].RefreshEffects(happyFaceSprite, label, value);
 		}
 		bool doesBoosterBlockStaffEnergyLoss = GlobalBoosterDefinition.GetDoesBoosterBlockStaffEnergyLoss(itemType);
 		if (doesBoosterBlockStaffEnergyLoss)
 		{
-			num++;
+			rowIndex++;
 			Sprite staminaIcon = ResourcesManager.Instance.StaminaIcon;
-			string text3 = LocalizationManager.GetText("UI_GLOBAL_BOOSTERS_NO_STAFF_ENERGY_LOSS_TEXT");
+			string label = LocalizationManager.GetText("UI_GLOBAL_BOOSTERS_NO_STAFF_ENERGY_LOSS_TEXT");
 			// A null value hides the value box, so these flag-only effects show just the icon and
 			// label.
-			string value3 = null;
-			this.effectItems[num].RefreshEffects(staminaIcon, text3, value3);
+			this.effectItems[rowIndex].RefreshEffects(staminaIcon, label, null);
 		}
 		bool doesBoosterBlockPatientHappinessLoss = GlobalBoosterDefinition.GetDoesBoosterBlockPatientHappinessLoss(itemType);
 		if (doesBoosterBlockPatientHappinessLoss)
 		{
-			num++;
-			Sprite happyFaceSprite2 = ResourcesManager.Instance.HappyFaceSprite;
-			string text4 = LocalizationManager.GetText("UI_GLOBAL_BOOSTERS_NO_PATIENT_HAPPINESS_LOSS_TEXT");
-			string value4 = null;
-			this.effectItems[num].RefreshEffects(happyFaceSprite2, text4, value4);
+			rowIndex++;
+			Sprite happyFaceSprite = ResourcesManager.Instance.HappyFaceSprite;
+			string label = LocalizationManager.GetText("UI_GLOBAL_BOOSTERS_NO_PATIENT_HAPPINESS_LOSS_TEXT");
+			this.effectItems[rowIndex].RefreshEffects(happyFaceSprite, label, null);
 		}
 		// The duration row always comes last. It is skipped with an error when there are too few
 		// rows.
-		num++;
-		if (num >= this.effectItems.Count)
+		rowIndex++;
+		if (rowIndex >= this.effectItems.Count)
 		{
 			Debug.LogError("Cannot display booster duration: not enough ui elements!");
 			return;
 		}
 		Sprite timerSprite = ResourcesManager.Instance.TimerSprite;
-		string text5 = LocalizationManager.GetText("UI_GLOBAL_BOOSTERS_DURATION_TEXT");
+		string durationLabel = LocalizationManager.GetText("UI_GLOBAL_BOOSTERS_DURATION_TEXT");
 		string timeString = StringUtil.GetTimeString(GlobalBoosterDefinition.GetTimedBoosterDuration(itemType), true);
-		this.effectItems[num].RefreshEffects(timerSprite, text5, timeString);
-		num++;
-		this.HideEffects(num);
+		this.effectItems[rowIndex].RefreshEffects(timerSprite, durationLabel, timeString);
+		rowIndex++;
+		this.HideEffects(rowIndex);
 	}
 
 	private void RefreshGlobalInstantBooster(WarehouseItemType itemType)
 	{
-		int num = -1;
+		int rowIndex = -1;
 		float patientInstantHealthBoost = GlobalBoosterDefinition.GetPatientInstantHealthBoost(itemType);
 		if (patientInstantHealthBoost > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite redCrossSprite = ResourcesManager.Instance.RedCrossSprite;
-			string text = LocalizationManager.GetText("UI_PATIENTHEALTH_TEXT");
+			string label = LocalizationManager.GetText("UI_PATIENTHEALTH_TEXT");
 			// With "#.#", 12.0 is shown as "+12" and 0.5 as "+.5".
 			string value = string.Format("+{0:#.#}", patientInstantHealthBoost);
-			this.effectItems[num].RefreshEffects(redCrossSprite, text, value);
+			this.effectItems[rowIndex].RefreshEffects(redCrossSprite, label, value);
 		}
 		float patientInstantHappinessBoost = GlobalBoosterDefinition.GetPatientInstantHappinessBoost(itemType);
 		if (patientInstantHappinessBoost > 0f)
 		{
-			num++;
+			rowIndex++;
 			Sprite happyFaceSprite = ResourcesManager.Instance.HappyFaceSprite;
-			string text2 = LocalizationManager.GetText("UI_PATIENTHAPPINESS_TEXT");
-			string value2 = string.Format("+{0:#.#}", patientInstantHappinessBoost);
-			this.effectItems[num].RefreshEffects(happyFaceSprite, text2, value2);
+			string label = LocalizationManager.GetText("UI_PATIENTHAPPINESS_TEXT");
+			string value = string.Format("+{0:#.#}", patientInstantHappinessBoost);
+			this.effectItems[rowIndex].RefreshEffects(happyFaceSprite, label, value);
 		}
-		num++;
-		this.HideEffects(num);
+		rowIndex++;
+		this.HideEffects(rowIndex);
 	}
 
 	private void RefreshBlueprintEffects()
