@@ -115,7 +115,7 @@ public class PremiumShopListController : EnhancedListController
 		}
 
 		// Recycled cell views may come back inactive, so any view found here is switched on.
-		if ((bool)enhancedScrollerCellView)
+		if (enhancedScrollerCellView)
 		{
 			enhancedScrollerCellView.gameObject.SetActive(value: true);
 		}

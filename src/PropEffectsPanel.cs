@@ -35,7 +35,7 @@ public class PropEffectsPanel : MonoBehaviour
 
 	private void ToggleHealthLossBonus(bool showButton)
 	{
-		if ((bool)healthLossBonusButton)
+		if (healthLossBonusButton)
 		{
 			healthLossBonusButton.SetActive(showButton);
 		}
@@ -43,7 +43,7 @@ public class PropEffectsPanel : MonoBehaviour
 
 	private void ToggleHappinessLossBonus(bool showButton)
 	{
-		if ((bool)happinessLossBonusButton)
+		if (happinessLossBonusButton)
 		{
 			happinessLossBonusButton.SetActive(showButton);
 		}
@@ -67,7 +67,7 @@ public class PropEffectsPanel : MonoBehaviour
 
 	private void UpdateEffectBubbleText(string text)
 	{
-		if ((bool)effectsBubbleText)
+		if (effectsBubbleText)
 		{
 			effectsBubbleText.text = text;
 		}
@@ -75,7 +75,7 @@ public class PropEffectsPanel : MonoBehaviour
 
 	private void ToggleEffectBubble(bool show)
 	{
-		if ((bool)effectsPopupBubble)
+		if (effectsPopupBubble)
 		{
 			effectsPopupBubble.SetActive(show);
 		}

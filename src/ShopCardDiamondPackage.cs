@@ -68,7 +68,7 @@ public class ShopCardDiamondPackage : ShopCard
 		PremiumShopManager.PremiumShopDiamondPackage diamondPackage = PremiumShopManager.GetDiamondPackage(PackageType);
 		if (diamondPackage != null)
 		{
-			if ((bool)PackageDiamondValue)
+			if (PackageDiamondValue)
 			{
 				// Shows the amount granted by PremiumSaleManager rather than a fixed value, so a
 				// running sale is reflected.
@@ -80,7 +80,7 @@ public class ShopCardDiamondPackage : ShopCard
 
 	protected override void RefreshCardPrice()
 	{
-		if ((bool)cardPriceText)
+		if (cardPriceText)
 		{
 			PremiumShopManager.PremiumShopDiamondPackage diamondPackage = PremiumShopManager.GetDiamondPackage(PackageType);
 			if (diamondPackage != null && diamondPackage.Price != null)
@@ -111,7 +111,7 @@ public class ShopCardDiamondPackage : ShopCard
 			string text2 = $"{sale.DiamondsBonus:0%}";
 			text = string.Format("+{0}", text2);
 		}
-		if ((bool)DoubleValueLabel)
+		if (DoubleValueLabel)
 		{
 			DoubleValueLabel.text = text;
 		}
@@ -119,7 +119,7 @@ public class ShopCardDiamondPackage : ShopCard
 
 	private void RefreshSaleTitleLabel()
 	{
-		if ((bool)SaleTitleLabel)
+		if (SaleTitleLabel)
 		{
 			SaleTitleLabel.text = LocalizationManager.GetText("SALE_TITLE");
 		}
@@ -141,11 +141,11 @@ public class ShopCardDiamondPackage : ShopCard
 			string text = LocalizationManager.GetText("PREMIUMSALE_MORE_TEXT");
 			SaleBonusLabel.text = string.Format(text, arg);
 		}
-		if ((bool)SaleCardOverlay)
+		if (SaleCardOverlay)
 		{
 			SaleCardOverlay.SetActive(active);
 		}
-		if ((bool)DoubleValueLabel)
+		if (DoubleValueLabel)
 		{
 			DoubleValueLabel.transform.parent.gameObject.SetActive(active);
 		}
@@ -174,7 +174,7 @@ public class ShopCardDiamondPackage : ShopCard
 			return;
 		}
 		PremiumShopManager.PremiumShopDiamondPackage diamondPackage = PremiumShopManager.GetDiamondPackage(PackageType);
-		if (diamondPackage != null && (bool)PackageDiamondValue)
+		if (diamondPackage != null && PackageDiamondValue)
 		{
 			Debug.Log("Purchasing " + diamondPackage.IapName);
 			// Debug builds grant the package straight away without going through the store.

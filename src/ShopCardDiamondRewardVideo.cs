@@ -43,7 +43,7 @@ public class ShopCardDiamondRewardVideo : ShopCard
 
     private void RefreshLocalizedLabels()
     {
-        if ((bool)WatchNowLabel)
+        if (WatchNowLabel)
         {
             string text = LocalizationManager.GetText("RV_WATCH_AD_TITLE_TEXT");
             string text2 = string.Format(text, UIUtil.GetInlineIcon(UIUtil.IconType.PlayVideo));
@@ -98,12 +98,12 @@ public class ShopCardDiamondRewardVideo : ShopCard
         // Visual effects and the shop refresh are skipped in testing mode.
         if (!GalvoviaSettings.IsTesting)
         {
-            if ((bool)VFXManager.Instance)
+            if (VFXManager.Instance)
             {
                 Vector3 screenCenter = CameraManager.Instance.GetScreenCenter();
                 VFXManager.Instance.CreateClaimParticles(screenCenter, ClaimVFXType.Diamond, diamondRewardAmount, worldPos: false);
             }
-            if ((bool)UIController.Instance && (bool)UIController.Instance.ShopUIController)
+            if (UIController.Instance && UIController.Instance.ShopUIController)
             {
                 UIController.Instance.ShopUIController.RefreshPremiumShop();
             }
@@ -127,7 +127,7 @@ public class ShopCardDiamondRewardVideo : ShopCard
     private void RefreshChangingLabels()
     {
         int maxRVsOfType = RewardVideoDefinition.GetMaxRVsOfType(RewardVideoType.DiamondReward);
-        if ((bool)NextRvTimerLabel)
+        if (NextRvTimerLabel)
         {
             // The countdown shows only while a maximum exists and fewer videos than that are
             // available, meaning one is still recharging.
@@ -144,7 +144,7 @@ public class ShopCardDiamondRewardVideo : ShopCard
                 NextRvTimerLabel.text = text;
             }
         }
-        if ((bool)RvAvailableLabel)
+        if (RvAvailableLabel)
         {
             string text2 = string.Empty;
             // A maximum of 0 or less leaves the count label empty.
@@ -168,13 +168,13 @@ public class ShopCardDiamondRewardVideo : ShopCard
         for (int i = 0; i < images.Length; i++)
         {
             Image image = images[i];
-            if ((bool)image)
+            if (image)
             {
                 image.material = material;
             }
         }
         Button component = GetComponent<Button>();
-        if ((bool)component)
+        if (component)
         {
             component.interactable = available;
         }

@@ -44,7 +44,7 @@ public class ShopCardGiftBox : ShopCard
 			appliedSpriteOffset = new Vector3(0f, 0.23f, 0f);
 		}
 		cardImage.transform.position += appliedSpriteOffset;
-		if ((bool)CurrencyImage)
+		if (CurrencyImage)
 		{
 			if (GetCurrency() == Currency.Money)
 			{
@@ -61,17 +61,17 @@ public class ShopCardGiftBox : ShopCard
 	private void RefreshGiftBoxDesc()
 	{
 		// The chances panel starts closed on every refresh; InfoButtonClicked opens it.
-		if ((bool)GiftBoxChancesPanel)
+		if (GiftBoxChancesPanel)
 		{
 			GiftBoxChancesPanel.SetActive(value: false);
 		}
-		if ((bool)GiftBoxItemsCountLabel)
+		if (GiftBoxItemsCountLabel)
 		{
 			string text = LocalizationManager.GetText("GIFT_DEF_ITEMS_COUNT");
 			string text2 = string.Format(text, GiftManager.GetGiftBoxItemsCount(GiftBoxType));
 			GiftBoxItemsCountLabel.text = text2;
 		}
-		if ((bool)GiftBoxItemChancesLabel)
+		if (GiftBoxItemChancesLabel)
 		{
 			string giftBoxChancesDesc = GiftManager.GetGiftBoxChancesDesc(GiftBoxType);
 			GiftBoxItemChancesLabel.text = giftBoxChancesDesc;
@@ -156,7 +156,7 @@ public class ShopCardGiftBox : ShopCard
 
 	public void InfoButtonClicked()
 	{
-		if ((bool)GiftBoxChancesPanel)
+		if (GiftBoxChancesPanel)
 		{
 			bool activeSelf = GiftBoxChancesPanel.activeSelf;
 			GiftBoxChancesPanel.SetActive(!activeSelf);

@@ -23,7 +23,7 @@ public class ShopCardMoneyPackage : ShopCard
 		PackageType = listData.PackageType;
 		base.Refresh();
 		PremiumShopManager.PremiumShopMoneyPackage coinPackage = PremiumShopManager.GetCoinPackage(PackageType);
-		if (coinPackage != null && (bool)PackageMoneyValue)
+		if (coinPackage != null && PackageMoneyValue)
 		{
 			int level = PlayerProfile.CurrentPlayer.Level;
 			// The coin amount is calculated from the current level each time, so it can change
