@@ -85,8 +85,7 @@ public class ShopCardDiamondPackage : ShopCard
 			PremiumShopManager.PremiumShopDiamondPackage diamondPackage = PremiumShopManager.GetDiamondPackage(PackageType);
 			if (diamondPackage != null && diamondPackage.Price != null)
 			{
-				string text = diamondPackage.Price;
-				cardPriceText.text = text;
+				cardPriceText.text = diamondPackage.Price;
 			}
 		}
 	}
@@ -108,8 +107,8 @@ public class ShopCardDiamondPackage : ShopCard
 		}
 		else
 		{
-			string text2 = $"{sale.DiamondsBonus:0%}";
-			text = string.Format("+{0}", text2);
+			string bonusPercent = $"{sale.DiamondsBonus:0%}";
+			text = string.Format("+{0}", bonusPercent);
 		}
 		if (DoubleValueLabel)
 		{

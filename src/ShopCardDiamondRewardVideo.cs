@@ -45,9 +45,8 @@ public class ShopCardDiamondRewardVideo : ShopCard
     {
         if (WatchNowLabel)
         {
-            string text = LocalizationManager.GetText("RV_WATCH_AD_TITLE_TEXT");
-            string text2 = string.Format(text, UIUtil.GetInlineIcon(UIUtil.IconType.PlayVideo));
-            WatchNowLabel.text = text2;
+            string format = LocalizationManager.GetText("RV_WATCH_AD_TITLE_TEXT");
+            WatchNowLabel.text = string.Format(format, UIUtil.GetInlineIcon(UIUtil.IconType.PlayVideo));
         }
     }
 
@@ -114,13 +113,13 @@ public class ShopCardDiamondRewardVideo : ShopCard
     private void FixedUpdate()
     {
         RefreshChangingLabels();
-        bool flag = MobusiImplementation.Instance.IsRewardVideoReady(RewardVideoType.DiamondReward);
+        bool ready = MobusiImplementation.Instance.IsRewardVideoReady(RewardVideoType.DiamondReward);
         // Materials and the button are only touched when readiness changes. lastDisplay starts
         // false, so a card that is not ready is not greyed out until readiness first turns on.
-        if (lastDisplay != flag)
+        if (lastDisplay != ready)
         {
-            lastDisplay = flag;
-            RefreshCardImages(flag);
+            lastDisplay = ready;
+            RefreshCardImages(ready);
         }
     }
 
@@ -131,12 +130,12 @@ public class ShopCardDiamondRewardVideo : ShopCard
         {
             // The countdown shows only while a maximum exists and fewer videos than that are
             // available, meaning one is still recharging.
-            bool flag = maxRVsOfType > 0 && MobusiImplementation.Instance.GetAvailableRv(RewardVideoType.DiamondReward) < maxRVsOfType;
-            if (NextRvTimerLabel.IsActive() != flag)
+            bool recharging = maxRVsOfType > 0 && MobusiImplementation.Instance.GetAvailableRv(RewardVideoType.DiamondReward) < maxRVsOfType;
+            if (NextRvTimerLabel.IsActive() != recharging)
             {
-                NextRvTimerLabel.gameObject.SetActive(flag);
+                NextRvTimerLabel.gameObject.SetActive(recharging);
             }
-            if (flag)
+            if (recharging)
             {
                 string text = LocalizationManager.GetText("RV_NEXT_RV_TIME_TEXT");
                 string timeLeftString = StringUtil.GetTimeString((float)TimeManager.GetSecondsUntil(MobusiImplementation.Instance.NextRvTime));
@@ -146,13 +145,13 @@ public class ShopCardDiamondRewardVideo : ShopCard
         }
         if (RvAvailableLabel)
         {
-            string text2 = string.Empty;
+            string availableText = string.Empty;
             // A maximum of 0 or less leaves the count label empty.
             if (maxRVsOfType > 0)
             {
-                text2 = $"{MobusiImplementation.Instance.GetAvailableRv(RewardVideoType.DiamondReward)}/{maxRVsOfType}";
+                availableText = $"{MobusiImplementation.Instance.GetAvailableRv(RewardVideoType.DiamondReward)}/{maxRVsOfType}";
             }
-            RvAvailableLabel.text = text2;
+            RvAvailableLabel.text = availableText;
         }
     }
 
@@ -173,10 +172,10 @@ public class ShopCardDiamondRewardVideo : ShopCard
                 image.material = material;
             }
         }
-        Button component = GetComponent<Button>();
-        if (component)
+        Button button = GetComponent<Button>();
+        if (button)
         {
-            component.interactable = available;
+            button.interactable = available;
         }
     }
 }

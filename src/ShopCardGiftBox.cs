@@ -67,9 +67,8 @@ public class ShopCardGiftBox : ShopCard
 		}
 		if (GiftBoxItemsCountLabel)
 		{
-			string text = LocalizationManager.GetText("GIFT_DEF_ITEMS_COUNT");
-			string text2 = string.Format(text, GiftManager.GetGiftBoxItemsCount(GiftBoxType));
-			GiftBoxItemsCountLabel.text = text2;
+			string format = LocalizationManager.GetText("GIFT_DEF_ITEMS_COUNT");
+			GiftBoxItemsCountLabel.text = string.Format(format, GiftManager.GetGiftBoxItemsCount(GiftBoxType));
 		}
 		if (GiftBoxItemChancesLabel)
 		{
