@@ -22,36 +22,36 @@ public class WarehouseItemsDictPanel : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
+		int index = 0;
 		// Items are shown in dictionary key order. Entries beyond the pool size are dropped
 		// silently. A null tile still uses up its index.
 		foreach (WarehouseItemType warehouseItemType in items.Keys)
 		{
-			if (num >= this.uiItems.Count)
+			if (index >= this.uiItems.Count)
 			{
 				break;
 			}
-			WarehouseUIItemWithCount warehouseUIItemWithCount = this.uiItems[num];
-			num++;
-			if (!(warehouseUIItemWithCount == null))
+			WarehouseUIItemWithCount uiItem = this.uiItems[index];
+			index++;
+			if (uiItem != null)
 			{
-				warehouseUIItemWithCount.Init(warehouseItemType);
-				int num2 = items[warehouseItemType];
+				uiItem.Init(warehouseItemType);
+				int requiredAmount = items[warehouseItemType];
 				// Shows the current warehouse stock against each required amount.
 				int itemStocks = Warehouse.PlayerWarehouse.GetItemStocks(warehouseItemType);
-				warehouseUIItemWithCount.RefreshItemCount(itemStocks, num2, true);
-				warehouseUIItemWithCount.gameObject.SetActive(true);
+				uiItem.RefreshItemCount(itemStocks, requiredAmount, true);
+				uiItem.gameObject.SetActive(true);
 			}
 		}
 		// Pool rows left unused are hidden so stale entries do not remain visible.
-		while (num < this.uiItems.Count)
+		while (index < this.uiItems.Count)
 		{
-			WarehouseUIItemWithCount warehouseUIItemWithCount2 = this.uiItems[num];
-			if (!(warehouseUIItemWithCount2 == null))
+			WarehouseUIItemWithCount unusedItem = this.uiItems[index];
+			if (unusedItem != null)
 			{
-				warehouseUIItemWithCount2.gameObject.SetActive(false);
+				unusedItem.gameObject.SetActive(false);
 			}
-			num++;
+			index++;
 		}
 	}
 }

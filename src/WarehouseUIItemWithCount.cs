@@ -14,8 +14,8 @@ public class WarehouseUIItemWithCount : WarehouseUIItem
 		// 2 of 3 gives "2/3" in red. A requirement of 0 or less shows only the stock, as in "x2".
 		if (required > 0)
 		{
-			string value = (stocked >= required) ? Constants.HexColorWhite : Constants.HexColorRed;
-			text = UIUtil.GetColoredText(value, new string[]
+			string color = (stocked >= required) ? Constants.HexColorWhite : Constants.HexColorRed;
+			text = UIUtil.GetColoredText(color, new string[]
 			{
 				stocked.ToString(),
 				"/",
@@ -24,8 +24,8 @@ public class WarehouseUIItemWithCount : WarehouseUIItem
 		}
 		else
 		{
-			string text2 = (!prependX) ? string.Empty : "x";
-			text = text2 + stocked.ToString();
+			string prefix = (!prependX) ? string.Empty : "x";
+			text = prefix + stocked.ToString();
 		}
 		// ItemCountText must be assigned; it is not null-checked.
 		this.ItemCountText.text = text;
