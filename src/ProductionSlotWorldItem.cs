@@ -73,26 +73,26 @@ public class ProductionSlotWorldItem : MonoBehaviour
 		// Displays not assigned in the inspector are looked up by child name as a fallback.
 		if (this.LockedSlotDisplay == null)
 		{
-			Transform transform = base.transform.FindDeepChild("locked");
-			if (transform != null)
+			Transform locked = base.transform.FindDeepChild("locked");
+			if (locked != null)
 			{
-				this.LockedSlotDisplay = transform.gameObject;
+				this.LockedSlotDisplay = locked.gameObject;
 			}
 		}
 		if (this.UnlockedSlotDisplay == null)
 		{
-			Transform transform2 = base.transform.FindDeepChild("unlocked");
-			if (transform2 != null)
+			Transform unlocked = base.transform.FindDeepChild("unlocked");
+			if (unlocked != null)
 			{
-				this.UnlockedSlotDisplay = transform2.gameObject;
+				this.UnlockedSlotDisplay = unlocked.gameObject;
 			}
 		}
 		if (this.BoxDisplay == null)
 		{
-			Transform transform3 = base.transform.FindDeepChild("item_box");
-			if (transform3 != null)
+			Transform box = base.transform.FindDeepChild("item_box");
+			if (box != null)
 			{
-				this.BoxDisplay = transform3.gameObject;
+				this.BoxDisplay = box.gameObject;
 			}
 		}
 	}

@@ -109,15 +109,13 @@ public class PropEffectsPanel : MonoBehaviour
 		{
 			return;
 		}
-		RectTransform component = target.GetComponent<RectTransform>();
-		RectTransform component2 = effectsPopupBubble.GetComponent<RectTransform>();
-		if (component == null || component2 == null)
+		RectTransform targetRect = target.GetComponent<RectTransform>();
+		RectTransform bubbleRect = effectsPopupBubble.GetComponent<RectTransform>();
+		if (targetRect == null || bubbleRect == null)
 		{
 			return;
 		}
-		Vector2 anchoredPosition = component.anchoredPosition;
-		Vector2 anchoredPosition2 = new Vector2(anchoredPosition.x, component2.anchoredPosition.y);
-		component2.anchoredPosition = anchoredPosition2;
+		bubbleRect.anchoredPosition = new Vector2(targetRect.anchoredPosition.x, bubbleRect.anchoredPosition.y);
 	}
 
 	/// <summary>

@@ -23,12 +23,11 @@ public class PropListController : EnhancedListController
 	private void CreatePropListData()
 	{
 		IEnumerable<PropType> purchasableProps = PropDefinition.PurchasableProps;
-		foreach (PropType item in purchasableProps)
+		foreach (PropType propType in purchasableProps)
 		{
-			for (int i = 0; i < PropDefinition.GetPropVariationsCount(item); i++)
+			for (int i = 0; i < PropDefinition.GetPropVariationsCount(propType); i++)
 			{
-				ShopCardPropData item2 = new ShopCardPropData(item, i);
-				Data.Add(item2);
+				Data.Add(new ShopCardPropData(propType, i));
 			}
 		}
 	}
@@ -41,8 +40,7 @@ public class PropListController : EnhancedListController
 			ShopCardPropData shopCardPropData = Data[i] as ShopCardPropData;
 			// Every entry in Data is assumed to be ShopCardPropData; any other type would make
 			// this line throw.
-			bool flag = ShouldPropCardBeShown(shopMode, shopCardPropData.PropType, shopCardPropData.ModelVariation);
-			if (flag)
+			if (ShouldPropCardBeShown(shopMode, shopCardPropData.PropType, shopCardPropData.ModelVariation))
 			{
 				visibleProps.Add(shopCardPropData);
 			}
@@ -52,15 +50,15 @@ public class PropListController : EnhancedListController
 		// unlock levels come earlier within each group.
 		visibleProps.Sort(delegate(ShopCardPropData p1, ShopCardPropData p2)
 		{
-			bool propExtraContent = PropDefinition.GetIsPropExtraContent(p1.PropType, p1.ModelVariation);
-			bool propExtraContent2 = PropDefinition.GetIsPropExtraContent(p2.PropType, p2.ModelVariation);
-			if (propExtraContent != propExtraContent2)
+			bool extraContent1 = PropDefinition.GetIsPropExtraContent(p1.PropType, p1.ModelVariation);
+			bool extraContent2 = PropDefinition.GetIsPropExtraContent(p2.PropType, p2.ModelVariation);
+			if (extraContent1 != extraContent2)
 			{
-				return propExtraContent.CompareTo(propExtraContent2);
+				return extraContent1.CompareTo(extraContent2);
 			}
-			int propUnlockLevel = PropDefinition.GetPropUnlockLevel(p1.PropType, p1.ModelVariation);
-			int propUnlockLevel2 = PropDefinition.GetPropUnlockLevel(p2.PropType, p2.ModelVariation);
-			return -propUnlockLevel.CompareTo(propUnlockLevel2);
+			int unlockLevel1 = PropDefinition.GetPropUnlockLevel(p1.PropType, p1.ModelVariation);
+			int unlockLevel2 = PropDefinition.GetPropUnlockLevel(p2.PropType, p2.ModelVariation);
+			return -unlockLevel1.CompareTo(unlockLevel2);
 		});
 		visibleProps.Reverse();
 		ScrollView.ReloadData(0f);
@@ -71,8 +69,7 @@ public class PropListController : EnhancedListController
 		// Extra-content props are shown only while TimedContentManager reports them available.
 		if (PropDefinition.GetIsPropExtraContent(propType, propVariation))
 		{
-			bool flag = TimedContentManager.Instance.IsPropAvailable(propType, propVariation);
-			if (!flag)
+			if (!TimedContentManager.Instance.IsPropAvailable(propType, propVariation))
 			{
 				return false;
 			}
