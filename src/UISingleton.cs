@@ -21,10 +21,10 @@ public abstract class UISingleton<T> : MonoBehaviour where T : MonoBehaviour
                 
                     // With several copies in scene, whichever the search returned first is kept
                     // without notice.
-                    int num = FindObjectsOfType(typeof(T)).Length;
+                    int count = FindObjectsOfType(typeof(T)).Length;
 
                     // Several instances already in scene
-                    if (num > 1)
+                    if (count > 1)
                     {
                         return _instance;
                     }

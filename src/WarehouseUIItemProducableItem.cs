@@ -22,9 +22,9 @@ public class WarehouseUIItemProducableItem : WarehouseUIItem
 		// Items above the player's level get grayscale art and the lock panel. Below it, the
 		// material is reset to null so a recycled tile loses any earlier grayscale.
 		int itemProductionLevel = WarehouseItemDefinition.GetItemProductionLevel(this.ItemType);
-		bool flag = PlayerProfile.CurrentPlayer.Level < itemProductionLevel;
-		Material material = (!flag) ? null : ResourcesManager.Instance.GrayscaleMat;
-		if (flag)
+		bool locked = PlayerProfile.CurrentPlayer.Level < itemProductionLevel;
+		Material material = (!locked) ? null : ResourcesManager.Instance.GrayscaleMat;
+		if (locked)
 		{
 			// The lock text shows the display level from PlayerProfile.GetUserDisplayLevel, not
 			// the raw production level.
@@ -41,10 +41,10 @@ public class WarehouseUIItemProducableItem : WarehouseUIItem
 		}
 		// LockedPanel is dereferenced without a null check, so every prefab using this tile must
 		// assign it.
-		this.LockedPanel.gameObject.SetActive(flag);
+		this.LockedPanel.gameObject.SetActive(locked);
 		if (this.StoredTextPanel != null)
 		{
-			this.StoredTextPanel.gameObject.SetActive(!flag);
+			this.StoredTextPanel.gameObject.SetActive(!locked);
 		}
 		// The price is cast to int before formatting, so fractional prices are truncated.
 		int value = (int)WarehouseItemDefinition.GetItemPrice(this.ItemType);
