@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Patients and staff (issue 7), jobs 4 and 5: a patient held by a dialog is answered from the
+/// Patient events: a patient held by a dialog is answered from the
 /// advisor's patient tab and the dialog panel; the ambulance fetches a special patient from the
 /// city map and, during a city event, a patient group.
 /// </summary>

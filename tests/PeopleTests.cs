@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Patients and staff (issue 7): the hospital's patients come in, queue, are treated room by room
+/// Patients and staff: the hospital's patients come in, queue, are treated room by room
 /// and leave; staff are hired, assigned, rested and fired through the screens' buttons.
 /// </summary>
 public class PeopleTests : GameTest

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 6, rooms and props: building, upgrading, moving and storing rooms, placing props, filth,
+/// Rooms and props: building, upgrading, moving and storing rooms, placing props, filth,
 /// bins and handymen, the paint shop and breakdowns, driven by the calls the shop's and the room
 /// panel's buttons make. Free cells are in the open lobby block (x 5..22, y 14..35).
 /// </summary>

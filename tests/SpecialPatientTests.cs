@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Special and VIP patients (issue 7): the city map offers them, an ambulance or the helicopter
+/// Special and VIP patients: the city map offers them, an ambulance or the helicopter
 /// brings them in, a special patient is examined and diagnosed by hand (the manual cure) and a VIP
 /// is treated room by room and rewarded by its score.
 /// </summary>

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The guided tutorials (issue 10): a new local player is led from the starting hospital through
+/// The guided tutorials: a new local player is led from the starting hospital through
 /// hiring a nurse, following the first patient, claiming rewards, building the handyman closet and
 /// giving a patient the cures it asks for; then the manual cure and VIP tutorials that the ambulance
 /// and the helicopter bring, the research tutorial of level 12 and the beauty dialog's. A frame's own
