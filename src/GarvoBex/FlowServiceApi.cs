@@ -19,13 +19,13 @@ namespace GarvoBex
 				HttpWebRequest request = (HttpWebRequest) WebRequest.Create ("http://api.metrics.example/api.php/flow");
 				
 				// The values are integers, so the form body needs no escaping.
-				string age = "app_id=" + appId.ToString ();
-				age += "&user_id=" + userId.ToString ();
-				age += "&category_id=" + categoryId.ToString ();
-				age += "&challenge=" + challenge.ToString ();
-				age += "&skill=" + skill.ToString ();
+				string formBody = "app_id=" + appId.ToString ();
+				formBody += "&user_id=" + userId.ToString ();
+				formBody += "&category_id=" + categoryId.ToString ();
+				formBody += "&challenge=" + challenge.ToString ();
+				formBody += "&skill=" + skill.ToString ();
 				
-				byte[] bytedata = Encoding.ASCII.GetBytes (age);
+				byte[] bytedata = Encoding.ASCII.GetBytes (formBody);
 				
 				
 				request.Method = "POST";
@@ -58,16 +58,16 @@ namespace GarvoBex
 		{
 			HttpWebRequest request = (HttpWebRequest) WebRequest.Create ("http://api.metrics.example/api.php/nps");
 			
-			string age = "app_id=" + appId.ToString ();
-			age += "&user_id=" + userId.ToString ();
-			age += "&category_id=" + categoryId.ToString ();
-			age += "&score=" + score.ToString ();
+			string formBody = "app_id=" + appId.ToString ();
+			formBody += "&user_id=" + userId.ToString ();
+			formBody += "&category_id=" + categoryId.ToString ();
+			formBody += "&score=" + score.ToString ();
 			// A null answer is sent as an empty value. Escaping keeps characters like & and = from
 			// breaking the form fields, and it makes the body pure ASCII.
-			age += "&answer=" + Uri.EscapeDataString (answer ?? string.Empty);
+			formBody += "&answer=" + Uri.EscapeDataString (answer ?? string.Empty);
 			
 						
-			byte[] bytedata = Encoding.ASCII.GetBytes (age);
+			byte[] bytedata = Encoding.ASCII.GetBytes (formBody);
 			
 			
 			request.Method = "POST";
