@@ -78,13 +78,13 @@ public class BlueprintStore
         // The timer must be reset before the price is built, because the price seed reads
         // RefreshTimer.EndTime.
         RefreshDailyTimer();
+        PlayerLevelOnInit = PlayerProfile.CurrentPlayer.Level;
         RefreshItemPrice();
         HasPurchasedToday = false;
     }
 
     public void RefreshItemPrice()
     {
-        PlayerLevelOnInit = PlayerProfile.CurrentPlayer.Level;
         float blueprintMoneyAmount = WarehouseItemDefinition.GetItemPrice(WarehouseItemType.Misc_Blueprint);
         int moneyAmount = PremiumShopManager.GetMoneyValue((PlayerLevelOnInit), Mathf.CeilToInt(blueprintMoneyAmount));
 

@@ -83,9 +83,7 @@ public class ResourceOptions
             "Pneumonia", PatientModelType.Arab));
         psCOpts.Add(PatientSubClass.VipFemale, new PatientSubclassOptions("Madonna", "Madonna", 
             PatientModelType.Madonna));
-        // VipMale reuses the "Madonna" portrait sprite while its folder and model are "Usain".
-        // These entries are read as data; changing them changes which portrait is shown.
-        psCOpts.Add(PatientSubClass.VipMale, new PatientSubclassOptions("Usain", "Madonna", 
+        psCOpts.Add(PatientSubClass.VipMale, new PatientSubclassOptions("Usain", "Usain", 
             PatientModelType.Usain));
         patientSubClassOptions = psCOpts;
 

@@ -3,19 +3,19 @@ using Newtonsoft.Json;
 public class TimedContentDataContainer
 {
     [JsonProperty("props")]
-    public PropType[] Props;
+    public PropType[] Props = new PropType[0];
 
     [JsonProperty("prop_variations")]
-    public int[] PropVariations;
+    public int[] PropVariations = new int[0];
 
     [JsonProperty("outer_walls")]
-    public OuterWallPaintType[] OuterWalls;
+    public OuterWallPaintType[] OuterWalls = new OuterWallPaintType[0];
 
     [JsonProperty("inner_walls")]
-    public InnerWallPaintType[] InnerWalls;
+    public InnerWallPaintType[] InnerWalls = new InnerWallPaintType[0];
 
     [JsonProperty("floors")]
-    public FloorPaintType[] Floors;
+    public FloorPaintType[] Floors = new FloorPaintType[0];
 
     public TimedContentDataContainer() {}
 
@@ -36,10 +36,6 @@ public class TimedContentDataContainer
         return false;
     }
 
-    /// <summary>
-    /// Throws if OuterWalls was not in the JSON and stayed null; the same holds for the other
-    /// lookups.
-    /// </summary>
     public bool IsOuterWallContained(OuterWallPaintType OuterWallType)
     {
         for (int i = 0; i < OuterWalls.Length; i++)

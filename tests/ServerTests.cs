@@ -151,7 +151,9 @@ public class ServerTests : GameTest
             + " \"timed_content\": [{\"start_date\": \"2020-01-01T00:00:00\", \"end_date\": \"2099-01-01T00:00:00\","
             + " \"content_data\": \"{\\\"props\\\": [1], \\\"prop_variations\\\": [0]}\"},"
             + " {\"start_date\": \"2098-01-01T00:00:00\", \"end_date\": \"2099-01-01T00:00:00\","
-            + " \"content_data\": \"{\\\"props\\\": [2], \\\"prop_variations\\\": [0]}\"}]}");
+            + " \"content_data\": \"{\\\"props\\\": [2], \\\"prop_variations\\\": [0]}\"},"
+            + " {\"start_date\": \"2020-01-01T00:00:00\", \"end_date\": \"2099-01-01T00:00:00\","
+            + " \"content_data\": \"{\\\"floors\\\": [1]}\"}]}");
         UnityPurchasing.TestStoreAvailable = true;
         UnityPurchasing.TestPurchasesSucceed = true;
         StartOnline();
@@ -160,8 +162,7 @@ public class ServerTests : GameTest
         Assert.True(TimedContentManager.Instance.IsPropAvailable((PropType)1, 0));
         // Content whose start date has not come yet is not available.
         Assert.False(TimedContentManager.Instance.IsPropAvailable((PropType)2, 0));
-        // The entry named only props: the paint shop's walls, which the server sends empty, list
-        // no festive wall (Basic, Mint, Wallpaper).
+        // No entry names a wall, so the paint shop lists no festive wall (Basic, Mint, Wallpaper).
         PlayerProfile.CurrentPlayer.ReceiveExp(GalvoviaSettings.PlayerLevels[GalvoviaSettings.PaintShopUnlockLevel - 1]);
         var paints = UIController.Instance.PaintShopUIPanel;
         paints.OpenPaintShop();

@@ -7,8 +7,7 @@
 // leagues, events and neighbours with the players it has seen. Its state is kept in
 // HOSPITAL_SERVER_DATA (default gameserver-data.json beside the program), so it survives a restart.
 // POST /admin adds what only the game's operators would: {"player_id": id (omit for everyone),
-// "gift": SupportGift}, {"sale": PremiumSale} or {"timed_content": [TimedContent]}; each timed
-// content's content_data goes out with all five of its lists, missing ones empty.
+// "gift": SupportGift}, {"sale": PremiumSale} or {"timed_content": [TimedContent]}.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -191,20 +190,6 @@ namespace GameServer
                 }
                 if (body["timed_content"] is JArray timedContent)
                 {
-                    // The game reads all five lists of each entry's content_data (a JSON string):
-                    // the ones the operators left out are sent empty.
-                    foreach (JObject entry in timedContent.OfType<JObject>())
-                    {
-                        JObject data = JObject.Parse((string)entry["content_data"] ?? "{}");
-                        foreach (string list in new[] { "props", "prop_variations", "outer_walls", "inner_walls", "floors" })
-                        {
-                            if (data[list] == null || data[list].Type == JTokenType.Null)
-                            {
-                                data[list] = new JArray();
-                            }
-                        }
-                        entry["content_data"] = data.ToString(Formatting.None);
-                    }
                     state.TimedContent = timedContent;
                 }
             }
