@@ -208,17 +208,28 @@ public class ScreensTests : GameTest
     public void TheDiagnosisLabShowsSymptomsAndJudgesADiagnosis()
     {
         Scenes.Register();
-        SceneManager.LoadScene(Scenes.TestLabScene);
-        Frames(1);
-        var lab = Live<MC_IllnessProcessor>();
         const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-        var patient = (MC_IllnessDiscoveryData)typeof(MC_IllnessProcessor).GetField("testIllness", Private).GetValue(lab);
-        Assert.Equal(MC_RoomCore.GP, patient.visitedRooms.Single());
-        Assert.Equal(string.Concat(patient.discoveredSymptomsList.Select(symptom => symptom + "\n")), lab.displayT.text);
-        Assert.All(patient.discoveredSymptomsList, symptom => Assert.Contains(symptom, patient.illnessToDiscover.symptomsList));
-
-        Click(lab.buttonList[2]);
-        Assert.Equal(2, patient.visitedRooms.Count);
+        MC_IllnessProcessor lab = null;
+        MC_IllnessDiscoveryData patient = null;
+        // The hidden illness is drawn at random: the lab is opened again until the GP's scan leaves
+        // a room to scan and that scan leaves a diagnosis to try.
+        while (lab == null || !lab.buttonList[0].gameObject.activeSelf)
+        {
+            SceneManager.LoadScene(Scenes.TestLabScene);
+            Frames(1);
+            lab = Live<MC_IllnessProcessor>();
+            patient = (MC_IllnessDiscoveryData)typeof(MC_IllnessProcessor).GetField("testIllness", Private).GetValue(lab);
+            Assert.Equal(MC_RoomCore.GP, patient.visitedRooms.Single());
+            Assert.Equal(string.Concat(patient.discoveredSymptomsList.Select(symptom => symptom + "\n")), lab.displayT.text);
+            Assert.All(patient.discoveredSymptomsList, symptom => Assert.Contains(symptom, patient.illnessToDiscover.symptomsList));
+            if (!lab.buttonList[2].gameObject.activeSelf)
+            {
+                lab = null;
+                continue;
+            }
+            Click(lab.buttonList[2]);
+            Assert.Equal(2, patient.visitedRooms.Count);
+        }
         Click(lab.buttonList[0]);
         // The first diagnosis button holds the first candidate found so far.
         bool right = (MC_IllnessCore)typeof(MC_IllnessProcessor).GetField("dia1", Private).GetValue(lab) == patient.illnessToDiscover.illnessType;
